@@ -1,6 +1,5 @@
 using Grasshopper.Kernel.Types;
 using PrideZa.IOM2Rhino.RhinoObjects;
-using VeltaLio.GHGoo.Tools;
 
 namespace VeltaLio.GHGoo
 {

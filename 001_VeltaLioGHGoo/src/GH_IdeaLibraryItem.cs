@@ -7,7 +7,6 @@ using IdeaRS.OpenModel.CrossSection;
 
 using PrideZa.Plugin;
 
-using VeltaLio.GHGoo.Interfaces;
 
 using Newtonsoft.Json;
 

@@ -7,8 +7,6 @@ using GH_IO.Serialization;
 using IdeaRS.OpenModel;
 using IdeaRS.OpenModel.Model;
 
-using PrideZa.IOM2Rhino;
-using PrideZa.IOM2Rhino.OpenModelRS;
 using PrideZa.IOM2Rhino.RhinoObjects;
 
 using VeltaLio.GHGoo.Interfaces;
@@ -27,7 +25,7 @@ namespace VeltaLio.GHGoo
     /// Wraps a 1D member as geometric goo. Its solid volumes and centreline are cached for preview,
     /// bounds and casts.
     /// </summary>
-    public class GH_IdeaMember1d : GH_GeometricGoo<Member>, IGH_PreviewData, IGH_XmlOutputObject, IGH_IdeaOpenObject
+    public partial class GH_IdeaMember1d : GH_GeometricGoo<Member>, IGH_PreviewData, IGH_XmlOutputObject, IGH_IdeaOpenObject
     {
         /// <summary>
         /// The same list instance as the member's Volumes. It is not a copy, and copies of this goo
@@ -44,24 +42,6 @@ namespace VeltaLio.GHGoo
         {
         }
 
-        public GH_IdeaMember1d(Member member)
-            : base(member)
-        {
-
-            // Both caches are filled from the member on construction and are not refreshed if the
-            // member changes later.
-            GetBreps();
-            GetCentreLine();
-        }
-
-        public GH_IdeaMember1d(GH_IdeaMember1d ghMember)
-            : base(ghMember.Value)
-        {
-            // Copies the cache references, so every duplicate shares the same Brep list and curve.
-            _centreBreps = ghMember._centreBreps;
-            _centreLine = ghMember._centreLine;
-        }
-        
 
         public override string ToString()
         {
@@ -219,31 +199,6 @@ namespace VeltaLio.GHGoo
         public override IGH_GeometricGoo Morph(SpaceMorph xmorph)
         {
             return null;
-        }
-
-        public void DrawViewportWires(GH_PreviewWireArgs args)
-        {
-			// The ?. inside repeats the null check above. The curve below is drawn whether or not
-			// any Breps are present.
-			if (_centreBreps != null)
-			{
-				_centreBreps?.ForEach(x => args.Pipeline.DrawBrepWires(x, args.Color));
-			}
-
-			// Draws the centreline in the wire colour on top of the Brep edges.
-			args.Pipeline.DrawCurve(_centreLine, args.Color);
-        }
-
-        public void DrawViewportMeshes(GH_PreviewMeshArgs args)
-        {
-			if (_centreBreps != null)
-			{
-				// Shades each volume with the preview material, then draws the centreline in that
-				// material's diffuse colour.
-				_centreBreps?.ForEach(x => args.Pipeline.DrawBrepShaded(x, args.Material));
-			}
-
-			args.Pipeline.DrawCurve(_centreLine, args.Material.Diffuse);
         }
 
         private void GetBreps()

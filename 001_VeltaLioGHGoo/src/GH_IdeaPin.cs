@@ -1,4 +1,3 @@
-using PrideZa.IOM2Rhino.Interfaces;
 using GH_IO.Serialization;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;

@@ -1,7 +1,8 @@
 using Grasshopper.Kernel;
 using System;
 using System.IO;
-using PrideZa.Grasshopper;
+using VeltaLio.GHGoo;
+using VeltaLio.GHGoo.Tools;
 using IdeaRS.OpenModel.Model;
 using Grasshopper.Kernel.Types;
 using IdeaRS.OpenModel.Connection;

@@ -3,6 +3,7 @@ using IdeaRS.OpenModel;
 using IdeaRS.OpenModel.Connection;
 using IdeaRS.OpenModel.Result;
 using PrideZa.Plugin;
+using VeltaLio.GHGoo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -20,5 +20,30 @@ namespace PrideZa.Grasshopper
                 }
             }
         }
+
+        public static void AddNamedValuesFromEnum(this IGH_Param param, Type enumType)
+        {
+            Tools.ListEnums(enumType, out string[] names, out int[] values);
+            param.AddNamedValuesFromEnum(names, values);
+        }
+
+        public static void AddNamedValuesFromEnum(this IGH_Param param, Type enumType, List<int> values)
+        {
+            // Only the enum members whose value is listed become named values.
+            Tools.ListEnums(enumType, out string[] names, out int[] indexs);
+            var listed = Enumerable.Range(0, names.Length).Where(i => values.Contains(indexs[i])).ToArray();
+            param.AddNamedValuesFromEnum(listed.Select(i => names[i]).ToArray(), listed.Select(i => indexs[i]).ToArray());
+        }
+
+        public static string ToGhEnum<TEnum>(out string[] names, out int[] values) where TEnum : Enum
+        {
+            return Tools.ListEnums(typeof(TEnum), out names, out values);
+        }
+
+        public static void WithNamedValues(this GH_Component.GH_InputParamManager pManager, string[] names, int[] values)
+        {
+            // Applies to the input registered last.
+            pManager[pManager.ParamCount - 1].AddNamedValuesFromEnum(names, values);
+        }
     }
 }

@@ -14,6 +14,7 @@ using Rhino.Input;
 using Rhino.Input.Custom;
 using PrideZa.Plugin;
 using PrideZa.IOM2Rhino;
+using VeltaLio.GHGoo;
 
 namespace PrideZa.Grasshopper
 {

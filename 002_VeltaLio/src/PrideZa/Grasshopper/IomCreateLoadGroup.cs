@@ -1,5 +1,6 @@
 using Grasshopper.Kernel;
-using PrideZa.IOM2Rhino;
+using PrideZa.IOM2Rhino.RhinoObjects;
+using VeltaLio.GHGoo;
 using IdeaRS.OpenModel.Loading;
 using System;
 using System.Drawing;

@@ -4,6 +4,7 @@ using PrideZa.IOM2Rhino;
 using System;
 using System.Drawing;
 using System.IO;
+using VeltaLio.GHGoo;
 
 namespace PrideZa.Grasshopper
 {

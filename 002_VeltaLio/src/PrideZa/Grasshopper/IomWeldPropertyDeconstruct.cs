@@ -1,5 +1,6 @@
 using Grasshopper.Kernel;
-using PrideZa.IOM2Rhino.RhinoWeld;
+using static PrideZa.IOM2Rhino.RhinoObjects.RhinoWeld;
+using VeltaLio.GHGoo;
 using Rhino.Geometry;
 using System;
 using System.Drawing;

@@ -121,5 +121,13 @@ namespace PrideZa.Grasshopper
 
             throw new InvalidOperationException("Please save the script on disk.");
         }
+
+        internal static bool GetGhFileDirectory(GH_Component component, out string directory)
+        {
+            // Same lookup as above, reported through the return value instead of an exception.
+            GH_Document document = component.OnPingDocument();
+            directory = document != null && !String.IsNullOrEmpty(document.FilePath) ? Path.GetDirectoryName(document.FilePath) : "";
+            return directory != "";
+        }
     }
 }

@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using Grasshopper.Kernel.Types;
+using VeltaLio.GHGoo;
+using VeltaLio.GHGoo.Tools;
 
 namespace PrideZa.Grasshopper
 {

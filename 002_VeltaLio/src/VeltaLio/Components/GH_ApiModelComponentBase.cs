@@ -1,6 +1,7 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Parameters;
 using Grasshopper.Kernel.Types;
+using PrideZa.Api.Connection.Model;
 using VeltaLio.GHGoo;
 using System;
 using System.Collections;

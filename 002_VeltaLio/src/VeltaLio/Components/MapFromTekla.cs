@@ -2,7 +2,6 @@ using VeltaLio.Properties;
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Reflection.Metadata.Ecma335;
 using System.Security.Cryptography;
 using Grasshopper.Kernel;
 using Rhino.Geometry;

@@ -33,7 +33,7 @@ public class TemplateByFilePath_OBSOLETE : GH_Component
     }
 
     /// <summary>
-    /// Reads the file only to check it exists; the output wraps the path, not the file contents.
+    /// Outputs a mapping request holding the file's template text; the wrapper shows the path.
     /// </summary>
     protected override void SolveInstance(IGH_DataAccess DA)
     {
@@ -45,6 +45,7 @@ public class TemplateByFilePath_OBSOLETE : GH_Component
         {
             var json = File.ReadAllText(filepath);
             var gHTemplate = new GH_ConTemplateMappingGetParam(filepath);
+            gHTemplate.Value.Template = json;
             DA.SetData(0, gHTemplate);
         }
         else

@@ -7,6 +7,7 @@ using IdeaRS.OpenModel.Geometry3D;
 using IdeaRS.OpenModel.Loading;
 using IdeaRS.OpenModel.Material;
 using IdeaRS.OpenModel.Model;
+using Newtonsoft.Json;
 using PrideZa.ConnectionApi;
 using PrideZa.IOM2Rhino.Factories;
 using PrideZa.IOM2Rhino.Interfaces;
@@ -674,7 +675,7 @@ namespace PrideZa.IOM2Rhino
 
         public string DeserializeJson()
         {
-            throw new NotImplementedException();
+            return JsonConvert.SerializeObject(Model, Formatting.Indented);
         }
 
         /// <summary>

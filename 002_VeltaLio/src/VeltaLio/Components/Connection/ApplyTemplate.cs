@@ -6,6 +6,7 @@ using PrideZa.Api.Connection.Enums;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;
 using PrideZa.ConnectionApi;
+using ConnectionApi = PrideZa.ConnectionApi;
 using PrideZa.PluginLogger;
 using PrideZa.IOM2Rhino.GHGoo.ConnectionModels;
 using VeltaLio.GHGoo.Tools;

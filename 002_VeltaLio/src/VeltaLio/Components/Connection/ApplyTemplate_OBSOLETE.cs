@@ -9,14 +9,11 @@ using PrideZa.ConnectionApi.Api;
 using PrideZa.PluginLogger;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;
-using VeltaLio.GHGoo.Serialization;
 using VeltaLio.GHGoo.Tools;
-using VeltaLio.Wrappers.Param;
 using System;
 using System.Drawing;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
-using static VeltaLio.Components.ApiCommon.BaseWorker;
 
 namespace VeltaLio.Components.Connection
 {

@@ -83,7 +83,7 @@ namespace VeltaLio.Components.Connection
                     GetMaterialForCrossSection(cs, materials),
                     new RhinoCrossSectionShapeByName(cs),
                     cs.Name,
-                    false, false, false))
+                    false, false, false) { Id = cs.Id })
                 .Where(cs => cs.Material != null)
                 .Select(cs => new GH_IdeaCrossSection(cs))
                 .ToList();
@@ -100,8 +100,8 @@ namespace VeltaLio.Components.Connection
         }
 
         /// <summary>
-        /// Pairs a material with a cross-section by comparing the cross-section Id with the
-        /// material Id; the first match in list order wins, and the material type sets the
+        /// Pairs a material with a cross-section by comparing the cross-section's material Id with
+        /// the material Id; the first match in list order wins, and the material type sets the
         /// MaterialType.
         /// </summary>
         private RhinoMaterial? GetMaterialForCrossSection(CrossSectionParameter crossSection, List<object> materials)
@@ -112,16 +112,16 @@ namespace VeltaLio.Components.Connection
                 // Materials of any type not handled here are skipped and never match.
                 switch (material)
                 {
-                    case MatSteel steel when crossSection.Id == steel.Id:
+                    case MatSteel steel when crossSection.Material.Id == steel.Id:
                         return new RhinoMaterial(steel, MaterialType.Steel);
 
-                    case MatConcrete concrete when crossSection.Id == concrete.Id:
+                    case MatConcrete concrete when crossSection.Material.Id == concrete.Id:
                         return new RhinoMaterial(concrete, MaterialType.Concrete);
 
-                    case MatWelding weld when crossSection.Id == weld.Id:
+                    case MatWelding weld when crossSection.Material.Id == weld.Id:
                         return new RhinoMaterial(weld, MaterialType.Weld);
 
-                    case MaterialBoltGrade bolt when crossSection.Id == bolt.Id:
+                    case MaterialBoltGrade bolt when crossSection.Material.Id == bolt.Id:
                         return new RhinoMaterial(bolt, MaterialType.Bolt);
                 }
             }

@@ -1,7 +1,6 @@
 using Grasshopper;
 using Grasshopper.Kernel;
 using VeltaLio.Components.ApiCommon;
-using VeltaLio.GHGoo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,14 +2,12 @@ using Grasshopper.Kernel;
 using PrideZa.ConnectionApi;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;
-using VeltaLio.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using PrideZa.Plugin;
 using PrideZa.PluginLogger;
-using VeltaLio.Config;
 
 namespace VeltaLio.Components.Connection
 {

@@ -1,5 +1,4 @@
 using VeltaLio.Components.ApiCommon;
-using VeltaLio.Config;
 using Grasshopper.Kernel;
 using System;
 

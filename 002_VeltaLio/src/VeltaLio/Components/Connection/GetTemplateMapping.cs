@@ -5,11 +5,12 @@ using Grasshopper.Kernel;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;
 using PrideZa.ConnectionApi;
+using ConnectionApi = PrideZa.ConnectionApi;
+using PrideZa.Plugin;
 using PrideZa.PluginLogger;
 using PrideZa.IOM2Rhino.GHGoo.ConnectionModels;
 
 using PrideZa.Api.Connection.Model;
-using VeltaLio.GHGoo.Tools;
 
 namespace VeltaLio.Components.Connection
 {

@@ -6,6 +6,8 @@ using PrideZa.Api.Connection.Enums;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;
 using PrideZa.ConnectionApi;
+using ConnectionApi = PrideZa.ConnectionApi;
+using PrideZa.Plugin;
 using PrideZa.PluginLogger;
 using Grasshopper.Kernel.Types;
 

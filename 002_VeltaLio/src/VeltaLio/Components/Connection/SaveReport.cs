@@ -6,6 +6,7 @@ using PrideZa.Grasshopper;
 using PrideZa.Plugin;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;
+using VeltaLio.GHGoo.Tools;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,6 +1,5 @@
 using Grasshopper.Kernel;
 using VeltaLio.Components.ApiCommon;
-using VeltaLio.GHGoo;
 using System;
 
 namespace VeltaLio.Components.Connection

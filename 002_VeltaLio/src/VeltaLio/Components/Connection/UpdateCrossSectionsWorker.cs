@@ -5,7 +5,6 @@ using PrideZa.Plugin;
 using PrideZa.PluginLogger;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;
-using VeltaLio.ParameterUI;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,12 +1,10 @@
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
-using IdeaRS.OpenModel;
 using IdeaRS.OpenModel.Connection;
 using PrideZa.Api.Connection.Model;
 using PrideZa.ConnectionApi;
 using PrideZa.ConnectionApi.Model;
 using PrideZa.Grasshopper;
-using PrideZa.IOM2Rhino;
 using PrideZa.Plugin;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;
@@ -97,7 +95,7 @@ namespace VeltaLio.Components.Connection
             // empty if the model input is neither type checked below.
             List<int> connectionPointsInModel = new();
 
-            OpenModel openModel = null;
+            IdeaRS.OpenModel.OpenModel openModel = null;
             // A whole model adds all of its connection points, e.g. three points with ids 1, 2 and
             // 5 give [1, 2, 5].
             if (modelGoo is GH_IdeaModel ghModel)

@@ -1,7 +1,6 @@
 using Grasshopper.Kernel;
 using IdeaRS.OpenModel.Model;
 using PrideZa.IOM2Rhino;
-using PrideZa.IOM2Rhino.OpenModelRS;
 using VeltaLio.GHGoo;
 using VeltaLio.Properties;
 using System;
@@ -11,7 +10,6 @@ using IdeaRS.OpenModel;
 using IdeaRS.OpenModel.Connection;
 using IdeaRS.OpenModel.Geometry3D;
 using IdeaRS.OpenModel.Loading;
-using PrideZa.IOM2Rhino.RhinoObjects;
 using PrideZa.IOM2Rhino.RhinoObjects.RCS;
 
 namespace VeltaLio.Components.OpenModel

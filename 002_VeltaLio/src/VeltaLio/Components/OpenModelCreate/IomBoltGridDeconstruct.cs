@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using PrideZa.IOM2Rhino.Interfaces;
-using PrideZa.IOM2Rhino;
 using Rhino;
 
 namespace VeltaLio.Components.OpenModelCreate

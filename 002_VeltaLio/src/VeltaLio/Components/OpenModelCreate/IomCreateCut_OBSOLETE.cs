@@ -4,7 +4,7 @@ using IdeaRS.OpenModel.Connection;
 using PrideZa.Grasshopper;
 using PrideZa.IOM2Rhino.Interfaces;
 using PrideZa.IOM2Rhino.RhinoObjects;
-using PrideZa.IOM2Rhino.RhinoObjects.RhinoWeld;
+using static PrideZa.IOM2Rhino.RhinoObjects.RhinoWeld;
 using VeltaLio.GHGoo;
 using System;
 

@@ -4,9 +4,7 @@ using Rhino.Geometry;
 using System;
 using System.Drawing;
 using System.Linq;
-using PrideZa.Grasshopper.Types;
 using PrideZa.IOM2Rhino.RhinoObjects;
-using PrideZa.IOM2Rhino.RhinoObjects.Parameters.Bases;
 using VeltaLio.GHGoo;
 using GrasshopperExtensions = PrideZa.Grasshopper.GrasshopperExtensions;
 

@@ -4,7 +4,6 @@ using System;
 using System.Drawing;
 using PrideZa.Grasshopper;
 using PrideZa.IOM2Rhino;
-using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo;
 using GrasshopperExtensions = PrideZa.Grasshopper.GrasshopperExtensions;
 

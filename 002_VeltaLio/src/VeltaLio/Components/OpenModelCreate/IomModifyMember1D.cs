@@ -1,5 +1,4 @@
 using Grasshopper.Kernel;
-using PrideZa.IOM2Rhino.OpenModelRS;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using PrideZa.Public;
 using VeltaLio.GHGoo;

@@ -46,8 +46,7 @@ namespace VeltaLio.Components.OpenModelCreate
             {
                 DA.SetData(0, p.Value.Centre);
                 DA.SetData(1, p.Value.Volume);
-                // Output 2 is the Plane Ctr output but it receives the plate outline.
-                DA.SetData(2, p.Value.Outline);
+                DA.SetData(2, p.Value.BasePlane);
                 DA.SetData(3, p.Value.GetCutPlaneFront());
                 DA.SetData(4, p.Value.GetCutPlaneBack());
 

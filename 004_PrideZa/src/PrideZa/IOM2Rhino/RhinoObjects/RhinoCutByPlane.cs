@@ -1,7 +1,6 @@
 using IdeaRS.OpenModel.Connection;
 using PrideZa.IOM2Rhino.OpenModelRS;
 using System;
-using static PrideZa.IOM2Rhino.Convert;
 
 namespace PrideZa.IOM2Rhino.RhinoObjects;
 
@@ -52,8 +51,8 @@ public class RhinoCutByPlane : OpenModelObject<CutDataWrapper>
     /// </summary>
     internal override void SetIomObject()
     {
-        _iomObject.NormalVector = FromRhino(_cutPlane.Normal);
-        _iomObject.PlanePoint = FromRhino(_cutPlane.Origin);
+        _iomObject.NormalVector = Convert.FromRhino(_cutPlane.Normal);
+        _iomObject.PlanePoint = Convert.FromRhino(_cutPlane.Origin);
         _iomObject.Direction = CutOrientation;
         _iomObject.Offset = Offset;
     }

@@ -74,13 +74,24 @@ public abstract class RhinoFastenerGrid<T> : OpenModelObject<T> where T : Fasten
         List<IConnectedPart> connectedParts, string name, double length) : base(name, 0)
     {
         // BasePlane and Positions are set before _iomObject exists; their setters only touch
-        // backing fields, so this order is allowed.
+        // backing fields, so this order is allowed. Without a plane, it is taken through the
+        // first three positions.
         _connectionPoint = connectionPoint;
-        BasePlane = basePlane;
+        BasePlane = basePlane.IsValid || positions.Count < 3 ? basePlane : new Plane(positions[0], positions[1] - positions[0], positions[2] - positions[0]);
         _iomObject = new T();
         Positions = positions;
         ConnectedParts = connectedParts;
         Length = length;
+    }
+
+    /// <summary>
+    /// Imported grids read their plane and positions lazily from the model data.
+    /// </summary>
+    protected RhinoFastenerGrid(T iomGrid, RhinoConnectionPoint connectionPoint) : base(iomGrid, iomGrid.Name)
+    {
+        _connectionPoint = connectionPoint;
+        Positions = null;
+        ConnectedParts = GetConnectedParts(iomGrid, connectionPoint);
     }
 
     /// <summary>

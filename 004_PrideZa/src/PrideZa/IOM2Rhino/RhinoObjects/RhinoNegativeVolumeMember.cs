@@ -9,7 +9,7 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
     /// <summary>
     /// A connected member that acts as a cutting object and always counts as an added member.
     /// </summary>
-    public class RhinoNegativeVolumeMember : RhinoConnectedMember, ICuttingObject, IAddedMember
+    public class RhinoNegativeVolumeMember : RhinoConnectedMember, ICuttingObject, IAddedMember, INegativeVolume
     {
 		internal RhinoNegativeVolumeMember(ConnectedMember iomConnectedMember, BeamData beamData, MemberStorage memberStorage, SimpleStorage<RhinoMaterial> materialStorage)
 			: base(iomConnectedMember, beamData, memberStorage, materialStorage)

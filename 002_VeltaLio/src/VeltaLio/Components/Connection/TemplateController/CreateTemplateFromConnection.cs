@@ -5,6 +5,7 @@ using PrideZa.Api.Connection.Model;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;
 using PrideZa.ConnectionApi;
+using ConnectionApi = PrideZa.ConnectionApi;
 using PrideZa.PluginLogger;
 using PrideZa.Plugin;
 using PrideZa.IOM2Rhino.GHGoo.ConnectionModels;

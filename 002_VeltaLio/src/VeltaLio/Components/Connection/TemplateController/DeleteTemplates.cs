@@ -7,8 +7,8 @@ using PrideZa.Api.Connection.Model;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;
 using PrideZa.ConnectionApi;
+using ConnectionApi = PrideZa.ConnectionApi;
 using PrideZa.PluginLogger;
-using PrideZa.IOM2Rhino.GHGoo.ConnectionModels;
 using PrideZa.Plugin;
 using PrideZa.ConnectionApi.Api;
 

@@ -5,6 +5,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using PrideZa.Api.Connection.Model;
 using VeltaLio.GHGoo;
+using SearchOption = PrideZa.Api.Connection.Model.SearchOption;
 
 namespace PrideZa.IOM2Rhino.GHGoo.ConnectionModels
 {

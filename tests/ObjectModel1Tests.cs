@@ -1,0 +1,210 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Host;
+using IdeaRS.OpenModel;
+using IdeaRS.OpenModel.CrossSection;
+using PrideZa.IOM2Rhino;
+using PrideZa.IOM2Rhino.RhinoObjects;
+using Rhino.Geometry;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Jobs 1-4 and 11 (materials, cross-sections, bolt assemblies and pins, members, loading) through
+    /// their components, and the object model's conversion rules.
+    /// </summary>
+    public class ObjectModel1Tests
+    {
+        private static string BaseDirectory => AppDomain.CurrentDomain.BaseDirectory;
+
+        private const string Section =
+            "mat = Material By Name (IOM)\nmat.Name = \"S355\"\n" +
+            "s = Shape By Name (IOM)\ns.Name = \"IPE 300\"\n" +
+            "cs = Create Cross-section (IOM)\ncs.Name = \"CS1\"\ncs.Shape <- s.Shape\ncs.Material <- mat.Material\n";
+
+        private static string Run(string definition) => DefinitionRunner.Run(definition, BaseDirectory);
+
+        private static List<string> Lines(string output, string start) =>
+            output.Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith(start)).ToList();
+
+        [Fact]
+        public void MaterialByNameGivesSteelOfThatName()
+        {
+            string output = Run("m = Material By Name (IOM)\nm.Name = \"S355\"\nm.Material Type = 1\n");
+
+            Assert.Contains("Material {0}[0]: MatSteel [Material] (Id=0, Name=S355)", output);
+        }
+
+        [Fact]
+        public void CrossSectionFromDatabaseShapeDeconstructsAndShows()
+        {
+            string output = Run("db = Cross-section DB\ndb.Group = \"IPE\"\ndb.Query = \"D >= 0.3 && B < 0.18\"\n" + Section +
+                "d = Deconstruct Cross-section (IOM)\nd.Cross Section <- cs.Cross Section\n" +
+                "v = Cross-section View (IOM)\nv.Cross-section <- cs.Cross Section\n");
+
+            Assert.Equal(new[] { "Items {0}[0]: IPE300", "Items {0}[1]: IPE360" }, Lines(output, "Items"));
+            Assert.Contains("Found {0}[0]: True", output);
+            Assert.Contains("Type {0}[0]: RolledI", output);
+            Assert.Contains("Shape Name {0}[0]: IPE300", output);
+            Assert.Equal(new[] { "Param Keys {0}[0]: D", "Param Keys {0}[1]: B", "Param Keys {0}[2]: tw", "Param Keys {0}[3]: tf" }, Lines(output, "Param Keys"));
+            Assert.Equal("Param Values {0}[0]: 0.3", Lines(output, "Param Values")[0]);
+            Assert.Single(Lines(output, "Outlines"));
+        }
+
+        [Fact]
+        public void ComposedSectionPlacesHollowComponentBesideTheI()
+        {
+            string output = Run(Section +
+                "s2 = Shape By Name (IOM)\ns2.Name = \"RHS200/100/8\"\n" +
+                "cs2 = Create Cross-section (IOM)\ncs2.Name = \"CS2\"\ncs2.Shape <- s2.Shape\ncs2.Material <- mat.Material\n" +
+                "c1 = Cross-section Component (IOM)\nc1.Cross-section <- cs.Cross Section\n" +
+                "c2 = Cross-section Component (IOM)\nc2.Cross-section <- cs2.Cross Section\nc2.Position = vec(0, 0.25, 0)\n" +
+                "comp = Create Component Cross-section (IOM)\ncomp.Name = \"Composed\"\ncomp.Components <- c1.Component\ncomp.Components <- c2.Component\n" +
+                "x = Inspect XML (IOM)\nx.Open Model Object <- comp.Cross Section\n");
+
+            Assert.Contains("CrossSectionComponent [CrossSection] (Id=0, Name=Composed)", output);
+            // the hollow section is one region with one opening, its outer corners 0.25 m up
+            Assert.Equal(2, Lines(output, "<CssComponent>").Count);
+            Assert.Single(Lines(output, "<Openings>"));
+            Assert.Contains("<Y>0.35</Y>", output);
+        }
+
+        [Fact]
+        public void BoltAssemblyByNameDeconstructsAndPinIsMade()
+        {
+            string output = Run("db = Bolt Assembly DB\ndb.Bolt grade = \"10.9\"\ndb.Query = \"Diameter >= 0.027\"\n" +
+                "b = Bolt Assembly By Name (IOM)\nb.Name = \"M20 8.8\"\n" +
+                "d = Deconstruct Bolt Assembly (IOM)\nd.Bolt Assembly <- b.Bolt Assembly\n" +
+                "mat = Material By Name (IOM)\nmat.Name = \"S355\"\n" +
+                "p = Create Pin (IOM)\np.Name = \"P1\"\np.Material <- mat.Material\n");
+
+            Assert.Equal(new[] { "Bolt grades {0}[0]: 8.8", "Bolt grades {0}[1]: 10.9" }, Lines(output, "Bolt grades"));
+            Assert.Equal(new[] { "Items {0}[0]: M27 10.9", "Items {0}[1]: M30 10.9" }, Lines(output, "Items"));
+            Assert.Contains("Diameter {0}[0]: 0.02", output);
+            Assert.Contains("Bore Hole {0}[0]: 0.022", output);
+            Assert.Contains("Bolt Grade {0}[0]: MaterialBoltGrade [Material] (Id=0, Name=8.8)", output);
+            Assert.Contains("Pin {0}[0]: Pin [Pin] (Id=0, Name=P1)", output);
+        }
+
+        [Fact]
+        public void UnknownBoltAssemblyIsReported()
+        {
+            string output = Run("b = Bolt Assembly By Name (IOM)\nb.Name = \"M99 8.8\"\n");
+
+            Assert.Contains("No bolt assembly M99 8.8 for country code ECEN", output);
+        }
+
+        [Fact]
+        public void MemberDeconstructsToItsLineSectionAndMaterial()
+        {
+            string output = Run(Section +
+                "m = Create Member 1D (IOM)\nm.Line or Polyline = line(0,0,0, 6,0,0)\nm.Cross Section <- cs.Cross Section\nm.Name = \"B1\"\n" +
+                "d = Deconstruct Member1D (IOM)\nd.Member 1D <- m.Member1D\n" +
+                "dcs = Deconstruct Cross-section (IOM)\ndcs.Cross Section <- d.Cross Section\n" +
+                "mod = Modify Member 1D (IOM)\nmod.Member 1D <- m.Member1D\nmod.Name = \"B2\"\n" +
+                "o1 = 1d4e98e0-fe73-4662-bb8d-84b4fd8a4fcc\no1.Line or Polyline = line(0,0,0, 0,0,4)\no1.Cross Section <- cs.Cross Section\n" +
+                "o2 = 1745FED4-0B6C-482A-BC08-74DE5B1AC2D9\no2.Line or Polyline = polyline(0,0,0, 3,0,0, 6,0,0)\no2.Cross Section <- cs.Cross Section\n" +
+                "arc = Create Member 1D (IOM)\narc.Line or Polyline = polyline(0,0,0, 3,1,0, 6,0,0)\narc.Cross Section <- cs.Cross Section\n");
+
+            Assert.Contains("Name {0}[0]: B1", output);
+            Assert.Contains("Centreline {0}[0]: PolyCurve (length 6)", output);
+            Assert.EndsWith("Z(0,0,1)", Lines(output, "LCS")[0]);
+            Assert.Contains("Shape Name {0}[0]: IPE300", output);
+            Assert.Contains("Material {0}[0]: MatSteel [Material] (Id=0, Name=S355)", output);
+            Assert.Contains("Member1D {0}[0]: Member1D [Member] (Id=0, Name=B2)", output);
+            Assert.Equal(4, Lines(output, "Member1D {0}[0]: Member1D [Member]").Count);
+            Assert.Contains("Error: Curve input must be linear. Either line-like curve or linear Polyline", output);
+        }
+
+        [Fact]
+        public void LoadCombinationIsMadeOfItsCases()
+        {
+            string output = Run("g = Create Load Group (IOM)\ng.Name = \"LG1\"\n" +
+                "c = Create Load Case (IOM)\nc.Name = \"LC1\"\nc.Load Group <- g.Load Group\n" +
+                "i = Load Combination Item (IOM)\ni.Case Or Combination <- c.Load Case\ni.C = 1.35\n" +
+                "cmb = Create Load Combination (IOM)\ncmb.Name = \"CO1\"\ncmb.Combination Items <- i.Combination Item\n");
+
+            Assert.Contains("LoadGroupEC [LoadGroup] (Id=0, Name=LG1)", output);
+            Assert.Contains("LoadCase [LoadCase] (Id=0, Name=LC1)", output);
+            Assert.Contains("CombiInputEC [LoadCombination] (Id=0, Name=CO1)", output);
+        }
+
+        /// <summary>
+        /// A combination added to a model brings its load case and that case's group, and its item
+        /// refers to the case by the id the case gets.
+        /// </summary>
+        [Fact]
+        public void ModelOfCombinationHoldsItsCaseAndGroup()
+        {
+            var group = new RhinoLoadGroup(0, "LG1", IdeaRS.OpenModel.Loading.Relation.And, IdeaRS.OpenModel.Loading.LoadGroupType.Permanent);
+            var loadCase = new RhinoLoadCase(0, "LC1", group, 0, 0, 0, "");
+            var combination = new RhinoLoadCombination(0, "CO1", new List<RhinoLoadCombinationItem> { new RhinoLoadCombinationItem(loadCase, 1.35) }, "");
+
+            var rhinoModel = new RhinoModel(new OriginSettings());
+            rhinoModel.UpdateLoadCombination(combination);
+            OpenModel model = rhinoModel.Model;
+
+            Assert.Equal("LG1", model.LoadGroup.Single().Name);
+            Assert.Equal(model.LoadGroup[0].Id, model.LoadCase.Single().LoadGroup.Id);
+            Assert.Equal(model.LoadCase[0].Id, model.CombiInput.Single().Items.Single().LoadCase.Id);
+            Assert.Equal(1.35, model.CombiInput[0].Items[0].Coeff);
+        }
+
+        /// <summary>
+        /// Two members meeting at a connection point share the node; every object gets an id and a
+        /// name, and the model read back from its XML holds the same objects.
+        /// </summary>
+        [Fact]
+        public void ModelOfConnectionPointSharesNodesAndReadsBack()
+        {
+            var material = new RhinoMaterialByName("S355", CountryCode.ECEN, PrideZa.IOM2Rhino.RhinoObjects.Enums.MaterialType.Steel);
+            PrideZa.IOM2Rhino.Libraries.CrossSectionDatabase.Instance.TryGetItemByName("IPE300", out var ipe);
+            var shape = new RhinoCrossSectionShapeByName(ipe);
+            var section = PrideZa.IOM2Rhino.Factories.RhinoCrossSectionFactory.CreateFromRhino(material, shape, false, false, false, "CS1");
+            var beam = new RhinoMember(new List<LineCurve> { new LineCurve(new Point3d(0, 0, 0), new Point3d(6, 0, 0)) }, section, Vector3d.Unset, 0, new List<int>(), "B1");
+            var column = new RhinoMember(new List<LineCurve> { new LineCurve(new Point3d(0, 0, -4), new Point3d(0, 0, 0)) }, section, Vector3d.Unset, 0, new List<int>(), "");
+            var point = new RhinoConnectionPoint(new RhinoPoint(new Point3d(0, 0, 0)), new List<RhinoMember> { beam, column }, "CP1");
+
+            var rhinoModel = new RhinoModel(new OriginSettings());
+            rhinoModel.GetConnectionPoint(point);
+            OpenModel model = OpenModel.FromXmlString(rhinoModel.Model.ToXmlString());
+
+            Assert.Equal(3, model.Point3D.Count);
+            Assert.Equal(new[] { "B1", "Member2" }, model.Member1D.Select(x => x.Name));
+            Assert.Equal(new[] { 1, 2 }, model.Member1D.Select(x => x.Id));
+            Assert.Equal(model.ConnectionPoint[0].Node.Id, model.LineSegment3D[0].StartPoint.Id);
+            Assert.Equal(model.ConnectionPoint[0].Node.Id, model.LineSegment3D[1].EndPoint.Id);
+            var imported = new RhinoModel(model);
+            var importedSection = (RhinoCrossSectionParameteric)imported.GetCrossSections()[0];
+            Assert.Equal(CrossSectionType.RolledI, importedSection.CrossSectionType);
+            Assert.Equal(new[] { 0.3, 0.15, 0.0071, 0.0107 }, importedSection.GetParameterValues());
+            Assert.Equal("S355", imported.GetCrossSections()[0].Material.Name);
+            Assert.Equal(6, imported.GetMembers()[0].Centreline.GetLength(), 9);
+        }
+
+        [Fact]
+        public void SectionOfUnknownNameIsWrittenByNameOnly()
+        {
+            var section = new RhinoCrossSectionParameteric(null, new RhinoCrossSectionShapeByName("W12x26"), "CS", false, false, false);
+
+            Assert.Empty(section.Outlines);
+            Assert.Contains("<CrossSectionType>Unknown</CrossSectionType>", section.DeserializeXML());
+        }
+
+        [Fact]
+        public void MirrorZFlipsTheOutlineAcrossTheLocalYAxis()
+        {
+            var rhs = new RhinoCrossSectionShapeByName(new CrossSectionParameter
+            {
+                Name = "T",
+                CrossSectionType = CrossSectionType.RolledRectangularHollow,
+                Parameters = { new IdeaRS.OpenModel.Parameters.ParameterDouble { Name = "D", Value = 0.2 }, new IdeaRS.OpenModel.Parameters.ParameterDouble { Name = "B", Value = 0.1 }, new IdeaRS.OpenModel.Parameters.ParameterDouble { Name = "t", Value = 0.01 } }
+            });
+            var section = new RhinoCrossSectionParameteric(null, rhs, "CS", false, true, false);
+
+            Assert.Equal(new Point3d(-0.05, 0.1, 0), section.Outlines[0].PointAtStart);
+        }
+    }
+}
