@@ -8,6 +8,7 @@ using IdeaRS.OpenModel.Connection;
 using PrideZa.IOM2Rhino;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using PrideZa.IOM2Rhino.RhinoObjects.Enums;
+using Rhino.Geometry;
 using VeltaLio.Components.OpenModelCreate;
 using VeltaLio.GHGoo;
 using Xunit;
@@ -154,13 +155,13 @@ x.Open Model Object <- cbp.Cut By Plane
         public void Job8_WeldDeconstructsToItsParts()
         {
             var document = new GH_Document();
-            var plateOutput = Solve(document, "pl");
+            var plateOutput = Joint(document);
             var weldMaterial = new RhinoMaterialByName("E42", CountryCode.ECEN, MaterialType.Welding);
             var weldProperty = new RhinoWeld.RhinoWeldProperty(0.005, weldMaterial, WeldType.Fillet);
 
             var weld = new IomCreateWeld();
             document.AddObject(weld, false);
-            ((IGH_PersistentParam)weld.Params.Input[0]).SetPersistentData(new Rhino.Geometry.LineCurve(new Rhino.Geometry.Point3d(0, -0.1, 3), new Rhino.Geometry.Point3d(0, 0.1, 3)));
+            ((IGH_PersistentParam)weld.Params.Input[0]).SetPersistentData(new LineCurve(new Point3d(0, -0.1, 3), new Point3d(0, 0.1, 3)));
             weld.Params.Input[1].AddSource(plateOutput.plate);
             weld.Params.Input[2].AddSource(plateOutput.connectedMembers);
             ((IGH_PersistentParam)weld.Params.Input[3]).SetPersistentData(new GH_IdeaWeldProp(weldProperty));
@@ -181,11 +182,10 @@ x.Open Model Object <- cbp.Cut By Plane
             Assert.Equal("MatWelding [Material] (Id=0, Name=E42)", property.Params.Output[2].VolatileData.AllData(true).First().ToString());
         }
 
-        /// <summary>Adds the joint's components to the document and returns the plate and connected-member outputs.</summary>
-        private static (IGH_Param plate, IGH_Param connectedMembers) Solve(GH_Document document, string plate)
+        /// <summary>Adds the components of the joint to the document and returns the plate and connected-member outputs.</summary>
+        private static (IGH_Param plate, IGH_Param connectedMembers) Joint(GH_Document document)
         {
-            var plugin = DefinitionRunner.LoadPlugin(BaseDirectory);
-            var material = new VeltaLio.Components.OpenModelCreate.IomMaterialByName();
+            var material = new IomMaterialByName();
             var create = new IomCreatePlate();
             var point = new VeltaLio.Components.IomPointCreate();
             var shape = new IomShapeByName();
@@ -199,18 +199,20 @@ x.Open Model Object <- cbp.Cut By Plane
             ((IGH_PersistentParam)section.Params.Input[0]).SetPersistentData("CS1");
             section.Params.Input[1].AddSource(shape.Params.Output[0]);
             section.Params.Input[2].AddSource(material.Params.Output[0]);
-            foreach (var (member, name, start, end) in new[] { (column, "Column", 0.0, 3.0), (beam, "Beam", 3.0, 3.0) })
+            foreach (var (member, line, lcs, name) in new[] {
+                (column, new LineCurve(new Point3d(0, 0, 0), new Point3d(0, 0, 3)), new Vector3d(1, 0, 0), "Column"),
+                (beam, new LineCurve(new Point3d(0, 0, 3), new Point3d(5, 0, 3)), new Vector3d(0, 0, 1), "Beam") })
             {
-                ((IGH_PersistentParam)member.Params.Input[0]).SetPersistentData(new Rhino.Geometry.LineCurve(new Rhino.Geometry.Point3d(0, 0, start), new Rhino.Geometry.Point3d(name == "Beam" ? 5 : 0, 0, end)));
+                ((IGH_PersistentParam)member.Params.Input[0]).SetPersistentData(line);
                 member.Params.Input[1].AddSource(section.Params.Output[0]);
-                ((IGH_PersistentParam)member.Params.Input[2]).SetPersistentData(new Rhino.Geometry.Vector3d(name == "Beam" ? 0 : 1, 0, name == "Beam" ? 1 : 0));
+                ((IGH_PersistentParam)member.Params.Input[2]).SetPersistentData(lcs);
                 ((IGH_PersistentParam)member.Params.Input.First(x => x.Name == "Name")).SetPersistentData(name);
                 point.Params.Input[1].AddSource(member.Params.Output[0]);
             }
-            ((IGH_PersistentParam)point.Params.Input[0]).SetPersistentData(new Rhino.Geometry.Point3d(0, 0, 3));
-            ((IGH_PersistentParam)create.Params.Input[0]).SetPersistentData(new Rhino.Geometry.PolylineCurve(new[] {
-                new Rhino.Geometry.Point3d(0, -0.1, 3), new Rhino.Geometry.Point3d(0.3, -0.1, 3), new Rhino.Geometry.Point3d(0.3, 0.1, 3),
-                new Rhino.Geometry.Point3d(0, 0.1, 3), new Rhino.Geometry.Point3d(0, -0.1, 3) }));
+            ((IGH_PersistentParam)point.Params.Input[0]).SetPersistentData(new Point3d(0, 0, 3));
+            ((IGH_PersistentParam)create.Params.Input[0]).SetPersistentData(new PolylineCurve(new[] {
+                new Point3d(0, -0.1, 3), new Point3d(0.3, -0.1, 3), new Point3d(0.3, 0.1, 3),
+                new Point3d(0, 0.1, 3), new Point3d(0, -0.1, 3) }));
             create.Params.Input[4].AddSource(material.Params.Output[0]);
             ((IGH_PersistentParam)create.Params.Input[6]).SetPersistentData("EP1");
             return (create.Params.Output[0], point.Params.Output[1]);

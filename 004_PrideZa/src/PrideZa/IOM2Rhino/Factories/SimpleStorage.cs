@@ -13,13 +13,10 @@ namespace PrideZa.IOM2Rhino.Factories
     /// </summary>
     public class SimpleStorage<T> : IEnumerable<KeyValuePair<string, T>> where T : OpenModelObject
     {
-        protected readonly RhinoModel _owner;
-
         private readonly Dictionary<string, T> _items = new Dictionary<string, T>();
 
         public SimpleStorage(RhinoModel owner)
         {
-            _owner = owner;
         }
 
         /// <summary>

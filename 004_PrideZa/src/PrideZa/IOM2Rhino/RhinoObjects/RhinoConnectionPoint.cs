@@ -41,10 +41,10 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
 			SimpleStorage<RhinoBoltAssembly> boltAssemblyStorage, PinStorage pinStorage, OpenModel model, string name) : base(connectionPoint, name)
 		{
 			OriginPoint = originPoint;
-			ConnectionData data = model.Connections.FirstOrDefault(x => x.ConnectionPoint.Id == connectionPoint.Id) ?? new ConnectionData();
+			ConnectionData data = model.Connections.FirstOrDefault(x => x.ConnectionPoint?.Id == connectionPoint.Id) ?? new ConnectionData();
 			foreach (ConnectedMember connectedMember in connectionPoint.ConnectedMembers)
 			{
-				BeamData beamData = data.Beams.FirstOrDefault(x => x.Id == connectedMember.Id) ?? new BeamData() { Name = name };
+				BeamData beamData = data.Beams.FirstOrDefault(x => x.Id == connectedMember.Id) ?? new BeamData() { Id = connectedMember.Id };
 				_connectedMembers.Add(beamData.IsNegativeObject
 					? new RhinoNegativeVolumeMember(connectedMember, beamData, memberStorage, steelStorage)
 					: new RhinoConnectedMember(connectedMember, beamData, memberStorage, steelStorage));
@@ -112,14 +112,16 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
 		}
 
 		/// <summary>
-		/// Called after the connected members took the ids of the model's members: grids, welds and
-		/// cuts hold the parts themselves, so only the member store is keyed anew.
+		/// Called after the connected members took the ids of the model's members: the references
+		/// the cuts hold to the parts they join are written anew with those ids. Grids and welds
+		/// hold the parts themselves and write their references when the model is written.
 		/// </summary>
 		public void RemapCutandConnectedPartElementReferences()
 		{
-			var connectedMembers = _connectedMembers.Values.ToList();
-			_connectedMembers = new(null);
-			connectedMembers.ForEach(x => _connectedMembers.Add(x));
+			foreach (RhinoCut cut in _cutStorage.Values)
+			{
+				cut.SetIomObject();
+			}
 		}
 
 		internal override void SetIomObject()

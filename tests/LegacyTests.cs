@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using Host;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Job 30: the legacy Create Connection from IOM, Update from IOM and Get Library Items on a model made here.</summary>
+    public class LegacyTests
+    {
+        private static string BaseDirectory => AppDomain.CurrentDomain.BaseDirectory;
+
+        /// <summary>Connection point "name" of a column and a beam of the given section, made from its components.</summary>
+        private static string ConnectionPoint(string name, string section) =>
+            $"mat{name} = Material By Name (IOM)\nmat{name}.Name = \"S355\"\n"
+            + $"shape{name} = Shape By Name (IOM)\nshape{name}.Name = \"{section}\"\n"
+            + $"cs{name} = Create Cross-section (IOM)\ncs{name}.Name = \"{section}\"\ncs{name}.Shape <- shape{name}.Shape\ncs{name}.Material <- mat{name}.Material\n"
+            + $"col{name} = Create Member 1D (IOM)\ncol{name}.Line or Polyline = line(0,0,0, 0,0,3)\ncol{name}.Cross Section <- cs{name}.Cross Section\n"
+            + $"beam{name} = Create Member 1D (IOM)\nbeam{name}.Line or Polyline = line(0,0,3, 4,0,3)\nbeam{name}.Cross Section <- cs{name}.Cross Section\n"
+            + $"{name} = Create Connection Point (IOM)\n{name}.Centre Point = pt(0,0,3)\n{name}.Member1Ds <- col{name}.Member1D\n{name}.Member1Ds <- beam{name}.Member1D\n{name}.Name = \"C1\"\n";
+
+        private static string Create(string directory, bool active) =>
+            ConnectionPoint("a", "HEA200")
+            + "con = Create Connection from IOM\ncon.Open Model <- a.Connection Point\n"
+            + (directory == null ? "" : $"con.Output Directory = \"{directory}\"\n")
+            + $"con.Active = {(active ? "true" : "false")}\n";
+
+        private static string MakeFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), $"legacy-{Guid.NewGuid():N}");
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        [Fact]
+        public void CreatesProjectBesideModelListsLibrariesAndUpdatesIt()
+        {
+            string folder = MakeFolder();
+            try
+            {
+                string output = DefinitionRunner.Run(Create(folder, true) + "lib = Get Library Items\nlib.Connection <- con.Connection\n", BaseDirectory);
+                string project = Path.Combine(folder, "C1.ideaCon");
+                Assert.True(File.Exists(Path.Combine(folder, "C1.xml")));
+                Assert.True(File.Exists(project));
+                Assert.Contains("Connection {0}[0]: Connection " + project, output);
+                Assert.Contains("\"Name\": \"S355\"", output);
+                Assert.Contains("\"Name\": \"HEA200\"", output);
+                Assert.DoesNotContain("IPE300", File.ReadAllText(project));
+
+                output = DefinitionRunner.Run(Create(folder, true) + ConnectionPoint("b", "IPE300")
+                    + "up = Update from IOM\nup.Connection <- con.Connection\nup.Open Model <- b.Connection Point\nup.Active = true\n"
+                    + "lib = Get Library Items\nlib.Connection <- up.Connection\n", BaseDirectory);
+                Assert.Contains("\"Name\": \"IPE300\"", output);
+                Assert.Contains("IPE300", File.ReadAllText(project));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void InactiveWritesNothing()
+        {
+            string folder = MakeFolder();
+            try
+            {
+                string output = DefinitionRunner.Run(Create(folder, false), BaseDirectory);
+                Assert.Contains("Connection: (no data)", output);
+                Assert.Empty(Directory.GetFiles(folder));
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void NoDirectoryAndUnsavedDocumentShowsError()
+        {
+            // The component goes on with an empty directory, so its files land in the working folder.
+            string folder = MakeFolder();
+            string working = Environment.CurrentDirectory;
+            try
+            {
+                Environment.CurrentDirectory = folder;
+                string output = DefinitionRunner.Run(Create(null, true), BaseDirectory);
+                Assert.Contains("Error: No directory provided. Provide Directory string or save grasshopper file to enable default.", output);
+            }
+            finally
+            {
+                Environment.CurrentDirectory = working;
+                Directory.Delete(folder, true);
+            }
+        }
+    }
+}
