@@ -155,7 +155,7 @@ x.Open Model Object <- cbp.Cut By Plane
         public void Job8_WeldDeconstructsToItsParts()
         {
             var document = new GH_Document();
-            var plateOutput = Joint(document);
+            var plateOutput = AddJoint(document);
             var weldMaterial = new RhinoMaterialByName("E42", CountryCode.ECEN, MaterialType.Welding);
             var weldProperty = new RhinoWeld.RhinoWeldProperty(0.005, weldMaterial, WeldType.Fillet);
 
@@ -183,7 +183,7 @@ x.Open Model Object <- cbp.Cut By Plane
         }
 
         /// <summary>Adds the components of the joint to the document and returns the plate and connected-member outputs.</summary>
-        private static (IGH_Param plate, IGH_Param connectedMembers) Joint(GH_Document document)
+        private static (IGH_Param plate, IGH_Param connectedMembers) AddJoint(GH_Document document)
         {
             var material = new IomMaterialByName();
             var create = new IomCreatePlate();
