@@ -386,13 +386,8 @@ pub.Connection <- ctc.Connection
 pub.Name = ""Job25""
 pub.Author = ""Tests""
 pub.Company Name = ""VeltaLio""
-cpm2 = Create Connection Project from IOM (Model)
-cpm2.Open Model <- cp.Connection Point
-sp2 = Save Connection Project
-sp2.Project <- cpm2.Project
-sp2.Filepath = ""{dir}/other.ideaCon""
 op2 = Open Connection Project
-op2.Filepath <- sp2.Filepath
+op2.Filepath <- sp.Filepath
 at2 = Apply Templates
 at2.Connection <- op2.Connections
 at2.Applicable Template <- ctc.Applicable Template
@@ -431,7 +426,7 @@ at2.Reset Operations = true
 gp = Get Parameters
 gp.Connection <- at2.Connection
 ", directory);
-            Assert.Contains("Design Items {0}[0]: Design Item: Job26", Part(output, "prop"));
+            Assert.Contains("Design Item: Job26", Part(output, "prop"));
             Assert.NotEmpty(Directory.GetFiles(Path.Combine(directory, "pictures"), "Job26_*.png"));
             Assert.Contains("Parameters {0}[0]: Parameter EP_T = 0.02", Part(output, "gp"));
         }

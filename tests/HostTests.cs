@@ -11,7 +11,8 @@ public class HostTests
         string text = DefinitionRunner.List(AppDomain.CurrentDomain.BaseDirectory);
 
         Assert.StartsWith("PrideZa 26.0.2", text);
-        Assert.Contains("Create Load Group (IOM) | LoadGroup | IDEA StatiCa/  Open Model Create | tertiary | 7e19f9de-7e0b-42c8-8c7f-5c1e3c757ec0", text);
+        Assert.Matches(@"Create Load Group \(IOM\) \| LoadGroup \| [^/]+/  Open Model Create \| tertiary \| 7e19f9de-7e0b-42c8-8c7f-5c1e3c757ec0", text);
+        Assert.Equal(101, text.Trim().Split('\n').Length);
         Assert.DoesNotContain("Failed to create", text);
     }
 
