@@ -14,6 +14,21 @@ public class HostTests
         Assert.Matches(@"Create Load Group \(IOM\) \| LoadGroup \| [^/]+/  Open Model Create \| tertiary \| 7e19f9de-7e0b-42c8-8c7f-5c1e3c757ec0", text);
         Assert.Equal(101, text.Trim().Split('\n').Length);
         Assert.DoesNotContain("Failed to create", text);
+        Assert.NotNull(new PrideZa.Grasshopper.VeltaLioInfo().Icon);
+    }
+
+    public interface IUnregisteredClient : PrideZa.Api.Common.IApiClient { }
+
+    // The priority load registers both service-client factories: each rejects a path that is neither a URL nor a
+    // folder, and a client type with no factory is refused.
+    [Fact]
+    public async System.Threading.Tasks.Task PriorityLoadRegistersTheFactories()
+    {
+        DefinitionRunner.List(AppDomain.CurrentDomain.BaseDirectory);
+
+        await Assert.ThrowsAsync<ArgumentException>(() => IdeaConnectionApiWrapper.ApiServiceFactoryRegistry.CreateClientAsync<PrideZa.ConnectionApi.IConnectionApiClient>("no such folder"));
+        await Assert.ThrowsAsync<ArgumentException>(() => IdeaConnectionApiWrapper.ApiServiceFactoryRegistry.CreateClientAsync<PrideZa.RcsApi.IRcsApiClient>("no such folder"));
+        await Assert.ThrowsAsync<InvalidOperationException>(() => IdeaConnectionApiWrapper.ApiServiceFactoryRegistry.CreateClientAsync<IUnregisteredClient>("no such folder"));
     }
 
     // A definition is solved in wire order and every output value is printed; text names a value of an
