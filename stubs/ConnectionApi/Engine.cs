@@ -7,7 +7,9 @@
 //   grid, pin grid, weld and cut of the point's connection data becomes an "imported" operation; plate and weld thicknesses and anchor
 //   lengths become parameters "<Type><operation id>_<Property>" (validation "value > 0"). Load effects come from the results in the
 //   file (one per load case/combination, the member forces at the member end that meets the connection point); with no results there
-//   is one load effect "LE1" with zero forces. Materials, cross-sections and bolt assemblies are the model's.
+//   is one load effect "LE1" with zero forces. Materials, cross-sections and bolt assemblies are the model's; a cross-section or bolt
+//   assembly added by name takes its type and dimensions from the plug-in's catalogue files (cross_sections.csv, bolt_assemblies.csv),
+//   and a name they do not hold is refused.
 // * Update from IOM replaces the model; connections of the file are refreshed (members, imported operations and their parameters, and
 //   load effects when the file has results), template operations, templates and other load effects stay; connections not in the file
 //   are left as they are. A project file (.ideaCon) is the whole project state as JSON; opening one gives it a new project id.
@@ -19,7 +21,7 @@
 //   the connection get "_T<template id>"), with issues for unmapped members (error: their operations are skipped) and missing names
 //   (warning). Common properties are the ids of the first weld material, plate material and bolt assembly the operations use; updating
 //   them rewrites those operations. Load defaults restores the template parameters' default expressions; explode keeps the operations
-//   and parameters but drops the template; delete drops all three.
+//   (their values fixed at the current ones) but drops the parameters and the template; delete drops all three.
 // * Library: publishing stores the connection's template as a design item in the personal (Private) or company set; proposing
 //   returns the items of the searched sets with the searched number of members, the project's design code and the asked features
 //   (bolts: a bolt grid; welds: a weld; anchors: an anchor grid; clip angles: a ClipAngle operation; moment: 2+ plates; shear: at
@@ -449,12 +451,14 @@ namespace PrideZa.ConnectionApi
                 return ProjectFile.Clone((object)existing);
             var material = AllMaterials(model).FirstOrDefault(m => string.Equals(m.Name, element.MaterialName, StringComparison.OrdinalIgnoreCase))
                 ?? throw new ArgumentException($"Material '{element.MaterialName}' is not in the project.");
+            var (type, parameters) = Catalogue.Section(element.MprlName);
             var crossSection = new CrossSectionParameter
             {
                 Id = NextId(model.CrossSection),
                 Name = element.MprlName,
-                CrossSectionType = Catalogue.SectionType(element.MprlName),
+                CrossSectionType = type,
                 Material = new ReferenceElement(material),
+                Parameters = parameters,
             };
             model.CrossSection.Add(crossSection);
             return ProjectFile.Clone((object)crossSection);
@@ -801,8 +805,13 @@ namespace PrideZa.ConnectionApi
             {
                 if (explode)
                 {
-                    connection.Operations.Where(o => o.TemplateId == template.TemplateId).ToList().ForEach(o => o.TemplateId = 0);
-                    connection.Parameters.Where(p => p.TemplateId == template.TemplateId).ToList().ForEach(p => p.TemplateId = 0);
+                    foreach (var operation in connection.Operations.Where(o => o.TemplateId == template.TemplateId))
+                    {
+                        foreach (var key in operation.Properties.Keys.Where(k => !NameProperties.Contains(k) && !MemberProperties.Contains(k)).ToList())
+                            operation.Properties[key] = Number(Evaluate(connection, operation.Properties[key]));
+                        operation.TemplateId = 0;
+                    }
+                    connection.Parameters.RemoveAll(p => p.TemplateId == template.TemplateId);
                 }
                 else
                 {

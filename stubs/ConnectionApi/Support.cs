@@ -311,44 +311,54 @@ namespace PrideZa.Public
     /// </summary>
     internal static class Catalogue
     {
+        /// <summary>Rows of a catalogue file (the plug-in's cross_sections.csv or bolt_assemblies.csv), by column name.</summary>
+        private static List<Dictionary<string, string>> Rows(string file)
+        {
+            using var reader = new StreamReader(typeof(Catalogue).Assembly.GetManifestResourceStream(file));
+            string[] header = reader.ReadLine().Split(',');
+            var rows = new List<Dictionary<string, string>>();
+            for (string line; (line = reader.ReadLine()) != null;)
+                if (line.Trim().Length > 0)
+                    rows.Add(header.Zip(line.Split(','), (k, v) => (k, v)).ToDictionary(x => x.k, x => x.v));
+            return rows;
+        }
+
+        private static double Number(string text) => double.Parse(text, CultureInfo.InvariantCulture);
+
+        private static Dictionary<string, string> Row(string file, string name) =>
+            Rows(file).FirstOrDefault(r => string.Equals(r["Name"], (name ?? "").Replace(" ", ""), StringComparison.OrdinalIgnoreCase)
+                || string.Equals(r["Name"], name?.Trim(), StringComparison.OrdinalIgnoreCase))
+            ?? throw new ArgumentException($"'{name}' is not in the catalogue.");
+
         public static BoltAssembly BoltAssembly(string name)
         {
-            var match = Regex.Match(name ?? "", @"M\s*(\d+(\.\d+)?)", RegexOptions.IgnoreCase);
-            if (!match.Success)
-                throw new ArgumentException($"'{name}' is not a bolt assembly name of the form 'M<diameter> <grade>'.");
-            double d = double.Parse(match.Groups[1].Value, CultureInfo.InvariantCulture) / 1000;
+            var row = Row("bolt_assemblies.csv", name);
             return new BoltAssembly
             {
-                Name = name,
-                Diameter = d,
-                HeadDiameter = 1.5 * d,
-                DiagonalHeadDiameter = 1.5 * d / Math.Cos(Math.PI / 6),
-                HeadHeight = 0.63 * d,
-                NutThickness = 0.8 * d,
-                BoreHole = d + (d > 0.024 ? 0.003 : 0.002),
-                TensileStressArea = 0.78 * Math.PI * d * d / 4,
+                Name = row["Name"],
+                Diameter = Number(row["Diameter"]),
+                HeadDiameter = Number(row["HeadDiameter"]),
+                DiagonalHeadDiameter = Number(row["DiagonalHeadDiameter"]),
+                HeadHeight = Number(row["HeadHeight"]),
+                NutThickness = Number(row["NutThickness"]),
+                BoreHole = Number(row["BoreHole"]),
+                TensileStressArea = Number(row["TensileStressArea"]),
             };
+        }
+
+        /// <summary>A catalogue section: its type and its dimensions.</summary>
+        public static (CrossSectionType Type, List<IdeaRS.OpenModel.Parameters.ParameterDouble> Parameters) Section(string name)
+        {
+            var row = Row("cross_sections.csv", name);
+            var type = row["Type"] == "I" ? CrossSectionType.RolledI : row["Type"] == "RHS" ? CrossSectionType.RolledRectangularHollow : CrossSectionType.RolledTube;
+            return (type, row.Skip(3).Where(x => x.Value.Length > 0)
+                .Select(x => new IdeaRS.OpenModel.Parameters.ParameterDouble { Name = x.Key, Value = Number(x.Value) }).ToList());
         }
 
         public static string BoltGradeName(string boltAssemblyName)
         {
             var match = Regex.Match(boltAssemblyName ?? "", @"\b(\d+\.\d)\b");
             return match.Success ? match.Groups[1].Value : "8.8";
-        }
-
-        public static CrossSectionType SectionType(string name)
-        {
-            string upper = (name ?? "").ToUpperInvariant();
-            string[][] prefixes =
-            {
-                new[] { "IPE", "HEA", "HEB", "HEM", "UB", "UC", "W", "I" },
-                new[] { "CHS" }, new[] { "RHS", "SHS" }, new[] { "UPE", "UPN", "C", "U" }, new[] { "L" },
-            };
-            CrossSectionType[] types = { CrossSectionType.RolledI, CrossSectionType.RolledTube, CrossSectionType.RolledRectangularHollow, CrossSectionType.RolledChannel, CrossSectionType.RolledAngle };
-            for (int i = 0; i < prefixes.Length; i++)
-                if (prefixes[i].Any(p => upper.StartsWith(p)))
-                    return types[i];
-            return CrossSectionType.Unknown;
         }
 
         /// <summary>Strength in Pa from a material name.</summary>
