@@ -24,7 +24,7 @@ namespace Tests
         private static string BaseDirectory => AppDomain.CurrentDomain.BaseDirectory;
 
         /// <summary>A column and a beam meeting at (0,0,3), made connection point CP1.</summary>
-        private const string Joint = @"
+        internal const string Joint = @"
 mat = Material By Name (IOM)
 mat.Name = ""S355""
 mat.Material Type = 1
@@ -93,7 +93,7 @@ parameter W_T = EP_T / 4
             "\n" + DefinitionRunner.Run(definition.Replace("{dir}", directory), BaseDirectory, Path.Combine(directory, "def.gh"));
 
         /// <summary>The output lines of one component of the run, up to the next component.</summary>
-        private static string Part(string output, string variable)
+        internal static string Part(string output, string variable)
         {
             int start = output.IndexOf($"\n{variable} = ", StringComparison.Ordinal);
             var next = System.Text.RegularExpressions.Regex.Match(output.Substring(start + 1), @"\n\w+ = ");

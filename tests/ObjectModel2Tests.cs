@@ -24,31 +24,7 @@ namespace Tests
         private static string BaseDirectory => AppDomain.CurrentDomain.BaseDirectory;
 
         /// <summary>A column and a beam of one I-section meeting at (0,0,3), made a connection point, and a plate there.</summary>
-        private const string Joint = @"
-mat = Material By Name (IOM)
-mat.Name = ""S355""
-mat.Material Type = 1
-shape = Shape By Name (IOM)
-shape.Name = ""IPE300""
-cs = Create Cross-section (IOM)
-cs.Name = ""CS1""
-cs.Shape <- shape.Shape
-cs.Material <- mat.Material
-m1 = Create Member 1D (IOM)
-m1.Line or Polyline = line(0,0,0, 0,0,3)
-m1.Cross Section <- cs.Cross Section
-m1.LCS Vector = vec(1,0,0)
-m1.Name = ""Column""
-m2 = Create Member 1D (IOM)
-m2.Line or Polyline = line(0,0,3, 5,0,3)
-m2.Cross Section <- cs.Cross Section
-m2.LCS Vector = vec(0,0,1)
-m2.Name = ""Beam""
-cp = Create Connection Point (IOM)
-cp.Centre Point = pt(0,0,3)
-cp.Member1Ds <- m1.Member1D
-cp.Member1Ds <- m2.Member1D
-cp.Name = ""CP1""
+        private const string Joint = ConnectionTests.Joint + @"
 pl = Create Plate (IOM)
 pl.Perimeter = polyline(0,-0.1,3, 0.3,-0.1,3, 0.3,0.1,3, 0,0.1,3, 0,-0.1,3)
 pl.Thickness = 0.02
@@ -59,13 +35,7 @@ pl.Name = ""EP1""
 
         private static string Run(string definition) => DefinitionRunner.Run(Joint + definition, BaseDirectory);
 
-        /// <summary>The output lines of one component of the run, up to the next component.</summary>
-        private static string Part(string output, string variable)
-        {
-            int start = output.IndexOf($"\n{variable} = ", StringComparison.Ordinal);
-            var next = System.Text.RegularExpressions.Regex.Match(output.Substring(start + 1), @"\n\w+ = ");
-            return next.Success ? output.Substring(start, next.Index + 1) : output.Substring(start);
-        }
+        private static string Part(string output, string variable) => ConnectionTests.Part(output, variable);
 
         [Fact]
         public void Job5_ConnectionPointDeconstructsToItsMembers()

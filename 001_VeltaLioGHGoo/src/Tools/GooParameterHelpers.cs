@@ -29,6 +29,16 @@ namespace VeltaLio.GHGoo.Tools
         }
 
         /// <summary>
+        /// A model of its own holding the connection point and what it refers to.
+        /// </summary>
+        private static OpenModel ModelOf(GH_IdeaConnectionPoint connectionPoint)
+        {
+            var rhinoModel = new RhinoModel(new OriginSettings());
+            rhinoModel.GetConnectionPoint(connectionPoint.Value);
+            return rhinoModel.Model;
+        }
+
+        /// <summary>
         /// Writes one IOM container XML file into directory: the model of modelGoo (a GH_IdeaModel,
         /// or a GH_IdeaConnectionPoint put into a model of its own) and the results of resultGoo
         /// when it is a GH_IdeaModelResult. The file is named after the component's document and
@@ -44,9 +54,7 @@ namespace VeltaLio.GHGoo.Tools
             }
             else if (modelGoo is GH_IdeaConnectionPoint ghConnectionPoint)
             {
-                var rhinoModel = new RhinoModel(new OriginSettings());
-                rhinoModel.GetConnectionPoint(ghConnectionPoint.Value);
-                model = rhinoModel.Model;
+                model = ModelOf(ghConnectionPoint);
                 connectionPointName = ghConnectionPoint.Name;
             }
             else
@@ -88,9 +96,7 @@ namespace VeltaLio.GHGoo.Tools
             }
             else if (model is GH_IdeaConnectionPoint ghConnectionPoint)
             {
-                var rhinoModel = new RhinoModel(new OriginSettings());
-                rhinoModel.GetConnectionPoint(ghConnectionPoint.Value);
-                openModel = rhinoModel.Model;
+                openModel = ModelOf(ghConnectionPoint);
                 name = ghConnectionPoint.Value.Name;
             }
             else
