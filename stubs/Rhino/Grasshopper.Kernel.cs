@@ -339,7 +339,7 @@ namespace Grasshopper.Kernel
                 int itemCount = Math.Max(1, nonTree.Where(i => Params.Input[i].Access == GH_ParamAccess.item).Select(i => branches[i].Count).DefaultIfEmpty(0).Max());
                 for (int item = 0; item < itemCount; item++)
                 {
-                    var access = new GH_DataAccess(this, inputs, branches, item, iteration++, target);
+                    var access = new GH_DataAccess(this, inputs, branches, item, iteration++, target, itemCount > 1 ? target.AppendElement(item) : target);
                     try
                     {
                         SolveInstance(access);
@@ -437,7 +437,10 @@ namespace Grasshopper.Kernel
         }
     }
 
-    /// <summary>The data access of one SolveInstance call: one item (or branch) of each input, the outputs' target path.</summary>
+    /// <summary>
+    /// The data access of one SolveInstance call: one item (or branch) of each input, the outputs' target path. When a
+    /// branch is solved more than once, each iteration's lists go to a branch of their own, {p;i}.
+    /// </summary>
     internal class GH_DataAccess : IGH_DataAccess
     {
         private readonly GH_Component component;
@@ -445,9 +448,11 @@ namespace Grasshopper.Kernel
         private readonly List<List<IGH_Goo>> branches;
         private readonly int item;
         private readonly GH_Path target;
+        private readonly GH_Path listTarget;
 
-        internal GH_DataAccess(GH_Component component, List<IGH_OwnedParam> inputs, List<List<IGH_Goo>> branches, int item, int iteration, GH_Path target)
+        internal GH_DataAccess(GH_Component component, List<IGH_OwnedParam> inputs, List<List<IGH_Goo>> branches, int item, int iteration, GH_Path target, GH_Path listTarget)
         {
+            this.listTarget = listTarget;
             this.component = component;
             this.inputs = inputs;
             this.branches = branches;
@@ -551,10 +556,10 @@ namespace Grasshopper.Kernel
             var output = Output(paramIndex);
             if (output == null || data == null)
                 return false;
-            output.CollectedData.EnsurePath(target);
+            output.CollectedData.EnsurePath(listTarget);
             bool ok = true;
             foreach (var value in data)
-                output.AppendVolatile(target, value, e => { ok = false; component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, e); });
+                output.AppendVolatile(listTarget, value, e => { ok = false; component.AddRuntimeMessage(GH_RuntimeMessageLevel.Error, e); });
             return ok;
         }
 
@@ -575,7 +580,7 @@ namespace Grasshopper.Kernel
             return ok;
         }
 
-        public GH_Path ParameterTargetPath(int paramIndex) => new GH_Path(target);
+        public GH_Path ParameterTargetPath(int paramIndex) => new GH_Path((Output(paramIndex) as IGH_Param)?.Access == GH_ParamAccess.list ? listTarget : target);
     }
 
     /// <summary>Grasshopper's casting between goo and values.</summary>

@@ -8,8 +8,9 @@ namespace VeltaLio.Components.ApiCommon
     /// <summary>
     /// A component whose work runs in the background. A solution reads the inputs into a fresh
     /// worker per iteration and starts the work; when all of it is done the component expires
-    /// itself, and the solution that follows writes each worker's outputs instead of starting
-    /// again. A failure becomes an error message on the component.
+    /// itself, and the solution that follows writes each worker's outputs (and the messages raised
+    /// while the inputs were read) instead of starting again, unless the inputs have changed since.
+    /// A failure becomes an error message on the component.
     /// </summary>
     public abstract class AsyncComponent : GH_Component
     {
@@ -27,6 +28,11 @@ namespace VeltaLio.Components.ApiCommon
         /// True for the solution that writes the finished runs' outputs.
         /// </summary>
         private bool setData;
+        /// <summary>
+        /// The input values the runs were started with, and the messages raised while reading them.
+        /// </summary>
+        private List<object> startedInputs = new List<object>();
+        private List<(GH_RuntimeMessageLevel Level, string Text)> readMessages = new List<(GH_RuntimeMessageLevel, string)>();
 
         protected AsyncComponent(string name, string nickname, string description, string category, string subCategory)
             : base(name, nickname, description, category, subCategory)
@@ -48,8 +54,12 @@ namespace VeltaLio.Components.ApiCommon
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
+            if (setData && DA.Iteration == 0 && !InputValues().SequenceEqual(startedInputs))
+                setData = false;
             if (setData)
             {
+                if (DA.Iteration == 0)
+                    readMessages.ForEach(m => AddRuntimeMessage(m.Level, m.Text));
                 if (DA.Iteration >= runs.Count)
                     return;
                 var done = runs[DA.Iteration];
@@ -62,6 +72,7 @@ namespace VeltaLio.Components.ApiCommon
             if (DA.Iteration == 0)
             {
                 runs = new List<Run>();
+                startedInputs = InputValues();
                 RunWorkers(runs);
             }
 
@@ -79,8 +90,14 @@ namespace VeltaLio.Components.ApiCommon
 
         protected override void AfterSolveInstance()
         {
+            if (!setData)
+                readMessages = Enum.GetValues(typeof(GH_RuntimeMessageLevel)).Cast<GH_RuntimeMessageLevel>()
+                    .SelectMany(level => RuntimeMessages(level).Select(text => (level, text))).ToList();
             setData = false;
         }
+
+        private List<object> InputValues() =>
+            Params.Input.SelectMany(p => p.VolatileData.AllData(false)).Select(goo => goo?.ScriptVariable()).ToList();
 
         /// <summary>
         /// Runs the workers one after another in the background once the solution that collects
