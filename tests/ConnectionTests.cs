@@ -505,6 +505,33 @@ rep.Filepath = [""{dir}/a.pdf"", ""{dir}/b.pdf""]
             Assert.True(File.Exists(Path.Combine(directory, "b.pdf")));
         }
 
+        /// <summary>
+        /// Finished runs waiting for their writing solution are started again when the input changed meanwhile;
+        /// the messages raised while reading the inputs stay after the outputs are written.
+        /// </summary>
+        [Fact]
+        public void AsyncComponentAnswersAChangedInputAndKeepsItsReadingMessages()
+        {
+            string directory = NewDirectory();
+            Run(Project + "sp.Filepath = \"{dir}/one.ideaCon\"", directory);
+            Run(Project.Replace("CP1", "CP2") + "sp.Filepath = \"{dir}/two.ideaCon\"", directory);
+            var document = new GH_Document { FilePath = Path.Combine(directory, "code.gh") };
+            var path = new Grasshopper.Kernel.Parameters.Param_String();
+            path.SetPersistentData(Path.Combine(directory, "one.ideaCon"));
+            document.AddObject(path, false);
+            var open = Add(document, new OpenProject(), path);
+            var mapping = Add(document, new GetTemplateMapping(), "not a connection", "no template");
+            document.NewSolution(false);
+            Assert.Equal("Connection CP1 (1)", Output(open, 1).Single().ToString());
+
+            path.SetPersistentData(Path.Combine(directory, "two.ideaCon"));
+            typeof(VeltaLio.Components.ApiCommon.AsyncComponent).GetField("setData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(open, true);
+            path.ExpireSolution(true);
+
+            Assert.Equal("Connection CP2 (1)", Output(open, 1).Single().ToString());
+            Assert.Contains("Data conversion failed from Text to GH_ConConnection", mapping.RuntimeMessages(GH_RuntimeMessageLevel.Error));
+        }
+
         /// <summary>An input a worker cannot read gives an error message, and the other outputs are still written.</summary>
         [Fact]
         public void UnreadableInputGivesAnErrorMessage()

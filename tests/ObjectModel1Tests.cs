@@ -53,6 +53,18 @@ namespace Tests
             Assert.Single(Lines(output, "Outlines"));
         }
 
+        /// <summary>Each iteration's list outputs go to a branch of their own, {p;i}; item outputs stay in {p}.</summary>
+        [Fact]
+        public void ListsOfEachIterationStayApart()
+        {
+            string output = Run(Section.Replace("s.Name = \"IPE 300\"", "s.Name = [\"IPE300\", \"HEA200\"]").Replace("cs.Name = \"CS1\"", "cs.Name = [\"CS1\", \"CS2\"]") +
+                "d = Deconstruct Cross-section (IOM)\nd.Cross Section <- cs.Cross Section\n");
+
+            Assert.Equal(new[] { "Shape Name {0}[0]: IPE300", "Shape Name {0}[1]: HEA200" }, Lines(output, "Shape Name"));
+            Assert.Equal(new[] { "Param Values {0;0}[0]: 0.3", "Param Values {0;1}[0]: 0.19" }, Lines(output, "Param Values").Where(l => l.Contains("[0]")));
+            Assert.Equal(8, Lines(output, "Param Keys").Count);
+        }
+
         [Fact]
         public void ComposedSectionPlacesHollowComponentBesideTheI()
         {
