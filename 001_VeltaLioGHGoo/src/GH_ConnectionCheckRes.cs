@@ -8,6 +8,7 @@ using Rhino.Geometry;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Geometry;
 using GH_IO.Serialization;
+using VeltaLio.GHGoo.Interfaces;
 using IdeaRS.OpenModel.Geometry2D;
 
 namespace VeltaLio.GHGoo

@@ -1,5 +1,6 @@
 using Grasshopper.Kernel.Types;
 using PrideZa.IOM2Rhino.RhinoObjects;
+using VeltaLio.GHGoo.Tools;
 
 namespace VeltaLio.GHGoo
 {

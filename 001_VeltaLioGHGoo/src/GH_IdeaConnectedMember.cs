@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
+using VeltaLio.GHGoo.Tools;
 using Rhino.Geometry;
 using IdeaRS.OpenModel.Connection;
 using Grasshopper.Kernel.Geometry;

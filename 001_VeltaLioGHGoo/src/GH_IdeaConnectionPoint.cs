@@ -2,12 +2,14 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Types;
 using GH_IO.Serialization;
 using IdeaRS.OpenModel.Connection;
+using PrideZa.IOM2Rhino.OpenModelRS;
 using PrideZa.IOM2Rhino.RhinoObjects;
 
 using VeltaLio.GHGoo.Interfaces;
 
 using Rhino.Display;
 using Rhino.Geometry;
+using PrideZa.IOM2Rhino;
 
 namespace VeltaLio.GHGoo
 {

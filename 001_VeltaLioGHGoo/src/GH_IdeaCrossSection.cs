@@ -9,6 +9,8 @@ using GH_IO.Serialization;
 using IdeaRS.OpenModel.CrossSection;
 
 
+using PrideZa.IOM2Rhino.OpenModelRS;
+using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo.Interfaces;
 
 namespace VeltaLio.GHGoo

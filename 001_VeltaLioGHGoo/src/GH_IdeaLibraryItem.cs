@@ -8,6 +8,7 @@ using IdeaRS.OpenModel.CrossSection;
 using PrideZa.Plugin;
 
 
+using VeltaLio.GHGoo.Interfaces;
 using Newtonsoft.Json;
 
 namespace VeltaLio.GHGoo

@@ -7,6 +7,7 @@ using GH_IO.Serialization;
 
 using IdeaRS.OpenModel.CrossSection;
 
+using PrideZa.IOM2Rhino.OpenModelRS;
 using PrideZa.IOM2Rhino.RhinoObjects;
 
 using VeltaLio.GHGoo.Interfaces;

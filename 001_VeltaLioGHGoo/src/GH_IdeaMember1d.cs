@@ -7,6 +7,8 @@ using GH_IO.Serialization;
 using IdeaRS.OpenModel;
 using IdeaRS.OpenModel.Model;
 
+using PrideZa.IOM2Rhino;
+using PrideZa.IOM2Rhino.OpenModelRS;
 using PrideZa.IOM2Rhino.RhinoObjects;
 
 using VeltaLio.GHGoo.Interfaces;

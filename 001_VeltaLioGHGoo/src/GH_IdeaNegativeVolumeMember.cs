@@ -4,6 +4,7 @@ using System;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo.Interfaces;
 using PrideZa.IOM2Rhino.Interfaces;
+using PrideZa.IOM2Rhino;
 using IdeaRS.OpenModel.Result;
 
 namespace VeltaLio.GHGoo

@@ -1,3 +1,4 @@
+using PrideZa.IOM2Rhino.Interfaces;
 using GH_IO.Serialization;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;

@@ -1,8 +1,10 @@
+using PrideZa.IOM2Rhino.Interfaces;
 using GH_IO.Serialization;
 using Grasshopper.Kernel.Data;
 using Grasshopper.Kernel.Types;
 using System;
 using PrideZa.IOM2Rhino.RhinoObjects;
+using PrideZa.IOM2Rhino;
 
 namespace VeltaLio.GHGoo
 {

@@ -2,6 +2,7 @@ using GH_IO.Serialization;
 using Grasshopper.Kernel;
 using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Types;
+using PrideZa.IOM2Rhino;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo.Interfaces;
 using Rhino;

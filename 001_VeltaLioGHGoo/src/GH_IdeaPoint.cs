@@ -3,6 +3,7 @@ using Grasshopper.Kernel;
 using Grasshopper.Kernel.Geometry;
 using Grasshopper.Kernel.Types;
 using IdeaRS.OpenModel.Model;
+using PrideZa.IOM2Rhino;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo.Interfaces;
 using Rhino.Display;

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using VeltaLio.GHGoo;
 using VeltaLio.GHGoo.Tools;
+using PrideZa.Grasshopper;
 using IdeaRS.OpenModel.Model;
 using Grasshopper.Kernel.Types;
 using IdeaRS.OpenModel.Connection;

@@ -1,6 +1,7 @@
 using Grasshopper.Kernel;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo;
+using PrideZa.IOM2Rhino;
 using IdeaRS.OpenModel.Loading;
 using System;
 using System.Collections.Generic;

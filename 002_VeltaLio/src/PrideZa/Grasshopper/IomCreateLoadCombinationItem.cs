@@ -2,6 +2,7 @@ using Grasshopper.Kernel;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo;
 using VeltaLio.GHGoo.Interfaces;
+using PrideZa.IOM2Rhino;
 using IdeaRS.OpenModel.Loading;
 using System;
 using System.Drawing;

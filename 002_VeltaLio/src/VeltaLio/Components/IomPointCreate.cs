@@ -1,4 +1,6 @@
 using Grasshopper.Kernel;
+using PrideZa.IOM2Rhino.GHGoo.ConnectionModels;
+using PrideZa.IOM2Rhino.GHGoo;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo;
 using System.Collections.Generic;

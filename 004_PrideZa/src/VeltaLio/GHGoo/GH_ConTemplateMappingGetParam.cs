@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using Grasshopper.Kernel.Types;
 using PrideZa.Api.Connection.Model;
+using VeltaLio.GHGoo.Tools;
 
 namespace VeltaLio.GHGoo
 {

@@ -4,6 +4,7 @@ using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo.Interfaces;
+using PrideZa.IOM2Rhino.Interfaces;
 using GH_IO.Serialization;
 using IdeaRS.OpenModel.Model;
 using System.Collections.Generic;

@@ -1,6 +1,7 @@
 using Grasshopper;
 using Grasshopper.Kernel;
 using VeltaLio.Components.ApiCommon;
+using VeltaLio.GHGoo;
 using System;
 using System.Collections.Generic;
 using System.Linq;

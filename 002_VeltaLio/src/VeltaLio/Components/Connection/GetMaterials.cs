@@ -1,5 +1,6 @@
 using Grasshopper.Kernel;
 using VeltaLio.Components.ApiCommon;
+using VeltaLio.GHGoo;
 using System;
 
 namespace VeltaLio.Components.Connection

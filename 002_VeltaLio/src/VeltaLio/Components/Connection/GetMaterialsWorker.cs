@@ -3,6 +3,7 @@ using Grasshopper.Kernel.Types;
 using IdeaRS.OpenModel.Material;
 using PrideZa.ConnectionApi;
 using PrideZa.IOM2Rhino;
+using PrideZa.IOM2Rhino.RhinoObjects;
 using PrideZa.IOM2Rhino.RhinoObjects.Enums;
 using PrideZa.Plugin;
 using PrideZa.PluginLogger;

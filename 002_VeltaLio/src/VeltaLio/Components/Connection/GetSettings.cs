@@ -2,9 +2,11 @@ using Grasshopper.Kernel;
 using Newtonsoft.Json;
 using PrideZa.Plugin;
 using VeltaLio.Components.ApiCommon;
+using VeltaLio.GHGoo;
 using System;
 using PrideZa.ConnectionApi;
 using System.Linq;
+using PrideZa.Grasshopper;
 using Grasshopper.Kernel.Data;
 using PrideZa.PluginLogger;
 

@@ -11,6 +11,7 @@ using PrideZa.PluginLogger;
 using PrideZa.IOM2Rhino.GHGoo.ConnectionModels;
 
 using PrideZa.Api.Connection.Model;
+using VeltaLio.GHGoo.Tools;
 
 namespace VeltaLio.Components.Connection
 {

@@ -5,6 +5,7 @@ using PrideZa.Api.Connection.Model;
 using PrideZa.ConnectionApi;
 using PrideZa.ConnectionApi.Model;
 using PrideZa.Grasshopper;
+using PrideZa.IOM2Rhino;
 using PrideZa.Plugin;
 using VeltaLio.Components.ApiCommon;
 using VeltaLio.GHGoo;

@@ -1,6 +1,7 @@
 using Grasshopper.Kernel;
 using IdeaRS.OpenModel.Model;
 using PrideZa.IOM2Rhino;
+using PrideZa.IOM2Rhino.OpenModelRS;
 using VeltaLio.GHGoo;
 using VeltaLio.Properties;
 using System;
@@ -10,6 +11,7 @@ using IdeaRS.OpenModel;
 using IdeaRS.OpenModel.Connection;
 using IdeaRS.OpenModel.Geometry3D;
 using IdeaRS.OpenModel.Loading;
+using PrideZa.IOM2Rhino.RhinoObjects;
 using PrideZa.IOM2Rhino.RhinoObjects.RCS;
 
 namespace VeltaLio.Components.OpenModel

@@ -8,6 +8,9 @@ using IdeaRS.OpenModel.Geometry3D;
 using IdeaRS.OpenModel.Loading;
 using IdeaRS.OpenModel.Model;
 using PrideZa.IOM2Rhino;
+using PrideZa.IOM2Rhino.OpenModelRS;
+using PrideZa.IOM2Rhino.RhinoObjects;
+using PrideZa.IOM2Rhino.RhinoObjects.RCS;
 using VeltaLio.GHGoo;
 
 namespace VeltaLio.Components.OpenModel

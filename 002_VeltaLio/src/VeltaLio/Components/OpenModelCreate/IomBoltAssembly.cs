@@ -4,6 +4,7 @@ using Grasshopper.Kernel;
 using PrideZa.Grasshopper;
 using PrideZa.IOM2Rhino;
 using PrideZa.IOM2Rhino.Libraries;
+using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo;
 using VeltaLio.Properties;
 using Rhino.Runtime;

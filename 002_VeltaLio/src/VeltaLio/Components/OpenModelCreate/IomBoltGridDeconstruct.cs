@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using PrideZa.IOM2Rhino.Interfaces;
+using PrideZa.IOM2Rhino;
 using Rhino;
 
 namespace VeltaLio.Components.OpenModelCreate

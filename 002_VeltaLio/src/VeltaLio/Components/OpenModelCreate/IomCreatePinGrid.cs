@@ -108,7 +108,7 @@ namespace VeltaLio.Components.OpenModelCreate
             string name = "";
             DA.GetData(6,ref name);
 
-            // The connection-point slot is passed null; the plate, when given, goes in through the
+            // The connected-part slot is passed null; the plate, when given, goes in through the
             // list of connected parts instead.
             RhinoPinGrid rhinoPinGrid = new(connectionPoint: null, plane, isReplaceable, ghPin.Value, positions, connectedParts, name, pinLength);
             DA.SetData(0, new GH_IdeaPinGrid(rhinoPinGrid));

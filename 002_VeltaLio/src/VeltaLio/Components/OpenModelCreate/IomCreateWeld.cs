@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using IdeaRS.OpenModel;
 using PrideZa.IOM2Rhino.Interfaces;
+using PrideZa.IOM2Rhino;
 
 namespace VeltaLio.Components.OpenModelCreate
 {

@@ -4,6 +4,7 @@ using Rhino.Geometry;
 using System;
 using System.Drawing;
 using PrideZa.IOM2Rhino.Factories;
+using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo;
 using GrasshopperExtensions = PrideZa.Grasshopper.GrasshopperExtensions;
 

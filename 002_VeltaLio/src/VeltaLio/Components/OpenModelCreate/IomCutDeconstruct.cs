@@ -3,9 +3,11 @@ using Grasshopper.Kernel.Exceptions;
 using Grasshopper.Kernel.Types;
 using Rhino.Geometry;
 using VeltaLio.GHGoo;
+using VeltaLio.GHGoo.Interfaces;
 using System;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using PrideZa.IOM2Rhino.Interfaces;
+using PrideZa.IOM2Rhino;
 
 namespace VeltaLio.Components.OpenModelCreate
 {

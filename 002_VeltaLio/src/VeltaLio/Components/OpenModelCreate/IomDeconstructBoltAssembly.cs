@@ -4,6 +4,7 @@ using System;
 using System.Drawing;
 using PrideZa.Grasshopper;
 using PrideZa.IOM2Rhino;
+using PrideZa.IOM2Rhino.RhinoObjects;
 using VeltaLio.GHGoo;
 using GrasshopperExtensions = PrideZa.Grasshopper.GrasshopperExtensions;
 

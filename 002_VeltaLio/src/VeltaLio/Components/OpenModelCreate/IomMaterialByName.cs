@@ -4,6 +4,7 @@ using System.Drawing;
 using IdeaRS.OpenModel;
 using PrideZa.Grasshopper;
 using PrideZa.IOM2Rhino;
+using PrideZa.IOM2Rhino.RhinoObjects;
 using PrideZa.IOM2Rhino.RhinoObjects.Enums;
 using VeltaLio.GHGoo;
 using GrasshopperExtensions = PrideZa.Grasshopper.GrasshopperExtensions;

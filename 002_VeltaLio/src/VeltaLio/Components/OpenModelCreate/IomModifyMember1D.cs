@@ -1,4 +1,5 @@
 using Grasshopper.Kernel;
+using PrideZa.IOM2Rhino.OpenModelRS;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using PrideZa.Public;
 using VeltaLio.GHGoo;

@@ -1,7 +1,10 @@
 using System;
 using GH_IO.Serialization;
 using Grasshopper.Kernel;
+using PrideZa.Grasshopper;
+using PrideZa.IOM2Rhino;
 using PrideZa.IOM2Rhino.RhinoObjects;
+using PrideZa.IOM2Rhino.RhinoObjects.Enums;
 using VeltaLio.GHGoo;
 using VeltaLio.Properties;
 using Rhino.Runtime;

@@ -1,6 +1,7 @@
 using IdeaRS.OpenModel.Connection;
 using PrideZa.IOM2Rhino.OpenModelRS;
 using System;
+using static PrideZa.IOM2Rhino.Convert;
 
 namespace PrideZa.IOM2Rhino.RhinoObjects;
 

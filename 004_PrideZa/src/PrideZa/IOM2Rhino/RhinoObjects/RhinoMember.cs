@@ -3,6 +3,7 @@ using Rhino;
 using Rhino.Geometry;
 using PrideZa.IOM2Rhino.OpenModelRS;
 using IdeaRS.OpenModel.Geometry3D;
+using PrideZa.IOM2Rhino.Interfaces;
 using IdeaRS.OpenModel.Connection;
 using System.Drawing;
 namespace PrideZa.IOM2Rhino.RhinoObjects

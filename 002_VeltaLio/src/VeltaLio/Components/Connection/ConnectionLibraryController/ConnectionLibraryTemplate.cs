@@ -4,6 +4,7 @@ using PrideZa.Api.Connection.Model;
 using PrideZa.ConnectionApi;
 using PrideZa.ConnectionApi.Api;
 using PrideZa.ConnectionApi.Tool;
+using PrideZa.Grasshopper;
 using PrideZa.IOM2Rhino.GHGoo.ConnectionModels;
 using PrideZa.Plugin;
 using PrideZa.PluginLogger;

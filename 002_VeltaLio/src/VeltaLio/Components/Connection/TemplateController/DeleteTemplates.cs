@@ -9,6 +9,7 @@ using VeltaLio.GHGoo;
 using PrideZa.ConnectionApi;
 using ConnectionApi = PrideZa.ConnectionApi;
 using PrideZa.PluginLogger;
+using PrideZa.IOM2Rhino.GHGoo.ConnectionModels;
 using PrideZa.Plugin;
 using PrideZa.ConnectionApi.Api;
 
