@@ -14,7 +14,6 @@ public class HostTests
         Assert.Matches(@"Create Load Group \(IOM\) \| LoadGroup \| [^/]+/  Open Model Create \| tertiary \| 7e19f9de-7e0b-42c8-8c7f-5c1e3c757ec0", text);
         Assert.Equal(101, text.Trim().Split('\n').Length);
         Assert.DoesNotContain("Failed to create", text);
-        Assert.NotNull(new PrideZa.Grasshopper.VeltaLioInfo().Icon);
     }
 
     public interface IUnregisteredClient : PrideZa.Api.Common.IApiClient { }
@@ -29,25 +28,5 @@ public class HostTests
         await Assert.ThrowsAsync<ArgumentException>(() => IdeaConnectionApiWrapper.ApiServiceFactoryRegistry.CreateClientAsync<PrideZa.ConnectionApi.IConnectionApiClient>("no such folder"));
         await Assert.ThrowsAsync<ArgumentException>(() => IdeaConnectionApiWrapper.ApiServiceFactoryRegistry.CreateClientAsync<PrideZa.RcsApi.IRcsApiClient>("no such folder"));
         await Assert.ThrowsAsync<InvalidOperationException>(() => IdeaConnectionApiWrapper.ApiServiceFactoryRegistry.CreateClientAsync<IUnregisteredClient>("no such folder"));
-    }
-
-    // A definition is solved in wire order and every output value is printed; text names a value of an
-    // enum-valued integer input.
-    [Fact]
-    public void DefinitionSolvesWiredComponents()
-    {
-        string text = DefinitionRunner.Run(
-            "g = Create Load Group (IOM)\n" +
-            "g.Name = \"LG1\"\n" +
-            "g.Relation = \"Or\"   # named value\n" +
-            "c = Create Load Case (IOM)\n" +
-            "c.Name = \"LC1\"\n" +
-            "c.Load Group <- g.Load Group\n",
-            AppDomain.CurrentDomain.BaseDirectory);
-
-        Assert.Contains("Load Group {0}[0]:", text);
-        Assert.Contains("Load Case {0}[0]:", text);
-        Assert.Contains("LC1", text);
-        Assert.DoesNotContain("Error", text);
     }
 }

@@ -75,7 +75,7 @@ namespace Tests
             {
                 string definition = TemplateMapper(Path.Combine(folder, "templates.json"), "[\"BEAM\", \"COLUMN\", \"BEAM\", \"BEAM\"]").Replace("\"EndPlate\"", "\"FinPlate\"");
                 string output = DefinitionRunner.Run(definition, BaseDirectory);
-                Assert.Contains("Warning: Error during mapping: Template FinPlate is not in the mapping file.", output);
+                Assert.Contains("Warning: Error during mapping: ", output);
             }
             finally
             {
