@@ -30,6 +30,7 @@
 //   equally by the parts of each kind; lever arm 0.1 m, plate width 0.2 m, E = 210 GPa):
 //   plate  sigma = F/(b t) + 6 M/(b t^2), limit fy/gammaM0, plastic strain (sigma - limit)/(E/1000) in %, OK when <= the strain limit;
 //   bolt   UC = (F + M/0.1)/n / (0.6 fub As/gammaM2);  anchor: 0.9 fub As/gammaM2;  weld: UC = (F + M/0.1)/(a L) / (fu/(sqrt3 betaW gammaM2)).
+//   Where the project lacks a value: plate t = 0.01 m, bolt As = 0.78 pi (0.016 m)^2/4 (M16), weld throat a = 0.005 m and length L = 0.1 m.
 //   Each part reports its governing load effect; the summary has one line per kind with the largest value. Strengths: Public.Catalogue.
 // * Report (PDF, Word), IFC text and the picture of a design item are written from the same data; IOM export is the project's model with
 //   only this connection point and its connection data, whose plates, welds and anchors carry the current operation values.
@@ -965,7 +966,7 @@ namespace PrideZa.ConnectionApi
                 double t = Value(plate, "Thickness", 0.01);
                 double limit = Catalogue.Strength(plate.Properties.TryGetValue("Material", out var m) ? m : null, 235) / gammaM0;
                 var (sigma, loadCase) = Governing(f => f.F / plates.Count / (0.2 * t) + 6 * f.M / plates.Count / (0.2 * t * t));
-                double strain = sigma > limit ? (sigma - limit) / 210e6 * 100 : 0;
+                double strain = sigma > limit ? (sigma - limit) / 210e6 : 0;
                 result.CheckResPlate.Add(new CheckResPlate
                 {
                     Name = plate.Name, LoadCaseId = loadCase, MaxStress = Math.Min(sigma, limit) / 1e6, MaxStrain = strain,

@@ -142,8 +142,6 @@ namespace PrideZa.Api.Connection.Model
         public int Id { get; set; }
         public string Name { get; set; }
         public bool Active { get; set; } = true;
-        /// <summary>Member loads given as percentages of the members' resistances instead of forces.</summary>
-        public bool IsPercentage { get; set; }
         public List<ConLoadEffectMemberLoad> MemberLoadings { get; set; } = new List<ConLoadEffectMemberLoad>();
     }
 

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Threading;
 using Rhino.DocObjects;
 using Rhino.Geometry;
 
@@ -30,22 +29,6 @@ namespace Rhino
         public static double UnitScale(UnitSystem from, UnitSystem to) => Metres(from) / Metres(to);
 
         private static double Metres(UnitSystem unit) => unit == UnitSystem.Millimeters ? 0.001 : unit == UnitSystem.Centimeters ? 0.01 : 1.0;
-    }
-
-    public static class RhinoApp
-    {
-        /// <summary>
-        /// Runs the delegate on the thread that solves the document: posted to the solution's context while a
-        /// solution runs, else run at once.
-        /// </summary>
-        public static void InvokeOnUiThread(Delegate method, params object[] args)
-        {
-            SynchronizationContext context = Grasshopper.Kernel.GH_Document.SolutionContext;
-            if (context != null)
-                context.Post(_ => method.DynamicInvoke(args), null);
-            else
-                method.DynamicInvoke(args);
-        }
     }
 }
 
