@@ -689,9 +689,6 @@ namespace Grasshopper.Kernel
         private readonly HashSet<GH_DocumentObject> expired = new HashSet<GH_DocumentObject>();
         private SolutionContext context;
 
-        /// <summary>The context of the solution running now (any document), or null.</summary>
-        internal static SolutionContext SolutionContext { get; private set; }
-
         public string FilePath { get; set; }
 
         public bool AddObject(GH_DocumentObject docObject, bool update)
@@ -731,7 +728,6 @@ namespace Grasshopper.Kernel
             }
             var previous = SynchronizationContext.Current;
             context = new SolutionContext();
-            SolutionContext = context;
             SynchronizationContext.SetSynchronizationContext(context);
             try
             {
@@ -764,7 +760,6 @@ namespace Grasshopper.Kernel
             finally
             {
                 SynchronizationContext.SetSynchronizationContext(previous);
-                SolutionContext = null;
                 context = null;
             }
         }
