@@ -41,8 +41,8 @@ namespace VeltaLio.GHGoo.Tools
         /// <summary>
         /// Writes one IOM container XML file into directory: the model of modelGoo (a GH_IdeaModel,
         /// or a GH_IdeaConnectionPoint put into a model of its own) and the results of resultGoo
-        /// when it is a GH_IdeaModelResult. The file is named after the component's document and
-        /// the tag. Returns the path of the file.
+        /// when it is a GH_IdeaModelResult. The file is named after the component's document, the
+        /// connection point, the tag and a new id, so each call writes its own. Returns its path.
         /// </summary>
         public static string SaveContainerToDisk(IGH_Goo modelGoo, IGH_Goo resultGoo, string directory, string tag, GH_Component component)
         {
@@ -69,7 +69,7 @@ namespace VeltaLio.GHGoo.Tools
             };
 
             string documentName = Path.GetFileNameWithoutExtension(component.OnPingDocument()?.FilePath);
-            string path = Path.Combine(directory, ConstructProjectFileName(documentName, connectionPointName, tag, ".xml", "IOM"));
+            string path = Path.Combine(directory, ConstructProjectFileName(documentName, connectionPointName, tag, ".xml", $"IOM_{Guid.NewGuid():N}"));
             container.SaveToXmlFile(path);
             return path;
         }
