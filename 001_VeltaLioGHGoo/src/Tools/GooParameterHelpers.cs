@@ -111,16 +111,16 @@ namespace VeltaLio.GHGoo.Tools
 
         /// <summary>
         /// The results XML for the legacy connection components: a text is the path of a results XML
-        /// on disk; a GH_IdeaModelResult is written into directory as "OpenModelResult.xml", unless
-        /// alreadySaved and that file exists.
+        /// on disk; a GH_IdeaModelResult is written into directory as "[model file name]_OpenModelResult.xml",
+        /// unless alreadySaved and that file exists.
         /// </summary>
-        public static string GetXmlConnectionModelResultFilepath(IGH_Goo result, string directory, bool alreadySaved)
+        public static string GetXmlConnectionModelResultFilepath(IGH_Goo result, string modelFilepath, string directory, bool alreadySaved)
         {
             if (result is GH_String filepath)
             {
                 return filepath.Value;
             }
-            string path = Path.Combine(directory, "OpenModelResult.xml");
+            string path = Path.Combine(directory, Path.GetFileNameWithoutExtension(modelFilepath) + "_OpenModelResult.xml");
             if (!(alreadySaved && File.Exists(path)))
             {
                 ((GH_IdeaModelResult)result).Value.OpenModelResult.SaveToXmlFile(path);

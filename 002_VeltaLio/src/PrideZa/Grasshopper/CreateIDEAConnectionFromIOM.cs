@@ -99,7 +99,7 @@ namespace PrideZa.Grasshopper
 
                     if (DA.GetData(1, ref goomodelResult))
                     {
-                        connectionModelResultFilepath = GooParameterHelpers.GetXmlConnectionModelResultFilepath(goomodelResult, outputDir, resultsAlreadySaved);
+                        connectionModelResultFilepath = GooParameterHelpers.GetXmlConnectionModelResultFilepath(goomodelResult, connectionModelFilepath, outputDir, resultsAlreadySaved);
                     }
                 }
                     

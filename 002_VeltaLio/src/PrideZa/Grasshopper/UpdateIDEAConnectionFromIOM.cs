@@ -102,7 +102,7 @@ namespace PrideZa.Grasshopper
                         {                            
                             // False makes the results file be written for this update, even if one
                             // was written before.
-                            connectionModelResultFilepath = GooParameterHelpers.GetXmlConnectionModelResultFilepath(goomodelResult, ghFileDirectory, false);
+                            connectionModelResultFilepath = GooParameterHelpers.GetXmlConnectionModelResultFilepath(goomodelResult, connectionModelFilepath, ghFileDirectory, false);
                         }
 
                         // A path inside the temp folder means the helper wrote a new file; a path
