@@ -1,7 +1,7 @@
 // Stand-in for the connection service's engine: projects made from IOM files, kept in memory, saved as JSON, answering every client call.
 //
 // Rules (everything is derived from the project's data; nothing is a fixed answer):
-// * Project from IOM: the file is an OpenModelContainer XML (an OpenModel XML is read too). Each connection point (all of them, or the
+// * Project from IOM: the file is an OpenModelContainer XML (an OpenModel XML is read too). Each connection point (the first one, or the
 //   ids asked for) becomes a connection of the same id and name; its members are the connected members (id = the model member's id),
 //   the bearing one is the beam data marked bearing, else the first continuous member, else the first. Each plate, bolt grid, anchor
 //   grid, pin grid, weld and cut of the point's connection data becomes an "imported" operation; plate and weld thicknesses and anchor
@@ -170,7 +170,7 @@ namespace PrideZa.ConnectionApi
                 Results = container.OpenModelResult,
             };
             foreach (var point in container.OpenModel.ConnectionPoint)
-                if (connectionsToCreate == null || connectionsToCreate.Count == 0 || connectionsToCreate.Contains(point.Id))
+                if (connectionsToCreate == null || connectionsToCreate.Count == 0 ? point == container.OpenModel.ConnectionPoint[0] : connectionsToCreate.Contains(point.Id))
                     project.Connections.Add(ImportConnection(project, point, null));
             projects[project.ProjectId] = project;
             return ToConProject(project);

@@ -8,7 +8,7 @@ namespace IdeaParametric.Connection
 {
     /// <summary>
     /// A connection project file (.ideaCon) made from an IOM model XML and an optional IOM result XML;
-    /// its project holds a connection for each connection point of the model.
+    /// its project holds a connection for the first connection point of the model.
     /// </summary>
     public class IdeaConnection
     {
