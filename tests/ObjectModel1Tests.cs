@@ -194,6 +194,15 @@ namespace Tests
         }
 
         [Fact]
+        public void SectionOfShapeNotInTheCatalogueKeepsTheShapeNameInTheModel()
+        {
+            string output = Run(Section.Replace("IPE 300", "UPE200") + "j = Inspect JSON (IOM)\nj.Open Model Object <- cs.Cross Section\n");
+
+            Assert.Contains("Found {0}[0]: False", output);
+            Assert.Contains("\"Name\": \"UPE200\"", output);
+        }
+
+        [Fact]
         public void MirrorZFlipsTheOutlineAcrossTheLocalYAxis()
         {
             var rhs = new RhinoCrossSectionShapeByName(new CrossSectionParameter

@@ -100,13 +100,14 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
         }
 
         /// <summary>
-        /// A section read from a model keeps its family and dimensions there.
+        /// A section read from a model keeps its family and dimensions there. A named shape with no
+        /// catalogue values is written under the shape's name, which is what a section library knows.
         /// </summary>
         internal override void SetIomObject()
         {
             CrossSectionParameter crossSection = (CrossSectionParameter)_iomObject;
             crossSection.Id = Id;
-            crossSection.Name = Name;
+            crossSection.Name = ShapeName != "" && Parameters.Count == 0 ? ShapeName : Name;
             crossSection.Material = Material == null ? null : new ReferenceElement(Material.IomObject);
             if (!_isImported)
             {
