@@ -141,7 +141,7 @@ namespace IdeaRS.OpenModel
 			target.Add(obj);
 		}
 
-		/// <summary>Finds the object a reference points at: its Element, else by type name and id.</summary>
+		/// <summary>Finds the object a reference points at: its Element, else by type name ("LoadCombi" names a combination) and id.</summary>
 		public object GetObject(ReferenceElement reference)
 		{
 			if (reference == null)
@@ -156,7 +156,7 @@ namespace IdeaRS.OpenModel
 			{
 				foreach (object item in list)
 				{
-					if (item is OpenElementId e && e.Id == reference.Id && item.GetType().Name == reference.TypeName)
+					if (item is OpenElementId e && e.Id == reference.Id && (item.GetType().Name == reference.TypeName || reference.TypeName == "LoadCombi" && item is CombiInput))
 					{
 						return item;
 					}
