@@ -41,8 +41,8 @@ namespace VeltaLio.GHGoo.Tools
         /// <summary>
         /// Writes one IOM container XML file into directory: the model of modelGoo (a GH_IdeaModel,
         /// or a GH_IdeaConnectionPoint put into a model of its own) and the results of resultGoo
-        /// when it is a GH_IdeaModelResult. The file is named after the component's document and
-        /// the tag. Returns the path of the file.
+        /// when it is a GH_IdeaModelResult. The file is named after the component's document, the
+        /// connection point, the tag and a new id, so each call writes its own. Returns its path.
         /// </summary>
         public static string SaveContainerToDisk(IGH_Goo modelGoo, IGH_Goo resultGoo, string directory, string tag, GH_Component component)
         {
@@ -69,7 +69,7 @@ namespace VeltaLio.GHGoo.Tools
             };
 
             string documentName = Path.GetFileNameWithoutExtension(component.OnPingDocument()?.FilePath);
-            string path = Path.Combine(directory, ConstructProjectFileName(documentName, connectionPointName, tag, ".xml", "IOM"));
+            string path = Path.Combine(directory, ConstructProjectFileName(documentName, connectionPointName, tag, ".xml", $"IOM_{Guid.NewGuid():N}"));
             container.SaveToXmlFile(path);
             return path;
         }
@@ -111,16 +111,16 @@ namespace VeltaLio.GHGoo.Tools
 
         /// <summary>
         /// The results XML for the legacy connection components: a text is the path of a results XML
-        /// on disk; a GH_IdeaModelResult is written into directory as "OpenModelResult.xml", unless
-        /// alreadySaved and that file exists.
+        /// on disk; a GH_IdeaModelResult is written into directory as "[model file name]_OpenModelResult.xml",
+        /// unless alreadySaved and that file exists.
         /// </summary>
-        public static string GetXmlConnectionModelResultFilepath(IGH_Goo result, string directory, bool alreadySaved)
+        public static string GetXmlConnectionModelResultFilepath(IGH_Goo result, string modelFilepath, string directory, bool alreadySaved)
         {
             if (result is GH_String filepath)
             {
                 return filepath.Value;
             }
-            string path = Path.Combine(directory, "OpenModelResult.xml");
+            string path = Path.Combine(directory, Path.GetFileNameWithoutExtension(modelFilepath) + "_OpenModelResult.xml");
             if (!(alreadySaved && File.Exists(path)))
             {
                 ((GH_IdeaModelResult)result).Value.OpenModelResult.SaveToXmlFile(path);
