@@ -59,7 +59,7 @@ namespace VeltaLio.Components.ApiCommon
             if (setData)
             {
                 if (DA.Iteration == 0)
-                    readMessages.ForEach(m => AddRuntimeMessage(m.Level, m.Text));
+                    readMessages.Where(m => !RuntimeMessages(m.Level).Contains(m.Text)).ToList().ForEach(m => AddRuntimeMessage(m.Level, m.Text));
                 if (DA.Iteration >= runs.Count)
                     return;
                 var done = runs[DA.Iteration];
