@@ -30,3 +30,41 @@ public class HostTests
         await Assert.ThrowsAsync<InvalidOperationException>(() => IdeaConnectionApiWrapper.ApiServiceFactoryRegistry.CreateClientAsync<IUnregisteredClient>("no such folder"));
     }
 }
+
+public class ServiceClientTests
+{
+    // A service reached by URL need not run on this machine, and a cached client whose service has died is replaced.
+    [Fact]
+    public async System.Threading.Tasks.Task AttachesByUrlWithoutALocalServiceAndReplacesADeadClient()
+    {
+        Host.DefinitionRunner.List(AppDomain.CurrentDomain.BaseDirectory);
+        var provider = IdeaConnectionApiWrapper.ClientProvider<PrideZa.ConnectionApi.IConnectionApiClient>.Instance;
+        string installDir = VeltaLio.Components.Helpers.IdeaInfoHelper.GetIdeaDirFromRegistries();
+        var first = await provider.InitializeAsync(installDir);
+        foreach (var process in System.Diagnostics.Process.GetProcessesByName("PrideZa.ConnectionRestApi"))
+        {
+            process.Kill();
+            process.WaitForExit();
+        }
+
+        var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        listener.Start();
+        string url = $"http://127.0.0.1:{((System.Net.IPEndPoint)listener.LocalEndpoint).Port}/";
+        _ = System.Threading.Tasks.Task.Run(async () =>
+        {
+            while (true)
+            {
+                using var socket = await listener.AcceptSocketAsync();
+                socket.Receive(new byte[4096]);
+                socket.Send(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
+            }
+        });
+        var attached = await IdeaConnectionApiWrapper.ApiServiceFactoryRegistry.CreateClientAsync<PrideZa.ConnectionApi.IConnectionApiClient>(url);
+        listener.Stop();
+        Assert.NotNull(attached);
+
+        var second = await provider.InitializeAsync(installDir);
+        Assert.NotSame(first, second);
+        Assert.True(await IdeaConnectionApiWrapper.ApiServiceHelper<PrideZa.ConnectionApi.IConnectionApiClient>.PingApiService(second));
+    }
+}

@@ -49,10 +49,13 @@ namespace IdeaConnectionApiWrapper
                 throw new ArgumentException("Invalid path or URL provided.");
             }
             var client = await factory.CreateApiClient();
-            // Checked after the client is created, so in attach mode the URL service must also run
-            // as a local process of this name or the call fails.
-            if (Process.GetProcessesByName(ConnectionApiServiceName).Length == 0)
+            // Only a service started here runs as a local process of this name; one attached by URL
+            // may run on another machine.
+            if (factory is ConnectionApiServiceRunner && Process.GetProcessesByName(ConnectionApiServiceName).Length == 0)
+            {
+                client.Dispose();
                 throw new InvalidOperationException("Failed to start Connection API service.");
+            }
             return client;
         }
 
@@ -78,10 +81,13 @@ namespace IdeaConnectionApiWrapper
                 throw new ArgumentException("Invalid path or URL provided.");
             }
             var client = await factory.CreateApiClient();
-            // As with the Connection service, a service reachable only on another machine fails
-            // this local process check.
-            if (Process.GetProcessesByName(RcsApiServiceName).Length == 0)
+            // As with the Connection service, only a service started here is looked for as a local
+            // process.
+            if (factory is RcsApiServiceRunner && Process.GetProcessesByName(RcsApiServiceName).Length == 0)
+            {
+                client.Dispose();
                 throw new InvalidOperationException("Failed to start RCS API service.");
+            }
             return client;
         }
     }

@@ -31,9 +31,8 @@ public sealed class ClientProvider<TClient> : IDisposable, IAsyncDisposable wher
             }
             catch (Exception)
             {
-                // If the service is not alive, dispose of the old client
+                // If the service is not alive, dispose of the old client; a new one is created below
                 await DisposeAsync();
-                throw;
             }
             if (isAlive)
             {
