@@ -41,11 +41,7 @@ public class ServiceClientTests
         var provider = IdeaConnectionApiWrapper.ClientProvider<PrideZa.ConnectionApi.IConnectionApiClient>.Instance;
         string installDir = VeltaLio.Components.Helpers.IdeaInfoHelper.GetIdeaDirFromRegistries();
         var first = await provider.InitializeAsync(installDir);
-        foreach (var process in System.Diagnostics.Process.GetProcessesByName("PrideZa.ConnectionRestApi"))
-        {
-            process.Kill();
-            process.WaitForExit();
-        }
+        first.Dispose();    // its service process ends, as when the service dies
 
         var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         listener.Start();
