@@ -75,11 +75,11 @@ namespace PrideZa.Grasshopper
                 // Try Get Output Directory from GH File Directory
                 if (!DA.GetData(3, ref outputDir))
                 {
-                    // If both fail, the error is raised but the solve continues with an empty
-                    // output directory.
+                    // If both fail, the error is raised and the solve stops without writing files.
                     if (!Tools.GetGhFileDirectory(this, out outputDir))
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "No directory provided. Provide Directory string or save grasshopper file to enable default.");
+                        return;
                     }
                 }
 

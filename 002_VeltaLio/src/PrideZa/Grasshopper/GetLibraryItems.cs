@@ -37,9 +37,7 @@ namespace PrideZa.Grasshopper
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
         {
 
-            // Registered with item access although a list is set; Grasshopper sends the whole list
-            // as one item.
-            pManager.AddGenericParameter("Materials", "M", "Materials in the Connection Project.", GH_ParamAccess.item);
+            pManager.AddGenericParameter("Materials", "M", "Materials in the Connection Project.", GH_ParamAccess.list);
             pManager.AddGenericParameter("Cross Sections", "S", "Cross Sections in the Connection Project", GH_ParamAccess.list);
             pManager.AddGenericParameter("Bolt Assemblies", "B", "Bolt Assemblies in Connection Project", GH_ParamAccess.list);
 

@@ -31,6 +31,7 @@ namespace PrideZa.Grasshopper
 			// 0.05 is used as the bolt length whenever Length is left unconnected.
 			pManager.AddNumberParameter("Length", "L", "Indicative Bolt Length", GH_ParamAccess.item, 0.05);
 			pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item);
+			pManager[1].Optional = true;
 			pManager[5].Optional = true;
 		}
 		
@@ -68,8 +69,9 @@ namespace PrideZa.Grasshopper
 				}
 				else
 				{
-					// With two or fewer positions an error is reported, but the solve carries on.
+					// With two or fewer positions an error is reported and the solve stops.
 					AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Please provide PLATE or PLANE or more than 2 Positions");
+					return;
 				}
 			}
 

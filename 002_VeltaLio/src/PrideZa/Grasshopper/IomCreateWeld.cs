@@ -48,7 +48,10 @@ namespace PrideZa.Grasshopper
 				IGH_ConnectedPart p1 = null, p2 = null;
 				DA.GetData("Part 1", ref p1);
 				DA.GetData("Part 2", ref p2);
-				DA.GetData("Weld Prop", ref weldProp);
+				if (!DA.GetData("Weld Prop", ref weldProp))
+				{
+					return;
+				}
 
 				IConnectedPart P1, P2;
 				// Plane.Unset is kept when no plane is connected, and is passed on to RhinoWeld

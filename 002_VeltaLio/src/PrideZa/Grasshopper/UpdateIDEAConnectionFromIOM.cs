@@ -55,6 +55,7 @@ namespace PrideZa.Grasshopper
             // Input Parameters
             bool active = false;
             bool tempFilesCreated = false;
+            bool tempResultsCreated = false;
             string connectionModelFilepath = "";
             string connectionModelResultFilepath = "";
             // This starts as true but is overwritten by the input, whose default is false.
@@ -103,15 +104,13 @@ namespace PrideZa.Grasshopper
                             // False makes the results file be written for this update, even if one
                             // was written before.
                             connectionModelResultFilepath = GooParameterHelpers.GetXmlConnectionModelResultFilepath(goomodelResult, connectionModelFilepath, ghFileDirectory, false);
+                            tempResultsCreated = !(goomodelResult is GH_String);
                         }
 
-                        // A path inside the temp folder means the helper wrote a new file; a path
-                        // elsewhere points to an existing file supplied by the user and must not
+                        // A model or results object is written to a new file by the helper; a
+                        // text is the path of an existing file supplied by the user and must not
                         // be deleted.
-                        if (connectionModelFilepath.Contains(ghFileDirectory))
-                        {
-                            tempFilesCreated = true;
-                        }
+                        tempFilesCreated = !(goomodel is GH_String);
                     }
 
                     DA.GetData(4, ref resetOperations);
@@ -123,21 +122,23 @@ namespace PrideZa.Grasshopper
                     // Use IDEA Template Namespace to Update Connection
                     IdeaParametric.Connection.IdeaConnection connection = new IdeaParametric.Connection.IdeaConnection(con.Value);
 
-                    // If no model was supplied, both paths are still empty strings here.
-                    connection.UpdateConnectionFromIOM(connectionModelFilepath, connectionModelResultFilepath, resetOperations, asprojName);
-
-                    DA.SetData(0, new GH_IdeaConnection(connection));
-
-                    // Remove the temporary files written for the Update
-                    if (tempFilesCreated)
+                    try
                     {
-                        if (File.Exists(connectionModelFilepath))
+                        // If no model was supplied, both paths are still empty strings here.
+                        connection.UpdateConnectionFromIOM(connectionModelFilepath, connectionModelResultFilepath, resetOperations, asprojName);
+
+                        DA.SetData(0, new GH_IdeaConnection(connection));
+                    }
+                    finally
+                    {
+                        // Remove the temporary files written for the Update, also when it fails
+                        if (tempFilesCreated && File.Exists(connectionModelFilepath))
                         {
                             File.Delete(connectionModelFilepath);
                         }
                         // The results file is checked separately because it is not written when no
-                        // results were supplied.
-                        if (File.Exists(connectionModelResultFilepath))
+                        // results, or a path to them, were supplied.
+                        if (tempResultsCreated && File.Exists(connectionModelResultFilepath))
                         {
                             File.Delete(connectionModelResultFilepath);
                         }
