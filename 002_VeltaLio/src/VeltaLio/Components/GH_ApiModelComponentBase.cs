@@ -200,7 +200,7 @@ namespace VeltaLio.Components
                         {
                             // Member-load goo is kept as the wrapper; every other item is
                             // unwrapped to its script value before being added to the typed list.
-                            list.Add(item is GH_ConLoadEffectMemberLoad ? item : item.ScriptVariable());
+                            list.Add(item is GH_ConLoadEffectMemberLoad ? item : item?.ScriptVariable());
                         }
                         prop.SetValue(dynamicItem, list);
                     }
@@ -239,7 +239,8 @@ namespace VeltaLio.Components
                 // get values
                 try
                 {
-                    object val = prop.GetValue(dynamicItem);
+                    // For a list of items each port gets the property's values of all items.
+                    object val = dynamicItem is IList items ? CollectOutputData(items.Cast<dynamic>().ToList())[prop.Name] : prop.GetValue(dynamicItem);
                     // List values fill the port as a list; everything else becomes a single item.
                     if (val is IList list)
                     {

@@ -156,8 +156,9 @@ namespace VeltaLio.Components.Connection
             logger.LogDebug($"{nameof(CreateProjectFromIomModelWorker)}: Saved model container to disk at '{filepath}'");
 
             logger.LogInformation($"{nameof(CreateProjectFromIomModelWorker)}: Creating project from IOM model with {connectionsIds.Count} connection points");
-            // Unlike the file component, an empty id list is sent as an empty list, not as null.
-            response = await client.Project.CreateProjectFromIomFileAsync(filepath, connectionsIds);
+            // As in the file component, an empty id list is sent as null to ask for the default
+            // behaviour.
+            response = await client.Project.CreateProjectFromIomFileAsync(filepath, connectionsIds.Count > 0 ? connectionsIds : null);
             logger.LogInformation($"{nameof(CreateProjectFromIomModelWorker)}: Successfully created project '{response?.ProjectId}' from IOM model");
         }
     }

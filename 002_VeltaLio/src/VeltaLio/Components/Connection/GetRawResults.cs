@@ -95,7 +95,7 @@ namespace VeltaLio.Components.Connection
         public override void SetData(IGH_DataAccess DA)
         {
             DA.SetData(0, project);
-            // This echoes the input list, not the resolved IDs.
+            // This echoes the input list, or the project's connections when none was given.
             DA.SetDataList(1, connections);
             DA.SetDataList(2, resultJsons);
             logger.LogTrace(
@@ -119,7 +119,8 @@ namespace VeltaLio.Components.Connection
             {
                 logger.LogDebug(
                     $"GetRawResultsWorker: No specific connections provided. Retrieving all connections for project '{project.ProjectId}'.");
-                connectionIds = project.Connections.Select(c => c.Id).ToList();
+                connections = project.Connections;
+                connectionIds = connections.Select(c => c.Id).ToList();
             }
             else
             {

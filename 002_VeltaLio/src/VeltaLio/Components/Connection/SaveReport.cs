@@ -106,12 +106,16 @@ namespace VeltaLio.Components.Connection
                 logger.LogDebug($"SaveReportWorker: No path provided, using default directory '{directory}' and constructed filename '{System.IO.Path.GetFileName(path)}'");
             }
 
-            // A user-given path only needs one of the two extensions, so its extension may not
-            // match the chosen report type.
+            // A user-given path needs one of the two extensions, and the one of the chosen
+            // report type.
             if (!path.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase) &&
                 !path.EndsWith(".docx", StringComparison.OrdinalIgnoreCase))
             {
                 throw new ArgumentException("The provided filepath must end with .docx or .pdf extension. Please provide a valid filepath that ends with pattern FILENAME.FILE_TYPE");
+            }
+            if (path.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase) != (reportType == ConnReportType.Pdf))
+            {
+                throw new ArgumentException("The filepath extension must match the report type: .pdf for a Pdf report, .docx for a Word report.");
             }
 
             logger.LogInformation($"SaveReportWorker: Generating {reportType} report for connection '{connection?.Name}' (ID: {connection?.Id}) and saving to '{path}'");

@@ -90,8 +90,8 @@ namespace VeltaLio.Components.Connection
                 var keyToUpdate = keys[i];
                 var valueToSet = values[i];
 
-                // Find if this key exists in current settings
-                var matchingKey = currentSettingsKeys.FirstOrDefault(k => k.Contains(keyToUpdate));
+                // Find if this key exists in current settings; an exact key wins over a partial one
+                var matchingKey = currentSettingsKeys.FirstOrDefault(k => k == keyToUpdate) ?? currentSettingsKeys.FirstOrDefault(k => k.Contains(keyToUpdate));
                 // Unknown keys are skipped, not treated as errors, so the rest still update.
                 if (string.IsNullOrWhiteSpace(matchingKey))
                 {

@@ -125,9 +125,8 @@ namespace VeltaLio.Components.Connection.TemplateController
                 foreach (var template in Data)
                 {
                     logger.LogTrace($"GetTemplatesWorker: Fetching common properties for template ID: {template.TemplateId}");
-                    // The lookup key is the Library Template Id, while the logs and the filter use
-                    // the instance TemplateId.
-                    var commonProperties = await client.Template.GetTemplateCommonOperationPropertiesAsync(connection.ConProjectId, connection.Value.Id, template.LibraryTemplateId);
+                    // The lookup key is the instance TemplateId, as in the logs and the filter.
+                    var commonProperties = await client.Template.GetTemplateCommonOperationPropertiesAsync(connection.ConProjectId, connection.Value.Id, template.TemplateId);
                     commonPropertiesList.Add(new GH_ConOperationCommonProperties(commonProperties));
                     logger.LogTrace($"GetTemplatesWorker: Successfully fetched common properties for template ID: {template.TemplateId}");
                 }

@@ -107,9 +107,9 @@ namespace VeltaLio.Components.Connection.TemplateController
                 logger.LogDebug($"UpdateTemplateCommonPropertiesWorker: Updating common properties for template (Library ID: {template.LibraryTemplateId}, Instance ID: {template.TemplateId}) in connection '{connection.Name}' (ID: {connection.Id}) in project '{connection.ConProjectId}'");
                 logger.LogTrace($"UpdateTemplateCommonPropertiesWorker: Common properties values - WeldMaterialId: {commonProperties.WeldMaterialId}, PlateMaterialId: {commonProperties.PlateMaterialId}, BoltAssemblyId: {commonProperties.BoltAssemblyId}");
 
-                // The update is addressed by the Library Template Id and applies the whole
-                // settings object at once.
-                await client.Template.UpdateTemplateCommonOperationPropertiesAsync(connection.ConProjectId, connection.Value.Id, template.LibraryTemplateId, commonProperties.Value);
+                // The update is addressed by the instance TemplateId, as the read-back below, and
+                // applies the whole settings object at once.
+                await client.Template.UpdateTemplateCommonOperationPropertiesAsync(connection.ConProjectId, connection.Value.Id, template.TemplateId, commonProperties.Value);
                 logger.LogInformation($"UpdateTemplateCommonPropertiesWorker: Successfully updated common properties for template (Library ID: {template.LibraryTemplateId}) in connection '{connection.Name}' (ID: {connection.Id})");
 
                 // The template is read back by its instance TemplateId to pick up the server-side
