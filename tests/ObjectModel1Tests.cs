@@ -7,6 +7,7 @@ using IdeaRS.OpenModel.CrossSection;
 using PrideZa.IOM2Rhino;
 using PrideZa.IOM2Rhino.RhinoObjects;
 using Rhino.Geometry;
+using Grasshopper.Kernel;
 using Xunit;
 
 namespace Tests
@@ -81,6 +82,58 @@ namespace Tests
             Assert.Equal(2, Lines(output, "<CssComponent>").Count);
             Assert.Single(Lines(output, "<Openings>"));
             Assert.Contains("<Y>0.35</Y>", output);
+        }
+
+        /// <summary>
+        /// An item of another kind is reported, not thrown on: the component section then has no
+        /// component to take its material from, and there is nothing to write as JSON.
+        /// </summary>
+        [Fact]
+        public void ItemsOfAnotherKindAreReportedWithoutAnException()
+        {
+            string output = Run(Section +
+                "comp = Create Component Cross-section (IOM)\ncomp.Name = \"Composed\"\ncomp.Components <- cs.Cross Section\n" +
+                "j = Inspect JSON (IOM)\nj.Open Model Object = 5\n");
+
+            Assert.DoesNotContain("Solution exception", output);
+            Assert.Contains("Error: Provide at least one Cross-section Component", output);
+        }
+
+        [Fact]
+        public void CrossSectionViewShowsTheOutlineOnItsPlane()
+        {
+            var material = new RhinoMaterialByName("S355", CountryCode.ECEN, PrideZa.IOM2Rhino.RhinoObjects.Enums.MaterialType.Steel);
+            PrideZa.IOM2Rhino.Libraries.CrossSectionDatabase.Instance.TryGetItemByName("IPE300", out var ipe);
+            var section = PrideZa.IOM2Rhino.Factories.RhinoCrossSectionFactory.CreateFromRhino(material, new RhinoCrossSectionShapeByName(ipe), false, false, false, "CS1");
+            var document = new GH_Document();
+            var view = new VeltaLio.Components.OpenModelCreate.IomCrossSectionView();
+            document.AddObject(view, false);
+            ((IGH_PersistentParam)view.Params.Input[0]).SetPersistentData(new VeltaLio.GHGoo.GH_IdeaCrossSection(section));
+            ((IGH_PersistentParam)view.Params.Input[1]).SetPersistentData(new Plane(new Point3d(1, 2, 3), Vector3d.YAxis, Vector3d.ZAxis));
+            document.NewSolution(true);
+
+            // the outline's first corner (-B/2, -D/2) of the section plane, on the plane of the view
+            var outline = ((Grasshopper.Kernel.Types.GH_Curve)view.Params.Output[0].VolatileData.AllData(true).Single()).Value;
+            Assert.True(outline.PointAtStart.DistanceTo(new Point3d(1, 1.925, 2.85)) < 1e-9, outline.PointAtStart.ToString());
+        }
+
+        /// <summary>Bolt, anchor and pin grids given no plate or plane take the plane of their positions.</summary>
+        [Fact]
+        public void GridsWithoutPlateOrPlaneTakeThePlaneOfTheirPositions()
+        {
+            const string positions = "[pt(0.05,-0.05,3), pt(0.25,-0.05,3), pt(0.25,0.05,3)]";
+            string output = Run("mat = Material By Name (IOM)\nmat.Name = \"S355\"\n" +
+                "pl = Create Plate (IOM)\npl.Perimeter = polyline(0,-0.1,3, 0.3,-0.1,3, 0.3,0.1,3, 0,0.1,3, 0,-0.1,3)\npl.Thickness = 0.02\npl.Material <- mat.Material\n" +
+                "ba = Bolt Assembly By Name (IOM)\nba.Name = \"M20 8.8\"\n" +
+                "pin = Create Pin (IOM)\npin.Name = \"P1\"\npin.Material <- mat.Material\n" +
+                "bg = Create Bolt Grid (IOM)\nbg.Positions = " + positions + "\nbg.Bolt Assembly <- ba.Bolt Assembly\nbg.Parts Connected <- pl.Plate\n" +
+                "d = Deconstruct Bolt Grid (IOM)\nd.Bolt Grid <- bg.Bolt Grid\n" +
+                "ag = Create Anchor Grid (IOM)\nag.Positions = " + positions + "\nag.Bolt Assembly <- ba.Bolt Assembly\nag.Name = \"AG1\"\n" +
+                "pg = Create Pin Grid (IOM)\npg.Positions = " + positions + "\npg.Pin <- pin.Pin\npg.Name = \"PG1\"\n");
+
+            Assert.Contains("Plane {0}[0]: O(0.05,-0.05,3) Z(0,0,1)", output);
+            Assert.Contains("Anchor Grid {0}[0]: AnchorGrid [AnchorGrid] (Id=0, Name=AG1)", output);
+            Assert.Contains("Pin Grid {0}[0]: PinGrid [PinGrid] (Id=0, Name=PG1)", output);
         }
 
         [Fact]

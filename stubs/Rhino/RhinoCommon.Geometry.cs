@@ -358,6 +358,18 @@ namespace Rhino.Geometry
         public Point3d Center => Plane.Origin;
         public bool IsValid => Radius > 0 && Plane.IsValid;
 
+        /// <summary>Moves the circle's plane by the transform; the radius is kept.</summary>
+        public bool Transform(Transform xform)
+        {
+            Plane p = Plane;
+            p.Origin = xform.ApplyToPoint(p.Origin);
+            p.XAxis = xform.ApplyToVector(p.XAxis);
+            p.YAxis = xform.ApplyToVector(p.YAxis);
+            p.ZAxis = xform.ApplyToVector(p.ZAxis);
+            Plane = p;
+            return true;
+        }
+
         public override string ToString() => $"Circle (R:{Format.Num(Radius)})";
     }
 

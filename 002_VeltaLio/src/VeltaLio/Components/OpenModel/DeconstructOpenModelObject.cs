@@ -38,8 +38,9 @@ namespace VeltaLio.Components.OpenModel
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             IGH_IdeaOpenObject baseObj = null;
-            // With no input baseObj stays null and the property reads below throw.
-            DA.GetData(0, ref baseObj);
+            // With no input baseObj stays null and nothing is output.
+            if (!DA.GetData(0, ref baseObj))
+                return;
 
             DA.SetData(0, baseObj.Name);
             DA.SetData(1, baseObj.Id);

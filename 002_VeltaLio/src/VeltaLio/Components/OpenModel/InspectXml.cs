@@ -32,8 +32,9 @@ namespace VeltaLio.Components.OpenModel
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             IGH_XmlOutputObject xmlOuptuObj = null;
-            // Any input that is not an IGH_XmlOutputObject leaves the variable null.
-            DA.GetData(0, ref xmlOuptuObj);
+            // Any input that is not an IGH_XmlOutputObject leaves the variable null, so nothing is output.
+            if (!DA.GetData(0, ref xmlOuptuObj))
+                return;
 
             var res = "";
             // false selects XML output; ItemToJson passes true for JSON.

@@ -54,16 +54,15 @@ namespace VeltaLio.Components.OpenModel
             if (DA.GetData(0, ref memberGoo))
             {
                 // A Member1D goo is wrapped in a new reference, while an existing reference
-                // element is used as is and retagged as Member1D.
+                // element is copied as a Member1D reference.
                 if(memberGoo is GH_IdeaMember1d)
                 {
                     member = new RhinoReferenceElement(((GH_IdeaMember1d)memberGoo).Value);
                 } else if (memberGoo is  GH_IdeaReferenceElement)
                 {
-                    // This is the same instance held by the incoming goo, so setting TypeName also
-                    // changes the upstream value.
-                    member = ((GH_IdeaReferenceElement)memberGoo).Value;
-                    member.TypeName = "Member1D";
+                    // A copy, so the instance held by the incoming goo keeps its type name.
+                    RhinoReferenceElement memberRef = ((GH_IdeaReferenceElement)memberGoo).Value;
+                    member = new RhinoReferenceElement("Member1D", memberRef.Identifier, memberRef.ReferenceType);
                 }
 
                 // Nothing is output unless both the member and the load case are supplied.
@@ -79,8 +78,8 @@ namespace VeltaLio.Components.OpenModel
                     else if (caseGoo is GH_IdeaReferenceElement)
                     {
                         
-                        caseRef = ((GH_IdeaReferenceElement)caseGoo).Value;
-                        caseRef.TypeName = "LoadCase";
+                        RhinoReferenceElement loadCaseRef = ((GH_IdeaReferenceElement)caseGoo).Value;
+                        caseRef = new RhinoReferenceElement("LoadCase", loadCaseRef.Identifier, loadCaseRef.ReferenceType);
                     }
                     
                     

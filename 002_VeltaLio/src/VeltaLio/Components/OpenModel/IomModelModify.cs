@@ -60,8 +60,8 @@ namespace VeltaLio.Components.OpenModel
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             GH_IdeaModel goomModel = null;
-            DA.GetData(0, ref goomModel);
-            // Without a check on GetData, a missing model input throws here.
+            if (!DA.GetData(0, ref goomModel))
+                return;
             var model = new RhinoModel(goomModel.Value);
 
             var inputPoints = new List<GH_IdeaPoint>();

@@ -31,8 +31,9 @@ namespace VeltaLio.Components.OpenModel
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             IGH_XmlOutputObject jsonOuptuObj = null;
-            // A missing or incompatible input leaves the variable null.
-            DA.GetData(0, ref jsonOuptuObj);
+            // A missing or incompatible input leaves the variable null, so nothing is output.
+            if (!DA.GetData(0, ref jsonOuptuObj))
+                return;
 
             var res = "";
             // true selects JSON output.

@@ -49,7 +49,13 @@ namespace VeltaLio.Components.OpenModelCreate
             DA.GetData(2, ref basePlane);
 
             // The material of the whole section is taken from the first component, so the
-            // Components list must hold at least one item; an empty list fails on components[0].
+            // Components list must hold at least one item.
+            if (components.Count == 0)
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Provide at least one Cross-section Component");
+                return;
+            }
+
             PrideZa.IOM2Rhino.RhinoObjects.RhinoComponentCrossSection CS = new PrideZa.IOM2Rhino.RhinoObjects.RhinoComponentCrossSection(basePlane,
             components.Select((x) => x.Value).ToList(), components[0].Value.CrossSection.Material, name);
 

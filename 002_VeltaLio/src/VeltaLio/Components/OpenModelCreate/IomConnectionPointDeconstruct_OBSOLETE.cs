@@ -48,9 +48,8 @@ public class IomConnectionPointDeconstruct_OBSOLETE : GH_Component
     protected override void SolveInstance(IGH_DataAccess DA)
     {
         GH_IdeaConnectionPoint ghConnectionPoint = null;
-        DA.GetData(0, ref ghConnectionPoint);
-        // There is no check that GetData succeeded, so a missing input leaves ghConnectionPoint
-        // null and this line throws.
+        if (!DA.GetData(0, ref ghConnectionPoint))
+            return;
         PrideZa.IOM2Rhino.RhinoObjects.RhinoConnectionPoint connection = ghConnectionPoint.Value;
 
         DA.SetData(0, connection.ReferencePoint.Id.ToString());

@@ -53,9 +53,9 @@ namespace VeltaLio.Components.OpenModelCreate
             pManager.AddNumberParameter("Length", "L", "Anchor Length", GH_ParamAccess.item, 0.05);
             pManager.AddTextParameter("Name", "N", "Name of Anchor Grid", GH_ParamAccess.item, "");
 
-            // Only Parts Connected and Concrete Block are optional; the other inputs carry
-            // defaults or are needed.
-            pManager[3].Optional = pManager[4].Optional = true;
+            // Only Plate or Plane, Parts Connected and Concrete Block are optional; the other inputs
+            // carry defaults or are needed.
+            pManager[1].Optional = pManager[3].Optional = pManager[4].Optional = true;
         }
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -81,8 +81,9 @@ namespace VeltaLio.Components.OpenModelCreate
 
             DA.GetDataList(0, positions);
             Plane basePlane = Plane.Unset;
-            // With no plate or plane the plane stays Plane.Unset.
-            if (DA.GetData(1, ref gHLocationCp))
+            // With no plate or plane the plane stays Plane.Unset, to be detected from more than 2
+            // positions.
+            if (DA.GetData(1, ref gHLocationCp) || positions.Count <= 2)
             {
                 if (gHLocationCp is GH_IdeaPlate plateP)
                 {
@@ -103,13 +104,14 @@ namespace VeltaLio.Components.OpenModelCreate
                 }
                 else
                 {
-                    // This is only a message: the method does not return and still goes on to
-                    // build the grid.
+                    // No plane can be had, so no grid is built.
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Please provide PLATE or PLANE or more than 2 Positions");
+                    return;
                 }
             }
 
-            DA.GetData(2, ref bA);
+            if (!DA.GetData(2, ref bA))
+                return;
 
             var connectedPartsList = new List<IGH_ConnectedPart>();
 

@@ -34,7 +34,7 @@ namespace VeltaLio.Components.OpenModelCreate
             pManager.AddGenericParameter("Parts Connected", "C", "Plates and Connection Members which are to be connected by Weld", GH_ParamAccess.list);
             pManager.AddNumberParameter("Length", "L", "Indicative Bolt Length", GH_ParamAccess.item, 0.05);
             pManager.AddTextParameter("Name", "N", "Name", GH_ParamAccess.item);
-            pManager[5].Optional = true;
+            pManager[1].Optional = pManager[5].Optional = true;
         }
 
         protected override void RegisterOutputParams(GH_OutputParamManager pManager)
@@ -52,8 +52,9 @@ namespace VeltaLio.Components.OpenModelCreate
 
             DA.GetDataList(0, positions);
 
-            // As in the anchor grid component, a missing input 1 leaves the plane as Plane.Unset.
-            if (DA.GetData(1, ref gHLocationCp))
+            // As in the anchor grid component, a missing input 1 leaves the plane as Plane.Unset,
+            // to be detected from more than 2 positions.
+            if (DA.GetData(1, ref gHLocationCp) || positions.Count <= 2)
             {
                 if (gHLocationCp is GH_IdeaPlate plateP)
                 {
@@ -72,12 +73,14 @@ namespace VeltaLio.Components.OpenModelCreate
                 }
                 else
                 {
-                    // This is only a message: the method goes on and still builds the grid.
+                    // No plane can be had, so no grid is built.
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Please provide PLATE or PLANE or more than 2 Positions");
+                    return;
                 }
             }
 
-            DA.GetData(2, ref bA);
+            if (!DA.GetData(2, ref bA))
+                return;
 
             var connectedParts1 = new List<IGH_ConnectedPart>();
 

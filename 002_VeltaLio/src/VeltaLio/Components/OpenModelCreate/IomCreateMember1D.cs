@@ -111,13 +111,14 @@ public class IomCreateMember1D : GH_Component
         }
         else
         {
-            // Reports the error but does not return, so the member is still built from an empty
-            // segment list.
+            // Reports the error and returns, so no member is built from an empty segment list.
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Curve input must be linear. Either line-like curve or linear Polyline");
+            return;
         }
 
         GH_IdeaCrossSection crossSection = null;
-        DA.GetData(1, ref crossSection);
+        if (!DA.GetData(1, ref crossSection))
+            return;
 
         DA.GetData(2, ref orientationVector);
         DA.GetData(3, ref alignment);
@@ -127,8 +128,8 @@ public class IomCreateMember1D : GH_Component
         DA.GetData(7, ref memberType);
         DA.GetData(8, ref name);
 
-        // An empty Element Ids input skips the count check. A mismatched count only raises an
-        // error and still passes the ids on.
+        // An empty Element Ids input skips the count check. A mismatched count raises an error
+        // and no member is built.
         if (DA.GetDataList(9, elementIDs))
         {
             if (elementIDs.Count > 0)
@@ -136,6 +137,7 @@ public class IomCreateMember1D : GH_Component
                 if (memberCurves.Count != elementIDs.Count)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Number of Polyline segments does not match number of Element Ids provided.");
+                    return;
                 }
             }
         }

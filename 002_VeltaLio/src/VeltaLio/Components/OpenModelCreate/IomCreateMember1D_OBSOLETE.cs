@@ -59,7 +59,7 @@ public class IomCreateMember1D_OBSOLETE : GH_Component
 
         List<LineCurve> memberCurves = new List<LineCurve>();
 
-        // A non-linear curve logs an error, but processing continues with an empty segment list.
+        // A non-linear curve logs an error and ends processing.
         if (memberCurve.IsLinear(0.001))
         {
             if (memberCurve.IsPolyline())
@@ -84,12 +84,13 @@ public class IomCreateMember1D_OBSOLETE : GH_Component
         else
         {
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Curve input must be linear. Either line-like curve or linear Polyline");
+            return;
         }
 
         GH_IdeaCrossSection crossSection = null;
-        // If the cross section input is missing, crossSection stays null and the constructor call
-        // dereferences it.
-        DA.GetData(1, ref crossSection);
+        // If the cross section input is missing, crossSection stays null and nothing is output.
+        if (!DA.GetData(1, ref crossSection))
+            return;
 
         DA.GetData(2, ref orientationVector);
         // Inputs 3 to 5 are never read. Type is read from index 6 and Name from index 7.

@@ -86,10 +86,12 @@ public class IomCreateMember1D_OBSOLETE_V2 : GH_Component
         else
         {
             AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Curve input must be linear. Either line-like curve or linear Polyline");
+            return;
         }
 
         GH_IdeaCrossSection crossSection = null;
-        DA.GetData(1, ref crossSection);
+        if (!DA.GetData(1, ref crossSection))
+            return;
 
         // Inputs 3 to 5 are registered but never read, so alignment and offsets have no effect
         // here.
@@ -103,10 +105,11 @@ public class IomCreateMember1D_OBSOLETE_V2 : GH_Component
         {
             if (elementIDs.Count > 0)
             {
-                // A mismatch is only reported and the member is still created with the given ids.
+                // A mismatch is reported and no member is created.
                 if (memberCurves.Count != elementIDs.Count)
                 {
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Number of Polyline segments does not match number of Element Ids provided.");
+                    return;
                 }
             }
         }

@@ -34,6 +34,7 @@ namespace VeltaLio.Components.OpenModelCreate
             pManager.AddBooleanParameter("Is Replaceable", "R", "Is Replaceable", GH_ParamAccess.item, false);
             pManager.AddNumberParameter("Length", "L", "Pin Length", GH_ParamAccess.item, 0.05);
             pManager.AddTextParameter("Name", "N", "Name of Pin Grid", GH_ParamAccess.item, "");
+            pManager[1].Optional = pManager[3].Optional = true;
         }
 
         protected override void RegisterOutputParams(GH_Component.GH_OutputParamManager pManager)
@@ -50,10 +51,10 @@ namespace VeltaLio.Components.OpenModelCreate
             List<IConnectedPart> connectedParts = new();
             double pinLength = 0.05;
             DA.GetDataList(0, positions);
-            // Stays unset unless a plate or plane is given, leaving plane detection from the
-            // points to the pin grid.
+            // Stays unset unless a plate or plane is given, leaving plane detection from more than
+            // 2 points to the pin grid.
             Plane plane = Plane.Unset;
-            if (DA.GetData(1, ref plateOrPlane))
+            if (DA.GetData(1, ref plateOrPlane) || positions.Count <= 2)
             {
                 // A plate provides both the projection plane and the first connected part, so it
                 // appears ahead of the listed parts.
@@ -72,12 +73,14 @@ namespace VeltaLio.Components.OpenModelCreate
                 }
                 else
                 {
-                    // This only warns; solving continues with an unset plane.
+                    // No plane can be had, so no grid is built.
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Please provide PLATE or PLANE or more than 2 Positions");
+                    return;
                 }
             }
 
-            DA.GetData(2, ref ghPin);
+            if (!DA.GetData(2, ref ghPin))
+                return;
 
             List<IGH_ConnectedPart> ghConnectedParts = new();
             DA.GetDataList(3, ghConnectedParts);

@@ -53,7 +53,8 @@ namespace VeltaLio.Components.OpenModelCreate
                 DA.GetData(2, ref part2);
 
                 GH_IdeaWeldProp proporties = null;
-                DA.GetData(3, ref proporties);
+                if (!DA.GetData(3, ref proporties))
+                    return;
 
                 IConnectedPart part;
                 IConnectedPart part_2;
@@ -97,8 +98,6 @@ namespace VeltaLio.Components.OpenModelCreate
                 string name = "";
                 DA.GetData(5, ref name);
 
-                // The weld property input has no type check, so a missing property reaches this
-                // line as null.
                 RhinoWeld weld = new RhinoWeld(weldLine, plane, proporties.Value, part, part_2, name);
                 DA.SetData(0, new GH_IdeaWeld(weld));
             }

@@ -23,7 +23,7 @@ namespace VeltaLio.Components.OpenModelCreate
         protected override void RegisterInputParams(GH_InputParamManager pManager)
         {
             pManager.AddGenericParameter("Cross-section", "Css", "IOM Cross Section to view.", GH_ParamAccess.item);
-            // Defaults to world XY, although SolveInstance never reads this input.
+            // Defaults to world XY, where the geometry is output as it is.
             pManager.AddPlaneParameter("Plane", "P", "Plane where to display cross-section", GH_ParamAccess.item, Rhino.Geometry.Plane.WorldXY);
         }
 
@@ -46,37 +46,40 @@ namespace VeltaLio.Components.OpenModelCreate
         {
             // try to get raw object first (supports cross-section shape, cross-section, reinforced cross-section)
             object xRaw = null;
+            Rhino.Geometry.Plane plane = Rhino.Geometry.Plane.WorldXY;
+            DA.GetData(1, ref plane);
+            Rhino.Geometry.Transform toPlane = Rhino.Geometry.Transform.PlaneToPlane(Rhino.Geometry.Plane.WorldXY, plane);
             // Reading the input as a plain object lets one input take several unrelated goo types.
             if (DA.GetData(0, ref xRaw))
             {
                 // RhinoCrossSectionShape
                 if (xRaw is VeltaLio.GHGoo.GH_IdeaCrossSectionShape csShape)
                 {
-                    DA.SetDataList(0, csShape.Value.Outlines);
+                    DA.SetDataList(0, ToPlane(csShape.Value.Outlines, toPlane));
                     return;
                 }
 
                 // RhinoCrossSection
                 if (xRaw is VeltaLio.GHGoo.GH_IdeaCrossSection cs)
                 {
-                    DA.SetDataList(0, cs.Value.Outlines);
+                    DA.SetDataList(0, ToPlane(cs.Value.Outlines, toPlane));
                     return;
                 }
 
                 // RhinoCrossSectionComponent
                 if (xRaw is VeltaLio.GHGoo.GH_IdeaCrossSectionComponent compGoop)
                 {
-                    DA.SetDataList(0, compGoop.Value.CrossSection.Outlines);
+                    DA.SetDataList(0, ToPlane(compGoop.Value.CrossSection.Outlines, toPlane));
                     return;
                 }
 
                 // RhinoReinforcedCrossSection
                 if (xRaw is RhinoReinforcedCrossSection rrGoo)
                 {
-                    DA.SetDataList(0, rrGoo.CrossSection.Value.Outlines);
-                    DA.SetDataList(1, rrGoo.GetBarOutlines());
-                    DA.SetDataList(2, rrGoo.GetStirrupOutlines());
-                    DA.SetDataList(3, rrGoo.GetStirrupSurfaces());
+                    DA.SetDataList(0, ToPlane(rrGoo.CrossSection.Value.Outlines, toPlane));
+                    DA.SetDataList(1, rrGoo.GetBarOutlines().ConvertAll(x => { x.Transform(toPlane); return x; }));
+                    DA.SetDataList(2, ToPlane(rrGoo.GetStirrupOutlines(), toPlane));
+                    DA.SetDataList(3, ToPlane(rrGoo.GetStirrupSurfaces(), toPlane));
                     return;
                 }
 
@@ -91,16 +94,16 @@ namespace VeltaLio.Components.OpenModelCreate
 
                 if (inner is RhinoReinforcedCrossSection rrInner)
                 {
-                    DA.SetDataList(0, rrInner.CrossSection.Value.Outlines);
-                    DA.SetDataList(1, rrInner.GetBarOutlines());
-                    DA.SetDataList(2, rrInner.GetStirrupOutlines());
-                    DA.SetDataList(3, rrInner.GetStirrupSurfaces());
+                    DA.SetDataList(0, ToPlane(rrInner.CrossSection.Value.Outlines, toPlane));
+                    DA.SetDataList(1, rrInner.GetBarOutlines().ConvertAll(x => { x.Transform(toPlane); return x; }));
+                    DA.SetDataList(2, ToPlane(rrInner.GetStirrupOutlines(), toPlane));
+                    DA.SetDataList(3, ToPlane(rrInner.GetStirrupSurfaces(), toPlane));
                     return;
                 }
 
                 if (inner is RhinoCrossSection csInner)
                 {
-                    DA.SetDataList(0, csInner.Outlines);
+                    DA.SetDataList(0, ToPlane(csInner.Outlines, toPlane));
                     return;
                 }
 
@@ -108,6 +111,19 @@ namespace VeltaLio.Components.OpenModelCreate
                 // warning.
                 AddRuntimeMessage(GH_RuntimeMessageLevel.Warning, "Provide cross-section shape, cross-section or reinforced cross-section");
             }
+        }
+
+        /// <summary>
+        /// Copies of the geometry, moved from world XY onto the display plane.
+        /// </summary>
+        private static System.Collections.Generic.List<T> ToPlane<T>(System.Collections.Generic.List<T> geometry, Rhino.Geometry.Transform toPlane) where T : Rhino.Geometry.GeometryBase
+        {
+            return geometry.ConvertAll(x =>
+            {
+                T copy = (T)x.Duplicate();
+                copy.Transform(toPlane);
+                return copy;
+            });
         }
 
         protected override System.Drawing.Bitmap Icon => Properties.Resources.cross_section_view;
