@@ -58,7 +58,10 @@ namespace PrideZa.ConnectionApi
             return new ConnectionApiClient(basePath, () =>
             {
                 if (!process.HasExited)
+                {
                     process.Kill();
+                    process.WaitForExit();
+                }
             });
         }
 
