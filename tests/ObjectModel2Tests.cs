@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Types;
 using Host;
 using IdeaRS.OpenModel;
 using IdeaRS.OpenModel.Connection;
@@ -448,6 +449,117 @@ ixo.Open Model Object <- old.Open Model
                 Assert.Equal("CO1", (model.GetObject(item.Combination) as IdeaRS.OpenModel.Loading.CombiInput)?.Name);
                 return output;
             });
+        }
+
+        /// <summary>A column and a beam of one I-section meeting at a connection point, made from public calls.</summary>
+        private static RhinoConnectionPoint JointPoint(IdeaRS.OpenModel.Model.Member1DType beamType = 0)
+        {
+            var material = new RhinoMaterialByName("S355", CountryCode.ECEN, MaterialType.Steel);
+            PrideZa.IOM2Rhino.Libraries.CrossSectionDatabase.Instance.TryGetItemByName("IPE300", out var ipe);
+            var section = PrideZa.IOM2Rhino.Factories.RhinoCrossSectionFactory.CreateFromRhino(material, new RhinoCrossSectionShapeByName(ipe), false, false, false, "CS1");
+            var beam = new RhinoMember(new System.Collections.Generic.List<LineCurve> { new LineCurve(new Point3d(0, 0, 0), new Point3d(6, 0, 0)) }, section, Vector3d.Unset, beamType, new System.Collections.Generic.List<int>(), "B1");
+            var column = new RhinoMember(new System.Collections.Generic.List<LineCurve> { new LineCurve(new Point3d(0, 0, -4), new Point3d(0, 0, 0)) }, section, Vector3d.Unset, 0, new System.Collections.Generic.List<int>(), "C1");
+            return new RhinoConnectionPoint(new RhinoPoint(new Point3d(0, 0, 0)), new System.Collections.Generic.List<RhinoMember> { beam, column }, "CP1");
+        }
+
+        /// <summary>A copy of a goo, as Grasshopper makes when it passes data on, carries the source's data.</summary>
+        [Fact]
+        public void GooDuplicatesCarryTheirData()
+        {
+            var settings = new ApplyConnTemplateSetting();
+            Assert.Same(settings, ((GH_ConnectionTemplateSettings)new GH_ConnectionTemplateSettings(settings).Duplicate()).Value);
+
+            var member = new GH_IdeaConnectedMember(JointPoint().GetConnectedMembers()[0]);
+            var copy = (GH_IdeaConnectedMember)member.Duplicate();
+            Assert.True(copy.CastTo(out GH_Brep brep));
+            Assert.NotNull(brep.Value);
+            Assert.True(copy.CastTo(out GH_Curve curve));
+            Assert.NotNull(curve.Value);
+            Assert.Equal(member.Boundingbox.Max, copy.Boundingbox.Max);
+            Assert.False(new GH_IdeaConnectedMember().CastTo(out GH_Brep _));
+
+            var mapping = new GH_ConTemplateMappingGetParam("/templates/end plate.contemp");
+            mapping.Value.Template = "{}";
+            mapping.MemberIds = new System.Collections.Generic.List<int> { 1, 2 };
+            var mappingCopy = (GH_ConTemplateMappingGetParam)mapping.Duplicate();
+            Assert.Equal("/templates/end plate.contemp", mappingCopy.Template);
+            Assert.Equal("{}", mappingCopy.Value.Template);
+            Assert.Equal(new[] { 1, 2 }, mappingCopy.MemberIds);
+
+            var template = new PrideZa.IOM2Rhino.GHGoo.ConnectionModels.GH_ConConnectionTemplate(new PrideZa.Api.Connection.Model.ConConnectionTemplate { CommonProperties = null });
+            Assert.NotNull(template.CommonProperties);
+        }
+
+        /// <summary>A cast into another reinforcement object or a copy of a layout gives the source's data.</summary>
+        [Fact]
+        public void ReinforcementCastsAndCopiesCarryTheirData()
+        {
+            var duct = new PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoTendonDuct();
+            Assert.True(duct.CastFrom(new PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoTendonDuct { Id = 3, MaterialDuct = IdeaRS.OpenModel.CrossSection.MaterialDuct.Plastic, IsDebondingTube = true, Diameter = 0.05 }));
+            Assert.Equal((3, IdeaRS.OpenModel.CrossSection.MaterialDuct.Plastic, true, 0.05), (duct.Id, duct.MaterialDuct, duct.IsDebondingTube, duct.Diameter));
+
+            var stirrup = new PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoStirrup();
+            Assert.True(stirrup.CastFrom(new PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoStirrup { Diameter = 0.01, Distance = 0.2, DiameterOfMandrel = 0.04, IsClosed = true, ShearCheck = true, TorsionCheck = true }));
+            Assert.Equal((0.01, 0.2, 0.04, true, true, true), (stirrup.Diameter, stirrup.Distance, stirrup.DiameterOfMandrel, stirrup.IsClosed, stirrup.ShearCheck, stirrup.TorsionCheck));
+
+            var bar = new PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoTendonBar();
+            Assert.True(bar.CastFrom(new PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoTendonBar { Id = 4, TendonType = IdeaRS.OpenModel.CrossSection.TendonBarType.External, PrestressingOrder = 2, NumStrandsInTendon = 7, PrestressReinforcementType = IdeaRS.OpenModel.CrossSection.FatigueTypeOfPrestressingSteel.SteelBar, Phase = 1 }));
+            Assert.Equal((4, IdeaRS.OpenModel.CrossSection.TendonBarType.External, 2, 7, IdeaRS.OpenModel.CrossSection.FatigueTypeOfPrestressingSteel.SteelBar, 1),
+                (bar.Id, bar.TendonType, bar.PrestressingOrder, bar.NumStrandsInTendon, bar.PrestressReinforcementType, bar.Phase));
+
+            var layout = new PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoReinforcement2D();
+            var layoutCopy = (PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoReinforcement2D)layout.Duplicate();
+            layoutCopy.Longitudinal.Add(new PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoReinforcedBar());
+            layoutCopy.Stirrups.Add(stirrup);
+            Assert.Empty(layout.Longitudinal);
+            Assert.Empty(layout.Stirrups);
+
+            var rhinoModel = new RhinoModel(new OriginSettings());
+            var section = rhinoModel.GetCrossSection(JointPoint().GetConnectedMembers()[0].Member.CrossSection);
+            var rcs = new PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoReinforcedCrossSection("R1", new GH_IdeaCrossSection(section), layout);
+            rhinoModel.UpdateReinforcedCrossSection(rcs);
+            rhinoModel.UpdateCheckMember(new PrideZa.IOM2Rhino.RhinoObjects.RCS.RhinoCheckMember(rcs, "S1", 10, 1, 2, 3, 40, 5));
+            var forces = rhinoModel.Model.StandardCheckSection.Single().Extremes.Single().Fundamental.InternalForces;
+            Assert.Equal((10.0, 1.0, 2.0, 3.0, 40.0, 5.0), (forces.N, forces.Qy, forces.Qz, forces.Mx, forces.My, forces.Mz));
+        }
+
+        /// <summary>A model read from an open model, changed, copied and written again keeps what it held and what was changed.</summary>
+        [Fact]
+        public void ModelReadBackKeepsWhatItHeld()
+        {
+            var group = new RhinoLoadGroup(0, "LG1", IdeaRS.OpenModel.Loading.Relation.And, IdeaRS.OpenModel.Loading.LoadGroupType.Permanent);
+            var loadCase = new RhinoLoadCase(0, "LC1", group, 0, 0, 0, "");
+            var built = new RhinoModel(new OriginSettings());
+            built.GetConnectionPoint(JointPoint(IdeaRS.OpenModel.Model.Member1DType.Column));
+            built.UpdateLoadCombination(new RhinoLoadCombination(0, "CO1", new System.Collections.Generic.List<RhinoLoadCombinationItem> { new RhinoLoadCombinationItem(loadCase, 1.35) }, "Dead load"));
+            OpenModel model = built.Model;
+            var beams = model.Connections.Single().Beams;
+            model.Connections[0].CutBeamByBeams.Add(new CutBeamByBeamData { Id = 1, Name = "Cut1", IsWeld = true, WeldThickness = 0.005, ExtendMember = true,
+                CuttingObject = new ReferenceElement { TypeName = "BeamData", Id = beams[1].Id }, ModifiedObject = new ReferenceElement { TypeName = "BeamData", Id = beams[0].Id } });
+            model.BoltAssembly.Add(new IdeaRS.OpenModel.Material.BoltAssembly { Id = 1, Name = "M20", Diameter = 0.02 });
+            model = OpenModel.FromXmlString(model.ToXmlString());
+
+            var imported = new RhinoModel(model);
+            Assert.Equal(IdeaRS.OpenModel.Model.Member1DType.Column, imported.GetMember("B1").Member1DType);
+            OpenModel written = imported.Model;
+            Assert.Equal("Dead load", written.CombiInput.Single().Description);
+            Assert.True(written.Connections.Single().CutBeamByBeams.Single().ExtendMember);
+            Assert.Single(new RhinoModel(imported).Model.BoltAssembly);
+
+            imported.GetConnectionPoints().Single().GetCuts().Single().IsWelded = false;
+            imported.UpdateLoadCase(new RhinoLoadCase(0, "LC2", imported.GetLoadCase("LC1").LoadGroup, 0, 0, 0, ""));
+            written = imported.Model;
+            Assert.Equal(new[] { "LC1", "LC2" }, written.LoadCase.Select(x => x.Name));
+            Assert.False(written.Connections.Single().CutBeamByBeams.Single().IsWeld);
+
+            var element = new RhinoElement(new LineCurve(new Point3d(0, 0, 0), new Point3d(1, 0, 0)), Vector3d.ZAxis, "E1") { Id = 1 };
+            var elementCopy = (RhinoElement)element.Duplicate();
+            elementCopy.Id = 2;
+            var elements = new OpenModel();
+            element.AddToOpenModel(elements);
+            elementCopy.AddToOpenModel(elements);
+            Assert.Equal(new[] { 1, 2 }, elements.Element1D.Select(x => x.Segment.Id));
+            Assert.Equal(new[] { 1, 2 }, elements.LineSegment3D.Select(x => x.Id));
         }
 
         private static OpenModelContainer OpenModelContainerOf(string path) => Tools.OpenModelContainerFromXml(File.ReadAllText(path));

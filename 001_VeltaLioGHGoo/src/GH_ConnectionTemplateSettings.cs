@@ -42,8 +42,7 @@ namespace VeltaLio.GHGoo
 
         public override IGH_Goo Duplicate()
         {
-            // Duplicate returns an empty wrapper without the settings, so a copy holds no Value.
-            return new GH_ConnectionTemplateSettings();
+            return new GH_ConnectionTemplateSettings(this);
         }
 
         #endregion Overrides

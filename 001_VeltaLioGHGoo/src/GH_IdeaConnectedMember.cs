@@ -26,8 +26,8 @@ namespace VeltaLio.GHGoo
     {
         #region Fields
         /// <summary>
-        /// These are cached from the member only by the member constructor; the copy constructor
-        /// leaves both null.
+        /// These are cached from the member by the member constructor; the copy constructor takes
+        /// them from the source.
         /// </summary>
         List<Brep> _centreBreps;
         Curve _centreLine;
@@ -44,12 +44,10 @@ namespace VeltaLio.GHGoo
             GetCentreLine();
         }
 
-        /// <summary>
-        /// Does not fill the cached breps or centreline, so Duplicate yields a copy with no
-        /// preview, no bounding box and failing brep or curve casts.
-        /// </summary>
         public GH_IdeaConnectedMember(GH_IdeaConnectedMember ghConnectedMember) : base(ghConnectedMember.Value)
         {
+            _centreBreps = ghConnectedMember._centreBreps;
+            _centreLine = ghConnectedMember._centreLine;
         }
         #endregion Constructors
 
@@ -86,10 +84,15 @@ namespace VeltaLio.GHGoo
         #region Public Overrides
         public override bool CastTo<T>(out T target)
         {
-            // Brep casts use only the first volume and throw when the volume list is null or
+            // Brep casts use only the first volume and fail when the volume list is null or
             // empty.
             if (typeof(T).IsAssignableFrom(typeof(GH_Brep)))
             {
+                if (_centreBreps == null || _centreBreps.Count == 0)
+                {
+                    target = default;
+                    return false;
+                }
                 Object brep = new GH_Brep(_centreBreps[0]);
                 target = (T)brep;
                 return true;

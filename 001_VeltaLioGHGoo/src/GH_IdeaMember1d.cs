@@ -37,8 +37,8 @@ namespace VeltaLio.GHGoo
         internal Curve _centreLine;
 
         /// <summary>
-        /// Leaves both caches null. The bounds members then return Unset, while the cast and
-        /// preview members read the caches directly.
+        /// Leaves both caches null. The bounds members then return Unset and a Brep cast fails,
+        /// while the curve cast and preview members read the caches directly.
         /// </summary>
         public GH_IdeaMember1d()
         {
@@ -81,8 +81,12 @@ namespace VeltaLio.GHGoo
         {
 			if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_brep))
             {
-				// Reads element 0 without a count or null check, so it relies on the member having
-				// at least one volume.
+				// Without a volume there is no brep to give, so the cast fails.
+				if (_centreBreps == null || _centreBreps.Count == 0)
+				{
+					target = default(T);
+					return false;
+				}
 				object temp = new GH_Brep(_centreBreps[0]);
                 target = (T)temp;
                 return true;

@@ -59,8 +59,7 @@ namespace PrideZa.IOM2Rhino
             {
                 // The model is rebuilt lazily: _modelModified starts true, so even a model passed
                 // in to the constructor is replaced by one rebuilt from the stores on first
-                // access. BuildModel clears the flag; only the connection-point,
-                // reinforced-section and check-member update methods set it again.
+                // access. BuildModel clears the flag; the update methods set it again.
                 if (_model is null || _modelModified)
                 {
                     BuildModel();
@@ -132,8 +131,7 @@ namespace PrideZa.IOM2Rhino
 
         /// <summary>
         /// Copies the stores of another model into new stores owned by this one. Reading
-        /// model.Model may rebuild the source model first. The bolt assembly store starts empty
-        /// here, unlike the other stores.
+        /// model.Model may rebuild the source model first.
         /// </summary>
         public RhinoModel(RhinoModel model)
         {
@@ -153,7 +151,7 @@ namespace PrideZa.IOM2Rhino
             _loadGroupStorage = new(this, model._loadGroupStorage);
             _loadCaseStorage = new LoadCaseStorage(this, model._loadCaseStorage, _loadGroupStorage);
             _loadCombinationStorage = new LoadCombinationStorage(this, model._loadCombinationStorage, _loadCaseStorage);
-            _boltAssemblyStorage = new(this);
+            _boltAssemblyStorage = new(this, model._boltAssemblyStorage);
             _reinforcedCrossSectionStorage = new(this, model._reinforcedCrossSectionStorage);
             _checkMemberStorage = new(this, model._checkMemberStorage);
         }
@@ -488,21 +486,25 @@ namespace PrideZa.IOM2Rhino
         public void UpdatePoint(RhinoPoint rhinoPoint)
         {
             _pointStorage.UpdateOrAdd(rhinoPoint);
+            _modelModified = true;
         }
 
         public void UpdateMember(RhinoMember rhinoMember)
         {
             _memberStorage.UpdateOrAdd(rhinoMember);
+            _modelModified = true;
         }
 
         public void UpdateLoadCase(RhinoLoadCase loadCase)
         {
             _loadCaseStorage.UpdateOrAdd(loadCase);
+            _modelModified = true;
         }
 
         public void UpdateLoadCombination(RhinoLoadCombination loadCombination)
         {
             _loadCombinationStorage.UpdateOrAdd(loadCombination);
+            _modelModified = true;
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Grasshopper.Kernel.Types;
 using PrideZa.Api.Connection.Model;
 using VeltaLio.GHGoo.Tools;
@@ -46,9 +47,8 @@ namespace VeltaLio.GHGoo
 
         public override IGH_Goo Duplicate()
         {
-            // Copies only the wrapped Template, so member ids and the wrapper's own Template are
-            // not carried into the duplicate.
-            return new GH_ConTemplateMappingGetParam(new ConTemplateMappingGetParam() { Template = Value.Template });
+            // The member ids are copied into a list of the duplicate's own.
+            return new GH_ConTemplateMappingGetParam(new ConTemplateMappingGetParam() { Template = Value.Template, MemberIds = Value.MemberIds?.ToList() }) { Template = Template };
         }
         public override string ToString()
         {

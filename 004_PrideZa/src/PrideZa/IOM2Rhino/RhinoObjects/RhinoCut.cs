@@ -68,6 +68,7 @@ public class RhinoCut : OpenModelObject<CutWrapper>
         CutMethod = _iomObject.Method;
         CutOrientation = _iomObject.Orientation;
         CutPart = _iomObject.CutPart;
+        ExtendBeforeCut = _iomObject.ExtendMember;
     }
 
     /// <summary>
@@ -136,11 +137,11 @@ public class RhinoCut : OpenModelObject<CutWrapper>
         
         _iomObject.Offset = Offset;
         _iomObject.Name = Name;
-        // Weld fields are written only for welded cuts; otherwise the wrapper keeps whatever weld
-        // values it already held.
+        // Weld thickness and type are written only for welded cuts; otherwise the wrapper keeps
+        // whatever weld values it already held.
+        _iomObject.IsWeld = IsWelded;
         if (IsWelded)
         {
-            _iomObject.IsWeld = IsWelded;
             _iomObject.WeldThickness = WeldProperty.Thickness;
             _iomObject.WeldType = WeldProperty.GetIOMWeldType();
         }

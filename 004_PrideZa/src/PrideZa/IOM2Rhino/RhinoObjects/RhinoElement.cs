@@ -77,10 +77,12 @@ public class RhinoElement : OpenModelObject<IOMElement1D>
     }
 
     /// <summary>
-    /// The copy shares the same segment instance and resets the id to 0.
+    /// The copy gets a segment of its own between the same points and resets the id to 0.
     /// </summary>
     public override object Duplicate()
     {
-        return new RhinoElement(_segment, Name, 0);
+        var segment = (RhinoSegment3D)_segment.Duplicate();
+        segment._iomObject = new IOMLineSegment3D();
+        return new RhinoElement(segment, Name, 0);
     }
 }

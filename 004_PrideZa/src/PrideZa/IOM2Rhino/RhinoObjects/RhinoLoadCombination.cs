@@ -18,12 +18,10 @@ public class RhinoLoadCombination : OpenModelObject<IOM.Loading.CombiInput>, ILo
 
     public string Description = "";
 
-    /// <summary>
-    /// The model's description is not copied here, so it stays empty until set.
-    /// </summary>
     public RhinoLoadCombination(IOM.Loading.CombiInput loadCombo, List<RhinoLoadCombinationItem> comboItems) : base(loadCombo, loadCombo.Name)
     {
         Items = comboItems;
+        Description = loadCombo.Description;
     }
 
     public RhinoLoadCombination(int id, string name, List<RhinoLoadCombinationItem> items, string description): base(name, id)

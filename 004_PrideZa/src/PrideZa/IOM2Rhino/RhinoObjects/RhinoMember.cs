@@ -99,12 +99,12 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
 		}
 
 		/// <summary>
-		/// Used for imported members; eccentricities are copied from the exchange vectors, and the
-		/// member type field is left at its default here.
+		/// Used for imported members; eccentricities are copied from the exchange vectors.
 		/// </summary>
 		internal RhinoMember(IdeaRS.OpenModel.Model.Member1D iomMember, List<RhinoElement> elements, RhinoCrossSection css) : base(iomMember, iomMember.Name) {
 			_crossSection = css;
 			_elements = elements;
+			_type = iomMember.Member1DType;
 			_insertionPoint = iomMember.InsertionPoint;
 			_eccentricityBegin = new Vector3d(iomMember.EccentricityBegin.X, iomMember.EccentricityBegin.Y, iomMember.EccentricityBegin.Z);
 			_eccentricityEnd = new Vector3d(iomMember.EccentricityEnd.X, iomMember.EccentricityEnd.Y, iomMember.EccentricityEnd.Z);

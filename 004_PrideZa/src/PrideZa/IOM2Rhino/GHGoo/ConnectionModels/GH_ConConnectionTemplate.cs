@@ -74,9 +74,8 @@ namespace PrideZa.IOM2Rhino.GHGoo.ConnectionModels
             get
             {
                 // Builds a new properties object on every read, so changes to the returned wrapper
-                // never reach the template. It reads Value.CommonProperties without a null check,
-                // so a template whose CommonProperties is null throws here.
-                return Value == null
+                // never reach the template. A template without CommonProperties gives the defaults.
+                return Value?.CommonProperties == null
                     ? new GH_ConOperationCommonProperties(new ConOperationCommonProperties())
                     : new GH_ConOperationCommonProperties(new ConOperationCommonProperties(
                         Value.CommonProperties.WeldMaterialId,

@@ -17,8 +17,8 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
         private RhinoReinforcedCrossSection _reinforcedCrossSection;
         private string _description;
         /// <summary>
-        /// These forces are kept only so Duplicate can pass them on; AddToOpenModel writes the
-        /// fixed loads below instead of them.
+        /// The internal forces of the check section, written by AddToOpenModel as its ULS and SLS
+        /// characteristic forces.
         /// </summary>
         private double _n;
         private double _qy;
@@ -90,8 +90,8 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
                   FirstOrDefault(r => r.Id == _reinforcedCrossSection.Id))
           };
 
-            // These ULS and SLS forces are fixed values, the same for every check member whatever
-            // forces were passed to the constructor; all quasi-permanent forces are zero.
+            // The ULS and SLS characteristic forces are the ones passed to the constructor; all
+            // quasi-permanent forces are zero.
             var iomLoad = new StandardCheckSectionExtreme()
             {
                 Description = "Default",
@@ -99,12 +99,12 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
                 {
                     InternalForces = new ResultOfInternalForces()
                     {
-                        N = 0.0,
-                        Qy = 5000,
-                        Qz = 50000,
-                        Mx = 0,
-                        My = 150000,
-                        Mz = 20000
+                        N = _n,
+                        Qy = _qy,
+                        Qz = _qz,
+                        Mx = _mx,
+                        My = _my,
+                        Mz = _mz
                     }
                 },
 
@@ -112,12 +112,12 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
                 {
                     InternalForces = new ResultOfInternalForces()
                     {
-                        N = 0.0,
-                        Qy = 0,
-                        Qz = 0,
-                        Mx = 0,
-                        My = 80000,
-                        Mz = 7000
+                        N = _n,
+                        Qy = _qy,
+                        Qz = _qz,
+                        Mx = _mx,
+                        My = _my,
+                        Mz = _mz
                     }
                 },
 

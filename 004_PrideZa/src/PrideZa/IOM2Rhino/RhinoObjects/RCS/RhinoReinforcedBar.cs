@@ -60,8 +60,8 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
         /// <summary>
         /// Gets the outline (circle) of the reinforced bar.
         /// </summary>
-        /// <remarks>For visualization.</remarks>
-        public Rhino.Geometry.Circle Outline => new Rhino.Geometry.Circle(Location, Diameter / 2f);
+        /// <remarks>For visualization; the radius is converted from SI like the location.</remarks>
+        public Rhino.Geometry.Circle Outline => new Rhino.Geometry.Circle(Location, Diameter / 2f * Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem));
 
         /// <summary>
         /// Default constructor

@@ -1,6 +1,7 @@
 using Grasshopper.Kernel.Types;
 using VeltaLio.GHGoo;
 using System.Collections.Generic;
+using System.Linq;
 
 
 namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
@@ -80,12 +81,12 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
                 return;
             }
             Name = other.Name;
-            // The lists are shared, not copied, so Duplicate and CastFrom give instances that
-            // share the same bar and stirrup lists as the source.
-            Longitudinal = other.Longitudinal;
-            Stirrups = other.Stirrups;
-            TendonBars = other.TendonBars;
-            TendonDucts = other.TendonDucts;
+            // The lists are copied, so Duplicate and CastFrom give instances with lists of their
+            // own that hold the source's bars and stirrups.
+            Longitudinal = other.Longitudinal?.ToList();
+            Stirrups = other.Stirrups?.ToList();
+            TendonBars = other.TendonBars?.ToList();
+            TendonDucts = other.TendonDucts?.ToList();
         }
 
 #region Grasshopper interfaces
@@ -124,8 +125,8 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
 
             if (source is RhinoReinforcement2D r)
             {
-                // Going through the copy constructor changes nothing here, because it also assigns
-                // the source's list references.
+                // Going through the copy constructor gives this instance copies of the source's
+                // lists.
                 RhinoReinforcement2D copy = new(r);
                 Name = copy.Name;
                 Longitudinal = copy.Longitudinal;

@@ -176,12 +176,13 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
         /// </summary>
         /// <remarks>
         /// Each outline is constructed by offsetting the base <see cref="Outline"/>
-        /// by half the stirrup diameter in the XY-plane of the world coordinate system.
+        /// by half the stirrup diameter, converted from SI like the outline, in the XY-plane of the
+        /// world coordinate system.
         /// </remarks>
         public List<Rhino.Geometry.Curve> Outlines =>
             [
-                Outline.Offset(Rhino.Geometry.Plane.WorldXY,  (Diameter) / 2f, 0.001, Rhino.Geometry.CurveOffsetCornerStyle.Round)[0],
-                Outline.Offset(Rhino.Geometry.Plane.WorldXY, -(Diameter) / 2f, 0.001, Rhino.Geometry.CurveOffsetCornerStyle.Round)[0]  // On opposite side
+                Outline.Offset(Rhino.Geometry.Plane.WorldXY,  (Diameter) / 2f * Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem), 0.001, Rhino.Geometry.CurveOffsetCornerStyle.Round)[0],
+                Outline.Offset(Rhino.Geometry.Plane.WorldXY, -(Diameter) / 2f * Rhino.RhinoMath.UnitScale(Rhino.UnitSystem.Meters, Rhino.RhinoDoc.ActiveDoc.ModelUnitSystem), 0.001, Rhino.Geometry.CurveOffsetCornerStyle.Round)[0]  // On opposite side
             ];
 
         /// <summary>
@@ -288,13 +289,15 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
 
             if (source is RhinoStirrup r)
             {
-                // Only the outline, material, anchorage length and diameter are copied; spacing,
-                // mandrel diameter, the closed flag and the check flags keep the values of this
-                // instance.
                 _outline = r._outline;
                 Material = r.Material;
                 AnchorageLength = r.AnchorageLength;
                 Diameter = r.Diameter;
+                DiameterOfMandrel = r.DiameterOfMandrel;
+                Distance = r.Distance;
+                IsClosed = r.IsClosed;
+                ShearCheck = r.ShearCheck;
+                TorsionCheck = r.TorsionCheck;
                 return true;
             }
 

@@ -264,8 +264,6 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
         public bool CastFrom(object source)
         {
             if (source == null) return false;
-            // Only location, Material, TendonDuct and Id are taken over; tendon type, order,
-            // strand count, steel type and phase keep this instance's values.
             if (source is RhinoTendonBar rhinoTendonBar)
             {
                 // Copy data from rhinoTendonBar
@@ -273,6 +271,11 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
                 Material = rhinoTendonBar.Material;
                 TendonDuct = rhinoTendonBar.TendonDuct;
                 Id = rhinoTendonBar.Id;
+                TendonType = rhinoTendonBar.TendonType;
+                PrestressingOrder = rhinoTendonBar.PrestressingOrder;
+                NumStrandsInTendon = rhinoTendonBar.NumStrandsInTendon;
+                PrestressReinforcementType = rhinoTendonBar.PrestressReinforcementType;
+                Phase = rhinoTendonBar.Phase;
                 return true;
             }
             else if (source is IGH_Goo goo)

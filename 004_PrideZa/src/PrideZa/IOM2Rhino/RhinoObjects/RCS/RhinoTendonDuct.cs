@@ -190,13 +190,13 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
         public bool CastFrom(object source)
         {
             if (source == null) return false;
-            // Only location, Id and Diameter are taken over; MaterialDuct and IsDebondingTube keep
-            // this instance's values.
             if (source is RhinoTendonDuct rhinoTendonDuct)
             {
                 // Copy data from rhinoTendonDuct
                 _location = rhinoTendonDuct._location;
                 Id = rhinoTendonDuct.Id;
+                MaterialDuct = rhinoTendonDuct.MaterialDuct;
+                IsDebondingTube = rhinoTendonDuct.IsDebondingTube;
                 Diameter = rhinoTendonDuct.Diameter;
                 return true;
             }
