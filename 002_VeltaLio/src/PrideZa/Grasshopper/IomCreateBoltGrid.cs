@@ -50,7 +50,8 @@ namespace PrideZa.Grasshopper
 
 			DA.GetDataList(0, positions);
 
-			if (DA.GetData(1, ref goo))
+			// With no input 1 the plane is detected from more than 2 positions.
+			if (DA.GetData(1, ref goo) || positions.Count <= 2)
 			{
 				// A plate gives both the base plane and the first connected part, so it always
 				// comes ahead of the parts from input C.
@@ -75,7 +76,10 @@ namespace PrideZa.Grasshopper
 				}
 			}
 
-			DA.GetData(2, ref boltAssembly);
+			if (!DA.GetData(2, ref boltAssembly))
+			{
+				return;
+			}
 
 			List<IGH_ConnectedPart> inConnectedParts = new List<IGH_ConnectedPart>();
 
