@@ -29,7 +29,7 @@ namespace VeltaLio.Components.Connection
             "Provides a response on the template mapping if the template was to be applied to the connection.",
             "IDEA StatiCa", " Connection")
         {
-            BaseWorker = new ApplyTemplateWorker(this) as BaseWorker;
+            BaseWorker = new ApplyTemplateWorker(this);
         }
 
         #region properties

@@ -20,7 +20,7 @@ namespace VeltaLio.Components.Connection
             " Connection")
         {
             // All fetching, calling and output is delegated to the worker.
-            BaseWorker = new UpdateSettingsWorker(this) as BaseWorker;
+            BaseWorker = new UpdateSettingsWorker(this);
         }
         public override GH_Exposure Exposure => GH_Exposure.primary;
 
