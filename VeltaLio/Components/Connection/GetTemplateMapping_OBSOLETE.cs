@@ -96,12 +96,10 @@ namespace VeltaLio.Components.Connection
             /// </summary>
             public async override Task ExecuteApiCall(ConnectionApi.IConnectionApiClient client)
             {
-                var data = await client.Template.GetDefaultTemplateMappingAsync(
+                response = await client.Template.GetDefaultTemplateMappingAsync(
                     connection.ConProjectId,
                     connection.Id,
                     template.Value);
-
-                response = data;
 
                 logger.LogDebug($"GetTemplateMappingWorker: Retrieved template mapping for connection '{connection?.Name}' (ID: {connection?.Id}) and template ID '{template?.Value?.Template}'.");
             }
