@@ -115,7 +115,7 @@ namespace VeltaLio.Components.Connection
             // An unwired or empty Connections input means every connection in the project. IDs
             // then follow the order of project.Connections, so a project holding three connections
             // yields three IDs and three JSON strings.
-            if (connections == null || connections.Count.Equals(0))
+            if (connections == null || connections.Count == 0)
             {
                 logger.LogDebug(
                     $"GetRawResultsWorker: No specific connections provided. Retrieving all connections for project '{project.ProjectId}'.");
