@@ -104,25 +104,25 @@ namespace VeltaLio.Components.Connection.TemplateController
                 }
 
                 logger.LogDebug($"GetTemplatesWorker: Fetching templates for connection '{connection?.Name}' (ID: {connection?.Id}) in project '{connection?.ConProjectId}'");
-                var Data = await client.Template.GetTemplatesInConnectionAsync(connection.ConProjectId, connection.Value.Id);
-                logger.LogDebug($"GetTemplatesWorker: Fetched {Data.Count} total templates for connection '{connection?.Name}'");
+                var connectionTemplates = await client.Template.GetTemplatesInConnectionAsync(connection.ConProjectId, connection.Value.Id);
+                logger.LogDebug($"GetTemplatesWorker: Fetched {connectionTemplates.Count} total templates for connection '{connection?.Name}'");
 
                 // With no Ids given, every template on the connection is returned.
                 if (templateIds.Count > 0)
                 {
                     logger.LogDebug($"GetTemplatesWorker: Filtering templates by IDs: [{string.Join(", ", templateIds)}]");
-                    Data = Data.Where(t => templateIds.Contains(t.TemplateId)).ToList();
-                    logger.LogDebug($"GetTemplatesWorker: {Data.Count} templates remain after filtering");
+                    connectionTemplates = connectionTemplates.Where(t => templateIds.Contains(t.TemplateId)).ToList();
+                    logger.LogDebug($"GetTemplatesWorker: {connectionTemplates.Count} templates remain after filtering");
                 }
 
                 // Built from the filtered list before the property calls, so both outputs line up
                 // element by element.
-                templates = Data.ConvertAll(t => new GH_ConConnectionTemplate(t));
+                templates = connectionTemplates.ConvertAll(t => new GH_ConConnectionTemplate(t));
 
-                logger.LogDebug($"GetTemplatesWorker: Fetching common properties for {Data.Count} templates");
+                logger.LogDebug($"GetTemplatesWorker: Fetching common properties for {connectionTemplates.Count} templates");
                 // Runs one API call per template, one after another, to keep the order of the
                 // properties the same as the order of the templates.
-                foreach (var template in Data)
+                foreach (var template in connectionTemplates)
                 {
                     logger.LogTrace($"GetTemplatesWorker: Fetching common properties for template ID: {template.TemplateId}");
                     // The lookup key is the instance TemplateId, as in the logs and the filter.

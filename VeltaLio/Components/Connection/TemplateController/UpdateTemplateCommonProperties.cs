@@ -114,10 +114,10 @@ namespace VeltaLio.Components.Connection.TemplateController
 
                 // The template is read back by its instance TemplateId to pick up the server-side
                 // result; the update call itself is not used for output.
-                var Data = await client.Template.GetTemplateInConnectionAsync(connection.ConProjectId, connection.Value.Id, template.TemplateId);
+                var updatedTemplate = await client.Template.GetTemplateInConnectionAsync(connection.ConProjectId, connection.Value.Id, template.TemplateId);
                 // Replaces the stored input, so SetData sends the refreshed state downstream; if
                 // the fetch throws, the update above has already been applied.
-                template = new GH_ConConnectionTemplate(Data);
+                template = new GH_ConConnectionTemplate(updatedTemplate);
                 logger.LogDebug($"UpdateTemplateCommonPropertiesWorker: Fetched updated template (Library ID: {template.LibraryTemplateId}, Instance ID: {template.TemplateId}) after updating common properties");
             }
         }
