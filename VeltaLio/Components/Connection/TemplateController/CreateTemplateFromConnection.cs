@@ -95,14 +95,14 @@ namespace VeltaLio.Components.Connection.TemplateController
                 logger.LogDebug($"CreateTemplateFromConnectionWorker: Creating template from connection '{connection?.Name}' (ID: {connection?.Id}) in project '{connection?.ConProjectId}'.");
                 // The connection id is read from the wrapped model here, while the log lines use
                 // the wrapper's Id.
-                var typed = await client.Template.CreateTemplateFromConnectionAsync(connection.ConProjectId, connection.Value.Id);
-                result = new GH_ConTemplateCreateResult(typed);
+                var createResult = await client.Template.CreateTemplateFromConnectionAsync(connection.ConProjectId, connection.Value.Id);
+                result = new GH_ConTemplateCreateResult(createResult);
                 // Mapping is left unset. Apply Templates then requests the default mapping, but
                 // only if its Mapping object is present.
-                applicableTemplate = new GH_ConTemplateApplyParam(new ConTemplateApplyParam { ConnectionTemplate = typed.Template });
+                applicableTemplate = new GH_ConTemplateApplyParam(new ConTemplateApplyParam { ConnectionTemplate = createResult.Template });
 
                 // The counts come from the create result and describe what the template captured.
-                logger.LogInformation($"CreateTemplateFromConnectionWorker: Template '{typed.Name}' ({typed.TemplateId}) produced for connection '{connection?.Name}' (ID: {connection?.Id}); operations={typed.OperationCount}, parameters={typed.ParameterCount}, links={typed.ParamModelLinkCount}.");
+                logger.LogInformation($"CreateTemplateFromConnectionWorker: Template '{createResult.Name}' ({createResult.TemplateId}) produced for connection '{connection?.Name}' (ID: {connection?.Id}); operations={createResult.OperationCount}, parameters={createResult.ParameterCount}, links={createResult.ParamModelLinkCount}.");
             }
         }
     }
