@@ -51,7 +51,7 @@ namespace VeltaLio.Components.Connection
     {
         public static readonly IPluginLogger logger = PrideZa.PluginLogger.LoggerProvider.GetLogger("VeltaLio.UpdateProjectFromIomWorker");
         /// <summary>
-        /// This field is never read in the code shown.
+        /// This field is never read.
         /// </summary>
         List<GH_IdeaConnectionPoint> ghCps = new List<GH_IdeaConnectionPoint>();
         GH_ConProject project;
