@@ -14,7 +14,6 @@ using System;
 using System.Drawing;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
-using static VeltaLio.Components.ApiCommon.BaseWorker;
 
 namespace VeltaLio.Components.Connection
 {
