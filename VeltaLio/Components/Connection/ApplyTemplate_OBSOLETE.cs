@@ -14,7 +14,6 @@ using System;
 using System.Drawing;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
-using static VeltaLio.Components.ApiCommon.BaseWorker;
 
 namespace VeltaLio.Components.Connection
 {
@@ -29,7 +28,7 @@ namespace VeltaLio.Components.Connection
             "Provides a response on the template mapping if the template was to be applied to the connection.",
             "IDEA StatiCa", " Connection")
         {
-            BaseWorker = new ApplyTemplateWorker(this) as BaseWorker;
+            BaseWorker = new ApplyTemplateWorker(this);
         }
 
         #region properties
