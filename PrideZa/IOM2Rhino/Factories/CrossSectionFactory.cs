@@ -12,7 +12,7 @@ namespace PrideZa.IOM2Rhino.Factories
             /// <summary>
             /// A section whose family is not known.
             /// </summary>
-            public static readonly CrossSectionType Unknown = (CrossSectionType)1001;
+            public static readonly CrossSectionType Unknown = CrossSectionType.Unknown;
         }
     }
 }
