@@ -60,7 +60,7 @@ namespace PrideZa.Grasshopper
                     {
                         // The add or update call means a member result given twice is applied
                         // twice in list order.
-                        result.AddorUpdateMemberLoadingResult(mem.Value);
+                        result.AddOrUpdateMemberLoadingResult(mem.Value);
                     }
 
                     DA.SetData(0, new GH_IdeaModelResult(result));

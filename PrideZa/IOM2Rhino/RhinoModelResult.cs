@@ -51,7 +51,7 @@ namespace PrideZa.IOM2Rhino
         /// <summary>
         /// A loading result for the same member and load case replaces the one held before.
         /// </summary>
-        public void AddorUpdateMemberLoadingResult(RhinoMemberLoadingResult loadingResult)
+        public void AddOrUpdateMemberLoadingResult(RhinoMemberLoadingResult loadingResult)
         {
             _loadingResults.RemoveAll(x => x.Member.ToString() == loadingResult.Member.ToString() && x.LoadCase?.ToString() == loadingResult.LoadCase?.ToString());
             _loadingResults.Add(loadingResult);

@@ -61,7 +61,7 @@ namespace VeltaLio.Components.OpenModel
                 if (DA.GetDataList(1, loadings))
                 {
                     foreach (var loadingGoo in loadings)
-                        result.AddorUpdateMemberLoadingResult(loadingGoo.Value);
+                        result.AddOrUpdateMemberLoadingResult(loadingGoo.Value);
 
                     DA.SetData(0, new GH_IdeaModelResult(result));
                     DA.SetDataList(1, result.GetMemberResults().ConvertAll(x=> new GH_IdeaMember1dResult(x) ));
