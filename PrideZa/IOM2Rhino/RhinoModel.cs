@@ -831,17 +831,17 @@ namespace PrideZa.IOM2Rhino
 
         /// <summary>
         /// Matches parametric cross-sections against the section database by shape name, falling
-        /// back to the section name when the shape name is null or empty. Because adddNewShapes is
+        /// back to the section name when the shape name is null or empty. Because addNewShapes is
         /// always true, every parametric section is checked regardless of its type. A name mapped
         /// in the conversion table is looked up under the mapped name.
         /// </summary>
         public LibraryConversion MapNamedCrossSectionsToLibrary(LibraryConversion conversion, bool useFuzzySearch = false)
         {
-            bool adddNewShapes = true;
+            bool addNewShapes = true;
 
             foreach (var shape in _crossSectionStorage.Values)
             {
-                if(shape is RhinoCrossSectionParameteric parameteric && ((parameteric.CrossSectionType == CrossSectionFactory.XsecType.Unknown)|| adddNewShapes))
+                if(shape is RhinoCrossSectionParameteric parameteric && ((parameteric.CrossSectionType == CrossSectionFactory.XsecType.Unknown)|| addNewShapes))
                 {
                     CrossSectionDatabase db = CrossSectionDatabase.Instance;
 
