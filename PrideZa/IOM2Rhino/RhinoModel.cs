@@ -119,7 +119,6 @@ namespace PrideZa.IOM2Rhino
             _loadCaseStorage = new LoadCaseStorage(this, _loadGroupStorage);
             _loadCombinationStorage = new LoadCombinationStorage(this, _loadCaseStorage);
             _boltAssemblyStorage = new(this);
-            _checkMemberStorage = new(this);
             _reinforcedCrossSectionStorage = new(this);
             _checkMemberStorage = new(this);
             ImportOpenModel(_model);
