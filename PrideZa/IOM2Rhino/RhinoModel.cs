@@ -815,8 +815,7 @@ namespace PrideZa.IOM2Rhino
 
         public void BuildModel()
         {
-            var m = SetModel();
-            _model = m;
+            _model = SetModel();
             _modelModified = false;
         }
 
