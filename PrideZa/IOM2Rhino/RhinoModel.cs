@@ -400,9 +400,9 @@ namespace PrideZa.IOM2Rhino
                     throw new NotImplementedException($"Storage of material type: {materialType} not implemented");
             }
         }
-        public RhinoLoadCase GetLoadCase(string Id)
+        public RhinoLoadCase GetLoadCase(string name)
         {
-            return _loadCaseStorage[Id];
+            return _loadCaseStorage[name];
         }
         public RhinoLoadCase GetLoadCase(Guid guid)
         {
@@ -413,18 +413,18 @@ namespace PrideZa.IOM2Rhino
         {
             return _loadCaseStorage.GetById(Id);
         }
-        public RhinoCrossSection GetCrossSection(string Id)
+        public RhinoCrossSection GetCrossSection(string name)
         {
-            return _crossSectionStorage[Id];
+            return _crossSectionStorage[name];
         }
         public RhinoCrossSection GetCrossSection(RhinoCrossSection css)
         {
             return _crossSectionStorage.GetOrAdd(css);
         }
 
-        public RhinoPoint GetPoint(string Id)
+        public RhinoPoint GetPoint(string name)
         {
-            return _pointStorage[Id];
+            return _pointStorage[name];
         }
 
         public RhinoPoint GetPoint(RhinoPoint point)
@@ -432,9 +432,9 @@ namespace PrideZa.IOM2Rhino
             return _pointStorage.GetOrAdd(point);
         }
 
-        public RhinoMember GetMember(string Id)
+        public RhinoMember GetMember(string name)
         {
-            return _memberStorage[Id];
+            return _memberStorage[name];
         }
         public RhinoMember GetMember(int Id)
         {
@@ -450,14 +450,14 @@ namespace PrideZa.IOM2Rhino
         }
 
         /// <summary>
-        /// An empty Id returns the first stored connection point, which throws when the store is
+        /// An empty name returns the first stored connection point, which throws when the store is
         /// empty.
         /// </summary>
-        public RhinoConnectionPoint GetConnectionPoint(string Id="")
+        public RhinoConnectionPoint GetConnectionPoint(string name="")
         {
-            if (Id != "")
+            if (name != "")
             {
-                return _connectionPointStorage[Id];
+                return _connectionPointStorage[name];
             }
             return _connectionPointStorage.First().Value;
 
@@ -650,9 +650,9 @@ namespace PrideZa.IOM2Rhino
             return _checkMemberStorage.Values.ToList();
         }    
 
-        public bool DoesConnectionPointExist(string ConnectionPointId)
+        public bool DoesConnectionPointExist(string connectionPointName)
         {
-            return _connectionPointStorage.ContainsKey(ConnectionPointId);
+            return _connectionPointStorage.ContainsKey(connectionPointName);
         }
 
         /// <summary>
