@@ -175,9 +175,9 @@ namespace PrideZa.IOM2Rhino
 
         private void ImportBoltAssemblies(OpenModel openModel)
         {
-            foreach(IdeaRS.OpenModel.Material.BoltAssembly b  in openModel.BoltAssembly)
+            foreach(IdeaRS.OpenModel.Material.BoltAssembly boltAssembly in openModel.BoltAssembly)
             {
-                _boltAssemblyStorage.Add(new RhinoBoltAssembly(b, _materialBoltGradeStorage));
+                _boltAssemblyStorage.Add(new RhinoBoltAssembly(boltAssembly, _materialBoltGradeStorage));
             }
         }
 
@@ -240,8 +240,8 @@ namespace PrideZa.IOM2Rhino
             foreach (Element1D element1D in openModel.Element1D)
             {
 
-                var seg = openModel.GetObject(element1D.Segment) as LineSegment3D;
-                _elementStorage.Add(new RhinoElement(element1D, seg, openModel, _pointStorage));
+                var segment = openModel.GetObject(element1D.Segment) as LineSegment3D;
+                _elementStorage.Add(new RhinoElement(element1D, segment, openModel, _pointStorage));
 
             }
 
@@ -322,9 +322,9 @@ namespace PrideZa.IOM2Rhino
                         // here; when the outer loop reaches that combination later, UpdateOrAdd
                         // replaces it with the version that has its items. First throws if no
                         // combination with that id exists.
-                        var cmb = openModel.CombiInput.Where(x => x.Id == item.Combination.Id).First();
+                        var combination = openModel.CombiInput.Where(x => x.Id == item.Combination.Id).First();
 
-                        loading = _loadCombinationStorage.GetOrAdd(new RhinoLoadCombination(cmb, null));
+                        loading = _loadCombinationStorage.GetOrAdd(new RhinoLoadCombination(combination, null));
                     }
                     else
                     {
@@ -582,9 +582,9 @@ namespace PrideZa.IOM2Rhino
             connectionPoint.OriginPoint = _pointStorage.GetOrAdd(connectionPoint.OriginPoint);
             foreach (RhinoConnectedMember cm in connectionPoint._connectedMembers.Values)
             {
-                var cm2 = _memberStorage.GetOrAdd(cm.Member);
-                cm.Member = cm2;
-                cm.Id = cm2.Id;
+                var storedMember = _memberStorage.GetOrAdd(cm.Member);
+                cm.Member = storedMember;
+                cm.Id = storedMember.Id;
             }
             foreach (RhinoPinGrid pinGrid in connectionPoint._pinGridStorage.Values)
             {
