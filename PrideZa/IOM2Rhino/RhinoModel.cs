@@ -698,7 +698,7 @@ namespace PrideZa.IOM2Rhino
         /// assemblies are added before cross-sections, and points and elements before members, so
         /// that referenced objects are already present when dependants are written.
         /// </summary>
-        private OpenModel SetModel(int specificConnectionPtId = 0)
+        private OpenModel CreateOpenModel(int specificConnectionPtId = 0)
         {
 
             var openModel = new OpenModel();
@@ -815,7 +815,7 @@ namespace PrideZa.IOM2Rhino
 
         public void BuildModel()
         {
-            _model = SetModel();
+            _model = CreateOpenModel();
             _modelModified = false;
         }
 
@@ -824,7 +824,7 @@ namespace PrideZa.IOM2Rhino
         /// </summary>
         public OpenModel ExtractConnectionPointModel(int specificConnectionPtId = 0)
         {
-            return SetModel(specificConnectionPtId);
+            return CreateOpenModel(specificConnectionPtId);
         }
 
         /// <summary>
