@@ -220,7 +220,7 @@ namespace PrideZa.IOM2Rhino
         {
             foreach (IdeaRS.OpenModel.CrossSection.CrossSection cs in openModel.CrossSection)
             {
-                _crossSectionStorage.Add((RhinoCrossSectionFactory.Create(cs, _materialSteelStorage)));
+                _crossSectionStorage.Add(RhinoCrossSectionFactory.Create(cs, _materialSteelStorage));
             }
         }
 
