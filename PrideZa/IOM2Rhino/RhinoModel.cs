@@ -839,11 +839,11 @@ namespace PrideZa.IOM2Rhino
 
             foreach (var shape in _crossSectionStorage.Values)
             {
-                if(shape is RhinoCrossSectionParameteric parameteric && ((parameteric.CrossSectionType == CrossSectionFactory.XsecType.Unknown)|| addNewShapes))
+                if(shape is RhinoCrossSectionParameteric parametric && ((parametric.CrossSectionType == CrossSectionFactory.XsecType.Unknown)|| addNewShapes))
                 {
                     CrossSectionDatabase db = CrossSectionDatabase.Instance;
 
-                    string key = string.IsNullOrEmpty(parameteric.ShapeName) ? parameteric.Name : parameteric.ShapeName;
+                    string key = string.IsNullOrEmpty(parametric.ShapeName) ? parametric.Name : parametric.ShapeName;
                     DatabaseShape dbShape;
                     if (conversion is not null)
                     {
@@ -856,7 +856,7 @@ namespace PrideZa.IOM2Rhino
 
                     if (db.TryGetItemByName(key, out dbShape))
                     {
-                        parameteric.SetShapeByNameFromDB(dbShape);
+                        parametric.SetShapeByNameFromDB(dbShape);
                     }
                     else
                     {
