@@ -119,7 +119,6 @@ namespace PrideZa.IOM2Rhino
             _loadCaseStorage = new LoadCaseStorage(this, _loadGroupStorage);
             _loadCombinationStorage = new LoadCombinationStorage(this, _loadCaseStorage);
             _boltAssemblyStorage = new(this);
-            _checkMemberStorage = new(this);
             _reinforcedCrossSectionStorage = new(this);
             _checkMemberStorage = new(this);
             ImportOpenModel(_model);
@@ -176,9 +175,9 @@ namespace PrideZa.IOM2Rhino
 
         private void ImportBoltAssemblies(OpenModel openModel)
         {
-            foreach(IdeaRS.OpenModel.Material.BoltAssembly b  in openModel.BoltAssembly)
+            foreach(IdeaRS.OpenModel.Material.BoltAssembly boltAssembly in openModel.BoltAssembly)
             {
-                _boltAssemblyStorage.Add(new RhinoBoltAssembly(b, _materialBoltGradeStorage));
+                _boltAssemblyStorage.Add(new RhinoBoltAssembly(boltAssembly, _materialBoltGradeStorage));
             }
         }
 
@@ -221,7 +220,7 @@ namespace PrideZa.IOM2Rhino
         {
             foreach (IdeaRS.OpenModel.CrossSection.CrossSection cs in openModel.CrossSection)
             {
-                _crossSectionStorage.Add((RhinoCrossSectionFactory.Create(cs, _materialSteelStorage)));
+                _crossSectionStorage.Add(RhinoCrossSectionFactory.Create(cs, _materialSteelStorage));
             }
         }
 
@@ -241,8 +240,8 @@ namespace PrideZa.IOM2Rhino
             foreach (Element1D element1D in openModel.Element1D)
             {
 
-                var seg = openModel.GetObject(element1D.Segment) as LineSegment3D;
-                _elementStorage.Add(new RhinoElement(element1D, seg, openModel, _pointStorage));
+                var segment = openModel.GetObject(element1D.Segment) as LineSegment3D;
+                _elementStorage.Add(new RhinoElement(element1D, segment, openModel, _pointStorage));
 
             }
 
@@ -323,9 +322,9 @@ namespace PrideZa.IOM2Rhino
                         // here; when the outer loop reaches that combination later, UpdateOrAdd
                         // replaces it with the version that has its items. First throws if no
                         // combination with that id exists.
-                        var cmb = openModel.CombiInput.Where(x => x.Id == item.Combination.Id).First();
+                        var combination = openModel.CombiInput.Where(x => x.Id == item.Combination.Id).First();
 
-                        loading = _loadCombinationStorage.GetOrAdd(new RhinoLoadCombination(cmb, null));
+                        loading = _loadCombinationStorage.GetOrAdd(new RhinoLoadCombination(combination, null));
                     }
                     else
                     {
@@ -401,9 +400,9 @@ namespace PrideZa.IOM2Rhino
                     throw new NotImplementedException($"Storage of material type: {materialType} not implemented");
             }
         }
-        public RhinoLoadCase GetLoadCase(string Id)
+        public RhinoLoadCase GetLoadCase(string name)
         {
-            return _loadCaseStorage[Id];
+            return _loadCaseStorage[name];
         }
         public RhinoLoadCase GetLoadCase(Guid guid)
         {
@@ -414,18 +413,18 @@ namespace PrideZa.IOM2Rhino
         {
             return _loadCaseStorage.GetById(Id);
         }
-        public RhinoCrossSection GetCrossSection(string Id)
+        public RhinoCrossSection GetCrossSection(string name)
         {
-            return _crossSectionStorage[Id];
+            return _crossSectionStorage[name];
         }
         public RhinoCrossSection GetCrossSection(RhinoCrossSection css)
         {
             return _crossSectionStorage.GetOrAdd(css);
         }
 
-        public RhinoPoint GetPoint(string Id)
+        public RhinoPoint GetPoint(string name)
         {
-            return _pointStorage[Id];
+            return _pointStorage[name];
         }
 
         public RhinoPoint GetPoint(RhinoPoint point)
@@ -433,9 +432,9 @@ namespace PrideZa.IOM2Rhino
             return _pointStorage.GetOrAdd(point);
         }
 
-        public RhinoMember GetMember(string Id)
+        public RhinoMember GetMember(string name)
         {
-            return _memberStorage[Id];
+            return _memberStorage[name];
         }
         public RhinoMember GetMember(int Id)
         {
@@ -451,14 +450,14 @@ namespace PrideZa.IOM2Rhino
         }
 
         /// <summary>
-        /// An empty Id returns the first stored connection point, which throws when the store is
+        /// An empty name returns the first stored connection point, which throws when the store is
         /// empty.
         /// </summary>
-        public RhinoConnectionPoint GetConnectionPoint(string Id="")
+        public RhinoConnectionPoint GetConnectionPoint(string name="")
         {
-            if (Id != "")
+            if (name != "")
             {
-                return _connectionPointStorage[Id];
+                return _connectionPointStorage[name];
             }
             return _connectionPointStorage.First().Value;
 
@@ -583,9 +582,9 @@ namespace PrideZa.IOM2Rhino
             connectionPoint.OriginPoint = _pointStorage.GetOrAdd(connectionPoint.OriginPoint);
             foreach (RhinoConnectedMember cm in connectionPoint._connectedMembers.Values)
             {
-                var cm2 = _memberStorage.GetOrAdd(cm.Member);
-                cm.Member = cm2;
-                cm.Id = cm2.Id;
+                var storedMember = _memberStorage.GetOrAdd(cm.Member);
+                cm.Member = storedMember;
+                cm.Id = storedMember.Id;
             }
             foreach (RhinoPinGrid pinGrid in connectionPoint._pinGridStorage.Values)
             {
@@ -651,9 +650,9 @@ namespace PrideZa.IOM2Rhino
             return _checkMemberStorage.Values.ToList();
         }    
 
-        public bool DoesConnectionPointExist(string ConnectionPointId)
+        public bool DoesConnectionPointExist(string connectionPointName)
         {
-            return _connectionPointStorage.ContainsKey(ConnectionPointId);
+            return _connectionPointStorage.ContainsKey(connectionPointName);
         }
 
         /// <summary>
@@ -699,7 +698,7 @@ namespace PrideZa.IOM2Rhino
         /// assemblies are added before cross-sections, and points and elements before members, so
         /// that referenced objects are already present when dependants are written.
         /// </summary>
-        private OpenModel SetModel(int specificConnectionPtId = 0)
+        private OpenModel CreateOpenModel(int specificConnectionPtId = 0)
         {
 
             var openModel = new OpenModel();
@@ -816,8 +815,7 @@ namespace PrideZa.IOM2Rhino
 
         public void BuildModel()
         {
-            var m = SetModel();
-            _model = m;
+            _model = CreateOpenModel();
             _modelModified = false;
         }
 
@@ -826,26 +824,26 @@ namespace PrideZa.IOM2Rhino
         /// </summary>
         public OpenModel ExtractConnectionPointModel(int specificConnectionPtId = 0)
         {
-            return SetModel(specificConnectionPtId);
+            return CreateOpenModel(specificConnectionPtId);
         }
 
         /// <summary>
         /// Matches parametric cross-sections against the section database by shape name, falling
-        /// back to the section name when the shape name is null or empty. Because adddNewShapes is
+        /// back to the section name when the shape name is null or empty. Because addNewShapes is
         /// always true, every parametric section is checked regardless of its type. A name mapped
         /// in the conversion table is looked up under the mapped name.
         /// </summary>
         public LibraryConversion MapNamedCrossSectionsToLibrary(LibraryConversion conversion, bool useFuzzySearch = false)
         {
-            bool adddNewShapes = true;
+            bool addNewShapes = true;
 
             foreach (var shape in _crossSectionStorage.Values)
             {
-                if(shape is RhinoCrossSectionParameteric parameteric && ((parameteric.CrossSectionType == CrossSectionFactory.XsecType.Unknown)|| adddNewShapes))
+                if(shape is RhinoCrossSectionParameteric parametric && ((parametric.CrossSectionType == CrossSectionFactory.XsecType.Unknown)|| addNewShapes))
                 {
                     CrossSectionDatabase db = CrossSectionDatabase.Instance;
 
-                    string key = string.IsNullOrEmpty(parameteric.ShapeName) ? parameteric.Name : parameteric.ShapeName;
+                    string key = string.IsNullOrEmpty(parametric.ShapeName) ? parametric.Name : parametric.ShapeName;
                     DatabaseShape dbShape;
                     if (conversion is not null)
                     {
@@ -858,7 +856,7 @@ namespace PrideZa.IOM2Rhino
 
                     if (db.TryGetItemByName(key, out dbShape))
                     {
-                        parameteric.SetShapeByNameFromDB(dbShape);
+                        parametric.SetShapeByNameFromDB(dbShape);
                     }
                     else
                     {
