@@ -195,24 +195,24 @@ public abstract class RhinoFastenerGrid<T> : OpenModelObject<T> where T : Fasten
     {
         switch (type)
         {
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)1:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)13:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)23:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)24:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)28:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)29:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.RolledI:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.WeldedI:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.AsymmetricI:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.HaunchedI:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.TaperedI:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.CastellatedI:
                 return 3;
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)4:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)14:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)33:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.RolledChannel:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.WeldedChannel:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.ColdFormedChannel:
                 return 3;
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)3:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)12:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)25:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)30:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.RolledAngle:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.WeldedTee:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.ColdFormedAngle:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.RolledTee:
                 return 2;
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)16:
-            case (IdeaRS.OpenModel.CrossSection.CrossSectionType)17:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.WeldedBox:
+            case IdeaRS.OpenModel.CrossSection.CrossSectionType.WeldedRectangularHollow:
                 return 4;               
             default:
                 return 1;
