@@ -10,7 +10,7 @@ public class RhinoDefaultEmptyShape : RhinoCrossSectionShapeParametric
     /// <summary>
     /// Holds the imported cross-section type so GetCrossSectionType returns it unchanged.
     /// </summary>
-    private CrossSectionType _importType = (CrossSectionType)1001;
+    private CrossSectionType _importType = CrossSectionType.Unknown;
 
     public string ImportNote = "";
 
