@@ -23,9 +23,9 @@ public class RhinoLoadCase : OpenModelObject<IOM.Loading.LoadCase>, ILoading
     /// </summary>
     public ReferenceElement ReferenceElement => new() { TypeName = "LoadCase", Id = Id };
 
-    public IOM.Loading.LoadCaseSubType LoadCaseSubType = (IOM.Loading.LoadCaseSubType)1;
+    public IOM.Loading.LoadCaseSubType LoadCaseSubType = IOM.Loading.LoadCaseSubType.Accidental;
 
-    public IOM.Loading.VariableType VariableType = (IOM.Loading.VariableType)3;
+    public IOM.Loading.VariableType VariableType = IOM.Loading.VariableType.Exclusive;
 
     public string Description = "";
 
