@@ -410,9 +410,8 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
 			double minLocalZ = vecMin * elementLCS.ZAxis;
 			double maxLocalZ = vecMax * elementLCS.ZAxis;
 
-			// Despite the names, these are the mid-values along local Y and local Z respectively.
-			double localXCenter = (minLocalY + maxLocalY) * 0.5;
-			double localYCenter = (minLocalZ + maxLocalZ) * 0.5;
+			double localYCenter = (minLocalY + maxLocalY) * 0.5;
+			double localZCenter = (minLocalZ + maxLocalZ) * 0.5;
 
 			double yOffset = 0.0;
 			double zOffset = 0.0;
@@ -449,24 +448,24 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
 					zOffset = -minLocalZ;
 					break;
 				case IdeaRS.OpenModel.Model.InsertionPoints.CENTER_OF_BOUNDING_BOX:
-					yOffset = -localXCenter;
-					zOffset = -localYCenter;
+					yOffset = -localYCenter;
+					zOffset = -localZCenter;
 					break;
 				case IdeaRS.OpenModel.Model.InsertionPoints.LEFT_CENTERED:
-					yOffset = -localXCenter;
+					yOffset = -localYCenter;
 					zOffset = -minLocalZ;
 					break;
 				case IdeaRS.OpenModel.Model.InsertionPoints.RIGHT_CENTERED:
-					yOffset = -localXCenter;
+					yOffset = -localYCenter;
 					zOffset = -maxLocalZ;
 					break;
 				case IdeaRS.OpenModel.Model.InsertionPoints.TOP_CENTERED:
 					yOffset = -minLocalY;
-					zOffset = -localYCenter;
+					zOffset = -localZCenter;
 					break;
 				case IdeaRS.OpenModel.Model.InsertionPoints.BOTTOM_CENTERED:
 					yOffset = -maxLocalY;
-					zOffset = -localYCenter;
+					zOffset = -localZCenter;
 					break;
 			}
 
