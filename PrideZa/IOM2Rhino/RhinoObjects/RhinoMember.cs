@@ -119,16 +119,15 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
 			_iomObject = new IdeaRS.OpenModel.Model.Member1D();
 			_crossSection = css;
 			_type = type;
-			List<RhinoElement> rheLst = new List<RhinoElement>();
+			List<RhinoElement> elements = new List<RhinoElement>();
 			for (int i = 0; i < lines.Count; i++) {
-				int elId = 0;
+				int elementId = 0;
 				if (elementIds.Count > 0) {
-					elId = elementIds[i];
+					elementId = elementIds[i];
 				}
-				LineCurve rhinoLine = lines[i];
-				rheLst.Add(new RhinoElement(rhinoLine, vector, "") {  Id = elId });
+				elements.Add(new RhinoElement(lines[i], vector, "") {  Id = elementId });
 			}
-			_elements = rheLst;
+			_elements = elements;
 		}
 
 		public RhinoMember(List<LineCurve> lines, RhinoCrossSection css, Vector3d vector, IdeaRS.OpenModel.Model.Member1DType type, List<int> elementIds, string name, IdeaRS.OpenModel.Model.InsertionPoints insertionPoint, Vector3d eccentricityBegin, Vector3d eccentricityEnd, IdeaRS.OpenModel.Model.EccentricityReference eccentricityReference) : base(name, 0) {
@@ -139,16 +138,15 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
 			_eccentricityBegin = eccentricityBegin;
 			_eccentricityEnd = eccentricityEnd;
 			_eccentricityReference = eccentricityReference;
-			List<RhinoElement> rheLst = new List<RhinoElement>();
+			List<RhinoElement> elements = new List<RhinoElement>();
 			for (int i = 0; i < lines.Count; i++) {
-				int elId = 0;
+				int elementId = 0;
 				if (elementIds.Count > 0) {
-					elId = elementIds[i];
+					elementId = elementIds[i];
 				}
-				LineCurve rhinoLine = lines[i];
-				rheLst.Add(new RhinoElement(rhinoLine, vector, "") {  Id = elId });
+				elements.Add(new RhinoElement(lines[i], vector, "") {  Id = elementId });
 			}
-			_elements = rheLst;
+			_elements = elements;
 		}
 
 		public RhinoMember(List<RhinoElement> elements, RhinoCrossSection css, IdeaRS.OpenModel.Model.Member1DType type, string name, int id) : base(name, id) {
@@ -361,8 +359,8 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
 				_iomObject.Id = Id;
 				_iomObject.Name = Name;
 				_iomObject.Elements1D.Clear();
-				foreach (RhinoElement rhEl in _elements) {
-					_iomObject.Elements1D.Add(new IdeaRS.OpenModel.ReferenceElement(rhEl.IomObject));
+				foreach (RhinoElement element in _elements) {
+					_iomObject.Elements1D.Add(new IdeaRS.OpenModel.ReferenceElement(element.IomObject));
 				}
 				_iomObject.CrossSection = new IdeaRS.OpenModel.ReferenceElement(_crossSection.IomObject);
 				_iomObject.Member1DType = _type;
