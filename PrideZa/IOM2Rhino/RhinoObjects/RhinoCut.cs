@@ -64,7 +64,7 @@ public class RhinoCut : OpenModelObject<CutWrapper>
         IsWelded = IomObject.IsWeld;
         // The weld property is built with no material; only thickness and weld type are taken from
         // the model.
-        WeldProperty = new RhinoWeld.RhinoWeldProperty(_iomObject.WeldThickness, (RhinoMaterial)null, _iomObject.WeldType);
+        WeldProperty = new RhinoWeld.RhinoWeldProperty(_iomObject.WeldThickness, null, _iomObject.WeldType);
         CutMethod = _iomObject.Method;
         CutOrientation = _iomObject.Orientation;
         CutPart = _iomObject.CutPart;
