@@ -303,24 +303,24 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
         /// </summary>
         public bool CastTo<Q>(out Q target)
         {
-            object obj = null;
+            object value = null;
             if (typeof(Q).IsAssignableFrom(typeof(RhinoTendonBar)))
             {
-                obj = this;
+                value = this;
             }
             else if (typeof(Q).IsAssignableFrom(typeof(TendonBar)))
             {
-                obj = this._iomObject;
+                value = this._iomObject;
             }
             else if (typeof(Q).IsAssignableFrom(typeof(object)))
             {
-                obj = this;
+                value = this;
             }
 
-            if (obj != null)
+            if (value != null)
             {
-                // The cast cannot fail, since obj is only set when Q accepts its type.
-                target = (Q)obj;
+                // The cast cannot fail, since value is only set when Q accepts its type.
+                target = (Q)value;
                 return true;
             }
             else

@@ -223,23 +223,23 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
         /// </summary>
         public bool CastTo<Q>(out Q target)
         {
-            object obj = null;
+            object value = null;
             if (typeof(Q).IsAssignableFrom(typeof(RhinoTendonDuct)))
             {
-                obj = this;
+                value = this;
             }
             else if (typeof(Q).IsAssignableFrom(typeof(TendonDuct)))
             {
-                obj = this._iomObject;
+                value = this._iomObject;
             }
             else if (typeof(Q).IsAssignableFrom(typeof(object)))
             {
-                obj = this;
+                value = this;
             }
 
-            if (obj != null)
+            if (value != null)
             {
-                target = (Q)obj;
+                target = (Q)value;
                 return true;
             }
             else
