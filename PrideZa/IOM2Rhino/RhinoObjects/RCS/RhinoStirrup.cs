@@ -202,7 +202,7 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
             RhinoMaterial material,
             double anchorageLength,
             double longDistance,
-            double diamterOfMandrel,
+            double diameterOfMandrel,
             bool isClosed,
             bool shearCheck = true,
             bool torsionCheck = true)
@@ -218,7 +218,7 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
             AnchorageLength = (anchorageLength > 0) ? anchorageLength : ((diameter*10) > 0.07 ? (diameter*10) : 0.07);
             IsClosed = isClosed;
             Distance = longDistance;
-            DiameterOfMandrel = diamterOfMandrel;
+            DiameterOfMandrel = diameterOfMandrel;
             ShearCheck = shearCheck;
             TorsionCheck = torsionCheck;
         }
