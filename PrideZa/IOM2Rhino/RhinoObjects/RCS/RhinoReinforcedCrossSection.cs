@@ -185,13 +185,13 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
         {
             if (source == null) { return false; }
 
-            if (source is RhinoReinforcedCrossSection l)
+            if (source is RhinoReinforcedCrossSection other)
             {
                 // Only the Rhino-side references and the base plane are taken over; the wrapped
                 // ReinforcedCrossSection of this instance is left unchanged.
-                _crossSection = l._crossSection;
-                _rhinoReinforcement2D = l._rhinoReinforcement2D;
-                BasePlane = l.BasePlane;
+                _crossSection = other._crossSection;
+                _rhinoReinforcement2D = other._rhinoReinforcement2D;
+                BasePlane = other.BasePlane;
                 return true;
             }
 

@@ -307,9 +307,9 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
                 {
                     return CastFrom(c.Value);
                 }
-                else if (g.ScriptVariable() is RhinoStirrup l)
+                else if (g.ScriptVariable() is RhinoStirrup script)
                 {
-                    return CastFrom(l);
+                    return CastFrom(script);
                 }
             }
             return false;
