@@ -234,14 +234,14 @@ namespace PrideZa.IOM2Rhino.RhinoObjects
 			if (_crossSection.Outlines == null) {
 				return null;
 			}
-			List<PolyCurve> transectedCurves = new List<PolyCurve>();
+			List<PolyCurve> transformedCurves = new List<PolyCurve>();
 			foreach (PolyCurve outline in _crossSection.Outlines) {
-				PolyCurve transectedCurve = outline.DuplicatePolyCurve();
-				transectedCurve.Transform(transform);
-				transectedCurves.Add(transectedCurve);
+				PolyCurve transformedCurve = outline.DuplicatePolyCurve();
+				transformedCurve.Transform(transform);
+				transformedCurves.Add(transformedCurve);
 			}
 
-			return transectedCurves;
+			return transformedCurves;
 		}
 
 		/// <summary>
