@@ -142,9 +142,9 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
                 {
                     return CastFrom(c.Value);
                 }
-                else if (g.ScriptVariable() is RhinoReinforcement2D scr)
+                else if (g.ScriptVariable() is RhinoReinforcement2D script)
                 {
-                    return CastFrom(scr);
+                    return CastFrom(script);
                 }
             }
             return false;
