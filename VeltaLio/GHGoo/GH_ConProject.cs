@@ -19,7 +19,7 @@ namespace VeltaLio.GHGoo
         public override string TypeDescription => "Represents a Connection Project";
 
         public GH_ConProject() : base() { }
-        public GH_ConProject(ConProject Project) : base(Project) { }
+        public GH_ConProject(ConProject project) : base(project) { }
 
         /// <summary>
         /// Shares the wrapped project with the source wrapper; use Duplicate for an independent
