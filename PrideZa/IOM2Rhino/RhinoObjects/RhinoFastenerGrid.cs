@@ -128,9 +128,9 @@ public abstract class RhinoFastenerGrid<T> : OpenModelObject<T> where T : Fasten
 
        // calculate connected parts
        Dictionary<int, int> modelIdsOccurence = new();
-        foreach (IConnectedPart member in ConnectedParts)
+        foreach (IConnectedPart connectedPart in ConnectedParts)
         {
-            if (member is RhinoConnectedMember connectedMember)
+            if (connectedPart is RhinoConnectedMember connectedMember)
             {
                 int memberId = connectedMember.ElementId();
 
