@@ -111,7 +111,7 @@ namespace VeltaLio.GHGoo
 			else if (typeof(T).IsAssignableFrom(typeof(Point3d)))
 			{
 				// Boxing through object is needed before casting the struct to the generic T.
-				object point = (Point3d)this.JointPosition;
+				object point = this.JointPosition;
 				target = (T)point;
 				return true;
 			}
