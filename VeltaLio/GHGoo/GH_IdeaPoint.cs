@@ -34,21 +34,21 @@ namespace VeltaLio.GHGoo
 		/// <summary>
 		/// Creates instance of GH_IdeaPoint class
 		/// </summary>
-		/// <param name="Point"></param>
-		public GH_IdeaPoint(RhinoPoint Point) : base(Point)
+		/// <param name="point"></param>
+		public GH_IdeaPoint(RhinoPoint point) : base(point)
 		{
 			// The Point3d is built from Location; the parameter must not be null.
-			JointPosition = new Point3d(Point.Location);
+			JointPosition = new Point3d(point.Location);
 		}
 		/// <summary>
 		/// Creates instance of GH_IdeaPoint class
 		/// </summary>
-		/// <param name="ghJoint"></param>
-		public GH_IdeaPoint(GH_IdeaPoint ghJoint) : base(ghJoint.Value)
+		/// <param name="ghPoint"></param>
+		public GH_IdeaPoint(GH_IdeaPoint ghPoint) : base(ghPoint.Value)
 		{
 			// The position is read again from the shared point's Location, not copied from the
 			// source item's cached field.
-			JointPosition = new Point3d(ghJoint.Value.Location);
+			JointPosition = new Point3d(ghPoint.Value.Location);
 		}
 
 		/// <summary>
