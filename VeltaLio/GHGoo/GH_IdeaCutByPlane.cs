@@ -12,18 +12,17 @@ using VeltaLio.GHGoo.Interfaces;
 
 namespace VeltaLio.GHGoo
 {
-    using Cut = PrideZa.IOM2Rhino.RhinoObjects.RhinoCutByPlane;
     /// <summary>
     /// Wraps a cut by plane. It shares IGH_Cut with GH_IdeaCut but does not implement
     /// IGH_IdeaOpenObject, so it has no Id, Name or UId here.
     /// </summary>
-    public class GH_IdeaCutByPlane : GH_Goo<Cut>, IGH_XmlOutputObject, IGH_Cut
+    public class GH_IdeaCutByPlane : GH_Goo<RhinoCutByPlane>, IGH_XmlOutputObject, IGH_Cut
     {
         public GH_IdeaCutByPlane()
         {
         }
 
-        public GH_IdeaCutByPlane(Cut cut) : base(cut)
+        public GH_IdeaCutByPlane(RhinoCutByPlane cut) : base(cut)
         {
 
         }
