@@ -22,12 +22,11 @@ using System.Linq;
 
 namespace VeltaLio.GHGoo
 {
-    using Member = RhinoMember;
     /// <summary>
     /// Wraps a 1D member as geometric goo. Its solid volumes and centreline are cached for preview,
     /// bounds and casts.
     /// </summary>
-    public partial class GH_IdeaMember1d : GH_GeometricGoo<Member>, IGH_PreviewData, IGH_XmlOutputObject, IGH_IdeaOpenObject
+    public partial class GH_IdeaMember1d : GH_GeometricGoo<RhinoMember>, IGH_PreviewData, IGH_XmlOutputObject, IGH_IdeaOpenObject
     {
         /// <summary>
         /// The same list instance as the member's Volumes. It is not a copy, and copies of this goo
