@@ -34,7 +34,7 @@ namespace VeltaLio.GHGoo
         /// <summary>
         /// The copy shares the same wrapped cross-section with its source.
         /// </summary>
-        public GH_IdeaCrossSection(GH_IdeaCrossSection ghProject): base(ghProject.Value) 
+        public GH_IdeaCrossSection(GH_IdeaCrossSection ghCrossSection): base(ghCrossSection.Value) 
         {
 
         }

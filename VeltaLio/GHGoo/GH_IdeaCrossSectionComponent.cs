@@ -25,7 +25,7 @@ namespace VeltaLio.GHGoo
         /// <summary>
         /// Shares the wrapped component with its source rather than copying it.
         /// </summary>
-        public GH_IdeaCrossSectionComponent(GH_IdeaCrossSectionComponent ghProject) : base(ghProject.Value)
+        public GH_IdeaCrossSectionComponent(GH_IdeaCrossSectionComponent ghComponent) : base(ghComponent.Value)
         {
 
         }

@@ -24,7 +24,7 @@ namespace VeltaLio.GHGoo
         {
         }
 
-        public GH_IdeaMaterial(Material project) : base(project) 
+        public GH_IdeaMaterial(Material material) : base(material) 
         {
 
         }
@@ -32,7 +32,7 @@ namespace VeltaLio.GHGoo
         /// <summary>
         /// Shares the wrapped material with its source rather than copying it.
         /// </summary>
-        public GH_IdeaMaterial(GH_IdeaMaterial ghProject): base(ghProject.Value) 
+        public GH_IdeaMaterial(GH_IdeaMaterial ghMaterial): base(ghMaterial.Value) 
         {
 
         }
