@@ -22,14 +22,14 @@ namespace VeltaLio.GHGoo
         {
         }
 
-        public GH_IdeaLibraryItem(ProjectItem LibraryItem) : base(LibraryItem)
+        public GH_IdeaLibraryItem(ProjectItem libraryItem) : base(libraryItem)
         {
 
         }
         /// <summary>
         /// Shares the wrapped item with its source rather than copying it.
         /// </summary>
-        public GH_IdeaLibraryItem(GH_IdeaLibraryItem LibraryItem) : base(LibraryItem.Value)
+        public GH_IdeaLibraryItem(GH_IdeaLibraryItem ghLibraryItem) : base(ghLibraryItem.Value)
         {
 
         }
