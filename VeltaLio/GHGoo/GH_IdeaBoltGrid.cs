@@ -32,11 +32,11 @@ namespace VeltaLio.GHGoo
         {
         }
 
-        public GH_IdeaBoltGrid(RhinoBoltGrid BoltGrid) : base(BoltGrid)
+        public GH_IdeaBoltGrid(RhinoBoltGrid boltGrid) : base(boltGrid)
         {
             // Copies the positions list so that changes made here do not alter the grid's own
             // list.
-            Positions = new List<Point3d>(BoltGrid.Positions);
+            Positions = new List<Point3d>(boltGrid.Positions);
         }
 
         public GH_IdeaBoltGrid(GH_IdeaBoltGrid ghBoltGrid) : base(ghBoltGrid.Value)

@@ -23,7 +23,7 @@ namespace VeltaLio.GHGoo
         {
         }
 
-        public GH_IdeaLoadCombinationItem(LoadCombinationItem LoadCombinationItem) : base(LoadCombinationItem)
+        public GH_IdeaLoadCombinationItem(LoadCombinationItem loadCombinationItem) : base(loadCombinationItem)
         {
 
         }

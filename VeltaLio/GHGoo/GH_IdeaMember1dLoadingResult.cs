@@ -20,8 +20,8 @@ namespace VeltaLio.GHGoo
 		/// <summary>
 		/// Creates instance of GH_IdeaMember1dLoadingResult class
 		/// </summary>
-		/// <param name="Member1dLoadingResult"></param>
-		public GH_IdeaMember1dLoadingResult(RhinoMemberLoadingResult Member1dLoadingResult) : base(Member1dLoadingResult)
+		/// <param name="member1dLoadingResult"></param>
+		public GH_IdeaMember1dLoadingResult(RhinoMemberLoadingResult member1dLoadingResult) : base(member1dLoadingResult)
 		{
 		}
 

@@ -18,8 +18,8 @@ namespace VeltaLio.GHGoo
 		/// <summary>
 		/// Creates instance of GH_IdeaMember1dResult class
 		/// </summary>
-		/// <param name="Member1dResult"></param>
-		public GH_IdeaMember1dResult(RhinoMemberResult Member1dResult) : base(Member1dResult)
+		/// <param name="member1dResult"></param>
+		public GH_IdeaMember1dResult(RhinoMemberResult member1dResult) : base(member1dResult)
 		{
 		}
 		/// <summary>

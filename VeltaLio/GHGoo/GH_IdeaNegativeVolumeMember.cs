@@ -23,8 +23,8 @@ namespace VeltaLio.GHGoo
 		/// <summary>
 		/// Creates instance of GH_IdeaNegativeVolumeMember class
 		/// </summary>
-		/// <param name="NegativeVolumeMember"></param>
-		public GH_IdeaNegativeVolumeMember(RhinoNegativeVolumeMember NegativeVolumeMember) : base(NegativeVolumeMember)
+		/// <param name="negativeVolumeMember"></param>
+		public GH_IdeaNegativeVolumeMember(RhinoNegativeVolumeMember negativeVolumeMember) : base(negativeVolumeMember)
 		{
 		}
 		/// <summary>

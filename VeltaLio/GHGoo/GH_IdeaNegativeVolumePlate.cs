@@ -21,8 +21,8 @@ namespace VeltaLio.GHGoo
 		/// <summary>
 		/// Creates instance of GH_IdeaNegativeVolumePlate class
 		/// </summary>
-		/// <param name="NegativeVolumePlate"></param>
-		public GH_IdeaNegativeVolumePlate(RhinoNegativeVolumePlate NegativeVolumePlate) : base(NegativeVolumePlate)
+		/// <param name="negativeVolumePlate"></param>
+		public GH_IdeaNegativeVolumePlate(RhinoNegativeVolumePlate negativeVolumePlate) : base(negativeVolumePlate)
 		{
 		}
 		/// <summary>

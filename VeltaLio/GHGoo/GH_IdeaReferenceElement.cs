@@ -21,8 +21,8 @@ namespace VeltaLio.GHGoo
 		/// <summary>
 		/// Creates instance of GH_IdeaReferenceElement class
 		/// </summary>
-		/// <param name="ReferenceElement"></param>
-		public GH_IdeaReferenceElement(RhinoReferenceElement ReferenceElement) : base(ReferenceElement)
+		/// <param name="referenceElement"></param>
+		public GH_IdeaReferenceElement(RhinoReferenceElement referenceElement) : base(referenceElement)
 		{
 		}
 		/// <summary>

@@ -21,8 +21,8 @@ namespace VeltaLio.GHGoo
 		/// <summary>
 		/// Creates instance of GH_IdeaStiffeningMember class
 		/// </summary>
-		/// <param name="AddedMember"></param>
-		public GH_IdeaStiffeningMember(RhinoStiffeningMember AddedMember) : base(AddedMember)
+		/// <param name="addedMember"></param>
+		public GH_IdeaStiffeningMember(RhinoStiffeningMember addedMember) : base(addedMember)
 		{
 		}
 		/// <summary>
