@@ -29,7 +29,7 @@ namespace VeltaLio.GHGoo
         /// These are cached from the member by the member constructor; the copy constructor takes
         /// them from the source.
         /// </summary>
-        List<Brep> _centreBreps;
+        List<Brep> _volumeBreps;
         Curve _centreLine;
         #endregion Fields
 
@@ -46,7 +46,7 @@ namespace VeltaLio.GHGoo
 
         public GH_IdeaConnectedMember(GH_IdeaConnectedMember ghConnectedMember) : base(ghConnectedMember.Value)
         {
-            _centreBreps = ghConnectedMember._centreBreps;
+            _volumeBreps = ghConnectedMember._volumeBreps;
             _centreLine = ghConnectedMember._centreLine;
         }
         #endregion Constructors
@@ -88,12 +88,12 @@ namespace VeltaLio.GHGoo
             // empty.
             if (typeof(T).IsAssignableFrom(typeof(GH_Brep)))
             {
-                if (_centreBreps == null || _centreBreps.Count == 0)
+                if (_volumeBreps == null || _volumeBreps.Count == 0)
                 {
                     target = default;
                     return false;
                 }
-                Object brep = new GH_Brep(_centreBreps[0]);
+                Object brep = new GH_Brep(_volumeBreps[0]);
                 target = (T)brep;
                 return true;
             }
@@ -126,11 +126,11 @@ namespace VeltaLio.GHGoo
 
         public override BoundingBox GetBoundingBox(Transform xform)
         {
-            if (_centreBreps != null)
+            if (_volumeBreps != null)
             {
                 // Starts empty so the union grows from the first transformed brep.
                 var bbox = BoundingBox.Empty;
-                foreach (var item in _centreBreps)
+                foreach (var item in _volumeBreps)
                 {
                     // Each brep is copied before being transformed so the cached geometry stays in
                     // place.
@@ -168,7 +168,7 @@ namespace VeltaLio.GHGoo
 
         void GetBreps()
         {
-            _centreBreps = Value.Volume;
+            _volumeBreps = Value.Volume;
         }
 
         void GetCentreLine()
@@ -193,12 +193,12 @@ namespace VeltaLio.GHGoo
             get
             {
                 // Starts from the first brep's box so the union never includes an empty box.
-                if (_centreBreps != null && _centreBreps.Count > 0)
+                if (_volumeBreps != null && _volumeBreps.Count > 0)
                 {
-                    var bbox = _centreBreps[0].GetBoundingBox(false);
-                    for (int i = 1; i < _centreBreps.Count; i++)
+                    var bbox = _volumeBreps[0].GetBoundingBox(false);
+                    for (int i = 1; i < _volumeBreps.Count; i++)
                     {
-                        bbox.Union(_centreBreps[i].GetBoundingBox(false));
+                        bbox.Union(_volumeBreps[i].GetBoundingBox(false));
                     }
                     return bbox;
                 }
