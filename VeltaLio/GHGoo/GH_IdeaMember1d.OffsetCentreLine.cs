@@ -33,15 +33,15 @@ namespace VeltaLio.GHGoo
         /// </summary>
         public GH_IdeaMember1d(GH_IdeaMember1d ghMember) : base(ghMember.Value)
         {
-            _centreBreps = ghMember._centreBreps;
+            _volumeBreps = ghMember._volumeBreps;
             _centreLine = ghMember._centreLine;
             _offsetCentreLine = ghMember._offsetCentreLine;
         }
 
         public void DrawViewportWires(GH_PreviewWireArgs args)
         {
-            if (_centreBreps != null)
-                _centreBreps?.ForEach(x =>
+            if (_volumeBreps != null)
+                _volumeBreps?.ForEach(x =>
                 {
                     args.Pipeline.DrawBrepWires(x, args.Color);
                 });
@@ -57,8 +57,8 @@ namespace VeltaLio.GHGoo
 
         public void DrawViewportMeshes(GH_PreviewMeshArgs args)
         {
-            if (_centreBreps != null)
-                _centreBreps?.ForEach(x =>
+            if (_volumeBreps != null)
+                _volumeBreps?.ForEach(x =>
                 {
                     args.Pipeline.DrawBrepShaded(x, args.Material);
                 });

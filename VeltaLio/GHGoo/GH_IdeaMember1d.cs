@@ -32,7 +32,7 @@ namespace VeltaLio.GHGoo
         /// The same list instance as the member's Volumes. It is not a copy, and copies of this goo
         /// share it too.
         /// </summary>
-        internal List<Brep> _centreBreps;
+        internal List<Brep> _volumeBreps;
         internal Curve _centreLine;
 
         /// <summary>
@@ -81,12 +81,12 @@ namespace VeltaLio.GHGoo
 			if (typeof(T).IsAssignableFrom(GH_TypeLib.t_gh_brep))
             {
 				// Without a volume there is no brep to give, so the cast fails.
-				if (_centreBreps == null || _centreBreps.Count == 0)
+				if (_volumeBreps == null || _volumeBreps.Count == 0)
 				{
 					target = default(T);
 					return false;
 				}
-				object temp = new GH_Brep(_centreBreps[0]);
+				object temp = new GH_Brep(_volumeBreps[0]);
                 target = (T)temp;
                 return true;
             }
@@ -122,7 +122,7 @@ namespace VeltaLio.GHGoo
             {
                 // Only a null list gives Unset here. An empty list reaches Boundingbox, which also
                 // returns Unset.
-                if (_centreBreps != null)
+                if (_volumeBreps != null)
                 {
 					return Boundingbox;
 				}
@@ -137,14 +137,14 @@ namespace VeltaLio.GHGoo
             {
 				// Joins the boxes of all volumes. For example, boxes spanning x 0..1 and x 2..3
 				// give x 0..3.
-				if (_centreBreps != null && _centreBreps.Count > 0)
+				if (_volumeBreps != null && _volumeBreps.Count > 0)
 				{
 					// With false, GetBoundingBox returns a fast box rather than a tight one.
-					BoundingBox bbox = _centreBreps[0].GetBoundingBox(false);
+					BoundingBox bbox = _volumeBreps[0].GetBoundingBox(false);
 
-					for (int i = 1; i < _centreBreps.Count; i++)
+					for (int i = 1; i < _volumeBreps.Count; i++)
 					{
-						bbox.Union(_centreBreps[i].GetBoundingBox(false));
+						bbox.Union(_volumeBreps[i].GetBoundingBox(false));
 					}
 
 					return bbox;
@@ -176,9 +176,9 @@ namespace VeltaLio.GHGoo
         {
             BoundingBox bbox = BoundingBox.Empty;
 
-            if (_centreBreps != null)
+            if (_volumeBreps != null)
             {
-                foreach (var cb in _centreBreps)
+                foreach (var cb in _volumeBreps)
                 {
                     // Transforms a duplicate so the cached Breps are left unchanged.
                     var dupeBrep = cb.DuplicateBrep();
@@ -209,7 +209,7 @@ namespace VeltaLio.GHGoo
         private void GetBreps()
         { 
             // Stores the member's own list reference rather than a copy.
-            _centreBreps = Value.Volumes;
+            _volumeBreps = Value.Volumes;
         }
 
         private void GetCentreLine()
