@@ -105,14 +105,14 @@ namespace VeltaLio.GHGoo
             }
             else if (typeof(T).IsAssignableFrom(typeof(GH_Integer)))
             {
-                Object val = new GH_Integer(Value.Id);
-                target = (T)val;
+                Object id = new GH_Integer(Value.Id);
+                target = (T)id;
                 return true;
             }
             else if (typeof(T).IsAssignableFrom(typeof(int)))
             {
-                object val = Value.Id;
-                target = (T)val;
+                object id = Value.Id;
+                target = (T)id;
                 return true;
             }
             target = default;
