@@ -22,7 +22,7 @@ namespace VeltaLio.GHGoo
 		/// The position is cached when the item is built and is not updated if the wrapped point
 		/// moves.
 		/// </summary>
-		internal Point3d JointPosition;
+		internal Point3d Position;
 
 		/// <summary>
 		/// Creates instance of GH_IdeaPoint class
@@ -38,7 +38,7 @@ namespace VeltaLio.GHGoo
 		public GH_IdeaPoint(RhinoPoint point) : base(point)
 		{
 			// The Point3d is built from Location; the parameter must not be null.
-			JointPosition = new Point3d(point.Location);
+			Position = new Point3d(point.Location);
 		}
 		/// <summary>
 		/// Creates instance of GH_IdeaPoint class
@@ -48,7 +48,7 @@ namespace VeltaLio.GHGoo
 		{
 			// The position is read again from the shared point's Location, not copied from the
 			// source item's cached field.
-			JointPosition = new Point3d(ghPoint.Value.Location);
+			Position = new Point3d(ghPoint.Value.Location);
 		}
 
 		/// <summary>
@@ -104,14 +104,14 @@ namespace VeltaLio.GHGoo
 			// This branch covers GH_Point and the types it can be assigned to.
 			if (typeof(T).IsAssignableFrom(typeof(GH_Point)))
 			{
-				object point = new GH_Point(this.JointPosition);
+				object point = new GH_Point(this.Position);
 				target = (T)point;
 				return true;
 			}
 			else if (typeof(T).IsAssignableFrom(typeof(Point3d)))
 			{
 				// Boxing through object is needed before casting the struct to the generic T.
-				object point = this.JointPosition;
+				object point = this.Position;
 				target = (T)point;
 				return true;
 			}
@@ -134,7 +134,7 @@ namespace VeltaLio.GHGoo
 		public override Rhino.Geometry.BoundingBox Boundingbox
 		{
 			// A point has a bounding box of zero size, with its min and max both at the point.
-			get { return new Rhino.Geometry.BoundingBox(JointPosition, JointPosition); }
+			get { return new Rhino.Geometry.BoundingBox(Position, Position); }
 		}
 
 		/// <summary>
@@ -175,7 +175,7 @@ namespace VeltaLio.GHGoo
 		{
 			// Point3d is a struct, so this local copy can be transformed without changing the
 			// cached position.
-			Point3d transformedpoint = JointPosition;
+			Point3d transformedpoint = Position;
 			transformedpoint.Transform(xform);
 
 			var bbox = new BoundingBox(transformedpoint, transformedpoint);
@@ -219,7 +219,7 @@ namespace VeltaLio.GHGoo
 		{
 			// The point is drawn as an X marker of size 5, in the diffuse colour of the preview
 			// material.
-			args.Pipeline.DrawPoint(JointPosition, PointStyle.X, 5, args.Material.Diffuse);
+			args.Pipeline.DrawPoint(Position, PointStyle.X, 5, args.Material.Diffuse);
 		}
 
 		/// <summary>
