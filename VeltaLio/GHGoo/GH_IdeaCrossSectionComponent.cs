@@ -18,7 +18,7 @@ namespace VeltaLio.GHGoo
         {
         }
 
-        public GH_IdeaCrossSectionComponent(RhinoCrossSectionComponent css) : base(css)
+        public GH_IdeaCrossSectionComponent(RhinoCrossSectionComponent component) : base(component)
         {
 
         }

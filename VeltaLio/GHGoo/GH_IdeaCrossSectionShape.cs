@@ -17,7 +17,7 @@ namespace VeltaLio.GHGoo
         {
         }
 
-        public GH_IdeaCrossSectionShape(RhinoCrossSectionShape css) : base(css)
+        public GH_IdeaCrossSectionShape(RhinoCrossSectionShape shape) : base(shape)
         {
 
         }
