@@ -18,14 +18,14 @@ namespace VeltaLio.GHGoo
         {
         }
 
-        public GH_IdeaCrossSectionComponent(RhinoCrossSectionComponent css) : base(css)
+        public GH_IdeaCrossSectionComponent(RhinoCrossSectionComponent component) : base(component)
         {
 
         }
         /// <summary>
         /// Shares the wrapped component with its source rather than copying it.
         /// </summary>
-        public GH_IdeaCrossSectionComponent(GH_IdeaCrossSectionComponent ghProject) : base(ghProject.Value)
+        public GH_IdeaCrossSectionComponent(GH_IdeaCrossSectionComponent ghComponent) : base(ghComponent.Value)
         {
 
         }
