@@ -52,26 +52,26 @@ namespace VeltaLio.Components.OpenModelCreate
                 DA.GetData(1, ref part1);
                 DA.GetData(2, ref part2);
 
-                GH_IdeaWeldProp proporties = null;
-                if (!DA.GetData(3, ref proporties))
+                GH_IdeaWeldProp weldProperty = null;
+                if (!DA.GetData(3, ref weldProperty))
                     return;
 
-                IConnectedPart part;
-                IConnectedPart part_2;
+                IConnectedPart partOne;
+                IConnectedPart partTwo;
                 Plane plane = Plane.Unset;
                 DA.GetData(4, ref plane);
                 //get build plate
                 if (part1 is GH_IdeaPlate part1Plate)
                 {
-                    part = part1Plate.Value;
+                    partOne = part1Plate.Value;
                 }
                 else if (part1 is GH_IdeaConnectedMember part1ConnectedMember)
                 {
-                    part = part1ConnectedMember.Value;
+                    partOne = part1ConnectedMember.Value;
                 }
                 else if (part1 is GH_IdeaStiffeningMember part1Stiffener)
                 {
-                    part = part1Stiffener.Value;
+                    partOne = part1Stiffener.Value;
                 }
                 else
                 {
@@ -80,15 +80,15 @@ namespace VeltaLio.Components.OpenModelCreate
                 }
                 if (part2 is GH_IdeaPlate part2Plate)
                 {
-                    part_2 = part2Plate.Value;
+                    partTwo = part2Plate.Value;
                 }
                 else if (part2 is GH_IdeaConnectedMember part2ConnectedMember)
                 {
-                    part_2 = part2ConnectedMember.Value;
+                    partTwo = part2ConnectedMember.Value;
                 }
                 else if (part2 is GH_IdeaStiffeningMember part2Stiffener)
                 {
-                    part_2 = part2Stiffener.Value;
+                    partTwo = part2Stiffener.Value;
                 }
                 else
                 {
@@ -98,7 +98,7 @@ namespace VeltaLio.Components.OpenModelCreate
                 string name = "";
                 DA.GetData(5, ref name);
 
-                RhinoWeld weld = new RhinoWeld(weldLine, plane, proporties.Value, part, part_2, name);
+                RhinoWeld weld = new RhinoWeld(weldLine, plane, weldProperty.Value, partOne, partTwo, name);
                 DA.SetData(0, new GH_IdeaWeld(weld));
             }
         }
