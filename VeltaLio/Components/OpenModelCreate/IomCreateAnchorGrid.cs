@@ -65,7 +65,7 @@ namespace VeltaLio.Components.OpenModelCreate
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            IGH_Goo gHLocationCp = null;
+            IGH_Goo plateOrPlane = null;
             bool shearInThread = true;
             int anchorTypeInt = 0;
             double washerSize = 0.0;
@@ -76,25 +76,25 @@ namespace VeltaLio.Components.OpenModelCreate
             List<IConnectedPart> connectedParts = new();
             // Used as the Length (input 10) value when no data arrives; the registered default is
             // also 0.05.
-            var concReinfLength = 0.05;
+            var length = 0.05;
             string name = "";
 
             DA.GetDataList(0, positions);
             Plane basePlane = Plane.Unset;
             // With no plate or plane the plane stays Plane.Unset, to be detected from more than 2
             // positions.
-            if (DA.GetData(1, ref gHLocationCp) || positions.Count <= 2)
+            if (DA.GetData(1, ref plateOrPlane) || positions.Count <= 2)
             {
-                if (gHLocationCp is GH_IdeaPlate plateP)
+                if (plateOrPlane is GH_IdeaPlate plateP)
                 {
                     basePlane = new(plateP.Value.BasePlane);
                     // A plate used as the base is added to the connected parts ahead of any extra
                     // parts from input 3.
                     connectedParts.Add(plateP.Value);
                 }
-                else if (gHLocationCp is GH_Plane plateProvidedPlane)
+                else if (plateOrPlane is GH_Plane ghPlane)
                 {
-                    basePlane = new(plateProvidedPlane.Value);
+                    basePlane = new(ghPlane.Value);
                 }
                 else if (positions.Count > 2)
                 {
@@ -141,14 +141,14 @@ namespace VeltaLio.Components.OpenModelCreate
             DA.GetData(7, ref anchorTypeInt);
             DA.GetData(8, ref washerSize);
             DA.GetData(9, ref hookLength);
-            DA.GetData(10, ref concReinfLength);
+            DA.GetData(10, ref length);
             DA.GetData(11, ref name);
 
             // The plane is flipped before use, so its normal points the other way from the plate
             // or plane supplied; with Plane.Unset the flip acts on the unset plane.
             basePlane.Flip();
             // The concrete block input is never read; null is passed in its place.
-            var anchorGrid = new RhinoAnchorGrid(null, basePlane, shearInThread, null, (AnchorType)anchorTypeInt, washerSize, anchorLength, hookLength, bA.Value, positions, connectedParts, name, concReinfLength);
+            var anchorGrid = new RhinoAnchorGrid(null, basePlane, shearInThread, null, (AnchorType)anchorTypeInt, washerSize, anchorLength, hookLength, bA.Value, positions, connectedParts, name, length);
             DA.SetData(0, new GH_IdeaAnchorGrid(anchorGrid));
         }
 

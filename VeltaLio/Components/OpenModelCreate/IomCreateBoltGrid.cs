@@ -44,7 +44,7 @@ namespace VeltaLio.Components.OpenModelCreate
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            IGH_Goo gHLocationCp = null;
+            IGH_Goo plateOrPlane = null;
             List<Point3d> positions = new();
             GH_IdeaBoltAssembly bA = null;
             Plane basePlane = Plane.Unset;
@@ -54,18 +54,18 @@ namespace VeltaLio.Components.OpenModelCreate
 
             // As in the anchor grid component, a missing input 1 leaves the plane as Plane.Unset,
             // to be detected from more than 2 positions.
-            if (DA.GetData(1, ref gHLocationCp) || positions.Count <= 2)
+            if (DA.GetData(1, ref plateOrPlane) || positions.Count <= 2)
             {
-                if (gHLocationCp is GH_IdeaPlate plateP)
+                if (plateOrPlane is GH_IdeaPlate plateP)
                 {
                     basePlane = new(plateP.Value.BasePlane);
                     // A plate supplied as the base is added first among the connected parts, ahead
                     // of those from input 3.
                     connectedParts.Add(plateP.Value);
                 }
-                else if (gHLocationCp is GH_Plane plateProvidedPlane)
+                else if (plateOrPlane is GH_Plane ghPlane)
                 {
-                    basePlane = new(plateProvidedPlane.Value);
+                    basePlane = new(ghPlane.Value);
                 }
                 else if (positions.Count > 2)
                 {
@@ -82,13 +82,13 @@ namespace VeltaLio.Components.OpenModelCreate
             if (!DA.GetData(2, ref bA))
                 return;
 
-            var connectedParts1 = new List<IGH_ConnectedPart>();
+            var ghConnectedParts = new List<IGH_ConnectedPart>();
 
             // The return value is ignored; an empty list just adds no extra parts.
-            DA.GetDataList(3, connectedParts1);
+            DA.GetDataList(3, ghConnectedParts);
 
 
-            foreach (var part in connectedParts1)
+            foreach (var part in ghConnectedParts)
             {
                 if (part is GH_IdeaPlate plate)
                 {
