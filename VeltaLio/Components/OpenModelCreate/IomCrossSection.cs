@@ -43,22 +43,20 @@ namespace VeltaLio.Components.OpenModelCreate
             GH_IdeaMaterial material = null;
             string name = "";
             GH_IdeaCrossSectionShape shape = null;
-            bool mirrorZ = false;
             bool mirrorY = false;
+            bool mirrorZ = false;
             bool isPrinciple = false;
 
             DA.GetData(0, ref name);
             DA.GetData(1, ref shape);
             DA.GetData(2, ref material);
-            // Input 3 is registered as Mirror Y but is read into mirrorZ, and input 4 the other
-            // way round; the factory call below receives the values in that order.
-            DA.GetData(3, ref mirrorZ);
-            DA.GetData(4, ref mirrorY);
+            DA.GetData(3, ref mirrorY);
+            DA.GetData(4, ref mirrorZ);
             DA.GetData(5, ref isPrinciple);
 
             // Shape and material are dereferenced without a null check, so a missing Shape or
             // Material input stops the solve with an exception rather than a warning.
-            PrideZa.IOM2Rhino.RhinoCrossSection CS = RhinoCrossSectionFactory.CreateFromRhino(material.Value, shape.Value, mirrorZ, mirrorY, isPrinciple, name);
+            PrideZa.IOM2Rhino.RhinoCrossSection CS = RhinoCrossSectionFactory.CreateFromRhino(material.Value, shape.Value, mirrorY, mirrorZ, isPrinciple, name);
             DA.SetData(0, new GH_IdeaCrossSection(CS));
         }
 
