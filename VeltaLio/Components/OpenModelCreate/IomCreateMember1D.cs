@@ -67,7 +67,7 @@ public class IomCreateMember1D : GH_Component
         Curve memberCurve = null;
         // Vector3d.Unset is passed on unchanged when no LCS vector is given.
         Vector3d orientationVector = Vector3d.Unset;
-        int alignment = 0;
+        int insertionPoint = 0;
         Vector3d offsetA = Vector3d.Zero;
         Vector3d offsetB = Vector3d.Zero;
         int offsetReference = 0;
@@ -121,7 +121,7 @@ public class IomCreateMember1D : GH_Component
             return;
 
         DA.GetData(2, ref orientationVector);
-        DA.GetData(3, ref alignment);
+        DA.GetData(3, ref insertionPoint);
         DA.GetData(4, ref offsetA);
         DA.GetData(5, ref offsetB);
         DA.GetData(6, ref offsetReference);
@@ -144,7 +144,7 @@ public class IomCreateMember1D : GH_Component
         
         // The integer inputs are cast without range checks, so a value outside an enum is carried
         // through as an undefined enum value.
-        RhinoMember member = new RhinoMember(memberCurves, crossSection.Value, orientationVector, (Member1DType)memberType, elementIDs, name,(IdeaRS.OpenModel.Model.InsertionPoints)alignment,offsetA,offsetB,(IdeaRS.OpenModel.Model.EccentricityReference)offsetReference);
+        RhinoMember member = new RhinoMember(memberCurves, crossSection.Value, orientationVector, (Member1DType)memberType, elementIDs, name,(IdeaRS.OpenModel.Model.InsertionPoints)insertionPoint,offsetA,offsetB,(IdeaRS.OpenModel.Model.EccentricityReference)offsetReference);
 
         DA.SetData(0, new GH_IdeaMember1d(member));
     }
