@@ -38,18 +38,18 @@ namespace VeltaLio.Components.OpenModelCreate
             {
                 Plane cutting = Plane.Unset;
                 double offset = 0;
-                int orientaton = 0;
+                int orientation = 0;
 
                 // Offset and orientation are read only after a plane arrives, and the cut is built
                 // only for a valid plane; otherwise nothing is output and no message is raised.
                 if (DA.GetData(1, ref cutting))
                 {
                     DA.GetData(2, ref offset);
-                    DA.GetData(3, ref orientaton);
+                    DA.GetData(3, ref orientation);
                     if (cutting.IsValid)
                     {
                         // The orientation integer is cast to the enum without range checks.
-                        RhinoCutByPlane newCutPlane = new RhinoCutByPlane(conMem.Value, cutting, offset, (CutOrientation)orientaton);
+                        RhinoCutByPlane newCutPlane = new RhinoCutByPlane(conMem.Value, cutting, offset, (CutOrientation)orientation);
                         DA.SetData(0, new GH_IdeaCutByPlane(newCutPlane));
                     }
                 }
