@@ -62,28 +62,27 @@ namespace PrideZa.Grasshopper
         /// <param name="DA">The DA object is used to retrieve from inputs and store in outputs.</param>
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            GH_IdeaModel greltm = null;
+            GH_IdeaModel modelGoo = null;
             // The results wrapper starts non-null so that an unconnected results input still
             // reaches the constructor through an existing wrapper.
-            GH_IdeaModelResult gresults = new GH_IdeaModelResult();
+            GH_IdeaModelResult resultGoo = new GH_IdeaModelResult();
             List<GH_IdeaConnectionPoint> gCon = new List<GH_IdeaConnectionPoint> ();
 
             // Nothing is output unless a model is supplied; the project output then stays empty.
-            if(DA.GetData(0, ref greltm))
+            if(DA.GetData(0, ref modelGoo))
             {
-                DA.GetData(1, ref gresults);
+                DA.GetData(1, ref resultGoo);
 
                 // An empty connection point list is passed on as an empty list rather than null.
                 DA.GetDataList(2, gCon);
 
                 // The members input is never read here, so members are not filtered.
                 RhinoModelBim newIOM = new RhinoModelBim(
-                    greltm.Value,
-                    gresults.Value,
+                    modelGoo.Value,
+                    resultGoo.Value,
                     gCon.Select(x => x.Value).ToList());
 
-                var iomModelResults = new GH_IdeaModelBIM(newIOM);
-                DA.SetData(0, iomModelResults);
+                DA.SetData(0, new GH_IdeaModelBIM(newIOM));
             }
         }
         protected override System.Drawing.Bitmap Icon
