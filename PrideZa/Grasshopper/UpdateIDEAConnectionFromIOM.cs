@@ -60,7 +60,7 @@ namespace PrideZa.Grasshopper
             string connectionModelResultFilepath = "";
             // This starts as true but is overwritten by the input, whose default is false.
             bool resetOperations = true;
-            String asprojName = "";
+            String saveAsSuffix = "";
 
             IGH_Goo goomodel = null;
             IGH_Goo goomodelResult = null;
@@ -82,7 +82,7 @@ namespace PrideZa.Grasshopper
 
                         // Model and results are written to the system temp folder rather than next
                         // to the Grasshopper file, so they can be removed after the update.
-                        string ghFileDirectory = Path.GetTempPath();
+                        string tempDirectory = Path.GetTempPath();
 
                         GH_IdeaConnectionPoint conpoint = null;
 
@@ -96,14 +96,14 @@ namespace PrideZa.Grasshopper
 
                         // An empty connection point name selects the first connection in the
                         // model.
-                        connectionModelFilepath = GooParameterHelpers.GetXmlConnectionModelFilepath(goomodel, connectionPointName, ghFileDirectory, this);
+                        connectionModelFilepath = GooParameterHelpers.GetXmlConnectionModelFilepath(goomodel, connectionPointName, tempDirectory, this);
 
                         //Try Get Results Filepath After Saving Models
                         if (DA.GetData(2, ref goomodelResult))
                         {                            
                             // False makes the results file be written for this update, even if one
                             // was written before.
-                            connectionModelResultFilepath = GooParameterHelpers.GetXmlConnectionModelResultFilepath(goomodelResult, connectionModelFilepath, ghFileDirectory, false);
+                            connectionModelResultFilepath = GooParameterHelpers.GetXmlConnectionModelResultFilepath(goomodelResult, connectionModelFilepath, tempDirectory, false);
                             tempResultsCreated = !(goomodelResult is GH_String);
                         }
 
@@ -116,8 +116,8 @@ namespace PrideZa.Grasshopper
                     DA.GetData(4, ref resetOperations);
                     // The suffix is reset before reading, so an unset input means saving over the
                     // existing project.
-                    asprojName = "";
-                    DA.GetData(5, ref asprojName);
+                    saveAsSuffix = "";
+                    DA.GetData(5, ref saveAsSuffix);
 
                     // Use IDEA Template Namespace to Update Connection
                     IdeaParametric.Connection.IdeaConnection connection = new IdeaParametric.Connection.IdeaConnection(con.Value);
@@ -125,7 +125,7 @@ namespace PrideZa.Grasshopper
                     try
                     {
                         // If no model was supplied, both paths are still empty strings here.
-                        connection.UpdateConnectionFromIOM(connectionModelFilepath, connectionModelResultFilepath, resetOperations, asprojName);
+                        connection.UpdateConnectionFromIOM(connectionModelFilepath, connectionModelResultFilepath, resetOperations, saveAsSuffix);
 
                         DA.SetData(0, new GH_IdeaConnection(connection));
                     }
