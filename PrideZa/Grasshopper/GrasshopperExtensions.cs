@@ -7,16 +7,16 @@ namespace PrideZa.Grasshopper
 
     internal static class GrasshopperExtensions
     {
-        public static void AddNamedValuesFromEnum(this IGH_Param param, string[] values, int[] indexs)
+        public static void AddNamedValuesFromEnum(this IGH_Param param, string[] names, int[] values)
         {
             // An empty index array means each name gets its position as value; a non-empty one
-            // must be at least as long as values.
-            bool UseIndex = indexs.Length > 0;
+            // must be at least as long as names.
+            bool useIndex = values.Length > 0;
             if (param is Param_Integer parInt)
             {
-                for (int i = 0; i < values.Length; i++)
+                for (int i = 0; i < names.Length; i++)
                 {
-                    parInt.AddNamedValue(values[i], UseIndex ? indexs[i] : i);
+                    parInt.AddNamedValue(names[i], useIndex ? values[i] : i);
                 }
             }
         }
