@@ -74,8 +74,7 @@ namespace PrideZa.Grasshopper
 
         internal static string FilepathInDefaultGrasshopperFolder(string path, GH_Document doc, string extension, bool forceExtension)
         {
-            string ghPath;
-            ghPath = ghPath = doc.FilePath;
+            string ghPath = doc.FilePath;
             // With no path given, the result is the document's own name with the extension
             // swapped, beside the saved script.
             if (string.IsNullOrEmpty(path))
