@@ -45,13 +45,13 @@ namespace VeltaLio.Components.MPRL
 
     protected override void SolveInstance(IGH_DataAccess DA)
     {
-      int typeInt = 0;
+      int countryCode = 0;
       string group = "";
       string queryString = "";
-      DA.GetData(0, ref typeInt);
+      DA.GetData(0, ref countryCode);
       BoltAssemblyDatabase db = BoltAssemblyDatabase.Instance;
       // Grades are always output, even if no grade is supplied.
-      DA.SetDataList(0, db.GetCountryBoltGrades((IdeaRS.OpenModel.CountryCode)typeInt));
+      DA.SetDataList(0, db.GetCountryBoltGrades((IdeaRS.OpenModel.CountryCode)countryCode));
 
       // Items are looked up only when a grade is connected.
       if (DA.GetData(1, ref group))
@@ -59,7 +59,7 @@ namespace VeltaLio.Components.MPRL
         // The default empty query is passed as is to the database lookup.
         DA.GetData(2, ref queryString);
 
-        List<string> items = db.GetGroupItems((IdeaRS.OpenModel.CountryCode)typeInt, group, queryString);
+        List<string> items = db.GetGroupItems((IdeaRS.OpenModel.CountryCode)countryCode, group, queryString);
         // An empty result raises a warning and still sets an empty list, so downstream gets no
         // data but the cause is shown.
         if (items.Count == 0)
