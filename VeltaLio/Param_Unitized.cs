@@ -138,7 +138,7 @@ namespace VeltaLio
         private void AddEnumMenuItems<TEnum>(ToolStripDropDown menu, string parentItemName, TEnum selectedUnit, Action<TEnum> setSelectedUnit)
     where TEnum : Enum
         {
-            ToolStripMenuItem unitItem = Menu_AppendItem((ToolStrip)menu, parentItemName);
+            ToolStripMenuItem unitItem = Menu_AppendItem(menu, parentItemName);
             if (unitItem is not null)
             {
                 string[] unitNames = Enum.GetNames(typeof(TEnum));
