@@ -70,18 +70,18 @@ namespace VeltaLio.Components.OpenModelCreate
                         DA.SetData(8, param.Principle);
                         break;
 
-                    case RhinoCrossSectionByOutline novel:
-                        DA.SetData(0, novel.Name);
-                        DA.SetData(1, new GH_IdeaMaterial(novel.Material));
+                    case RhinoCrossSectionByOutline byOutline:
+                        DA.SetData(0, byOutline.Name);
+                        DA.SetData(1, new GH_IdeaMaterial(byOutline.Material));
                         // Outline sections have no shape type, profile name or parameter list, so
                         // these outputs are cleared explicitly and keep their positions.
                         DA.SetData(2, null);
                         DA.SetData(3, null);
                         DA.SetDataList(4, null);
                         DA.SetDataList(5, null);
-                        DA.SetData(6, novel.MirrorY);
-                        DA.SetData(7, novel.MirrorZ);
-                        DA.SetData(8, novel.Principle);
+                        DA.SetData(6, byOutline.MirrorY);
+                        DA.SetData(7, byOutline.MirrorZ);
+                        DA.SetData(8, byOutline.Principle);
                         break;
                  }
              }
