@@ -88,15 +88,15 @@ namespace VeltaLio.Components.OpenModelCreate
 
             // Each connected part must be a plate or a connected member; the first other type ends
             // the solve without output.
-            foreach (var geo in ghConnectedParts)
+            foreach (var part in ghConnectedParts)
             {
-                if (geo is GH_IdeaPlate con2Plate)
+                if (part is GH_IdeaPlate plate)
                 {
-                    connectedParts.Add(con2Plate.Value);
+                    connectedParts.Add(plate.Value);
                 }
-                else if (geo is GH_IdeaConnectedMember con2Beam)
+                else if (part is GH_IdeaConnectedMember connectedMember)
                 {
-                    connectedParts.Add(con2Beam.Value);
+                    connectedParts.Add(connectedMember.Value);
                 }
                 else
                 {
