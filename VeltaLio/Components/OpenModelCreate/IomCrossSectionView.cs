@@ -67,19 +67,19 @@ namespace VeltaLio.Components.OpenModelCreate
                 }
 
                 // RhinoCrossSectionComponent
-                if (xRaw is VeltaLio.GHGoo.GH_IdeaCrossSectionComponent compGoop)
+                if (xRaw is VeltaLio.GHGoo.GH_IdeaCrossSectionComponent componentGoo)
                 {
-                    DA.SetDataList(0, ToPlane(compGoop.Value.CrossSection.Outlines, toPlane));
+                    DA.SetDataList(0, ToPlane(componentGoo.Value.CrossSection.Outlines, toPlane));
                     return;
                 }
 
                 // RhinoReinforcedCrossSection
-                if (xRaw is RhinoReinforcedCrossSection rrGoo)
+                if (xRaw is RhinoReinforcedCrossSection reinforcedSection)
                 {
-                    DA.SetDataList(0, ToPlane(rrGoo.CrossSection.Value.Outlines, toPlane));
-                    DA.SetDataList(1, rrGoo.GetBarOutlines().ConvertAll(x => { x.Transform(toPlane); return x; }));
-                    DA.SetDataList(2, ToPlane(rrGoo.GetStirrupOutlines(), toPlane));
-                    DA.SetDataList(3, ToPlane(rrGoo.GetStirrupSurfaces(), toPlane));
+                    DA.SetDataList(0, ToPlane(reinforcedSection.CrossSection.Value.Outlines, toPlane));
+                    DA.SetDataList(1, reinforcedSection.GetBarOutlines().ConvertAll(x => { x.Transform(toPlane); return x; }));
+                    DA.SetDataList(2, ToPlane(reinforcedSection.GetStirrupOutlines(), toPlane));
+                    DA.SetDataList(3, ToPlane(reinforcedSection.GetStirrupSurfaces(), toPlane));
                     return;
                 }
 
