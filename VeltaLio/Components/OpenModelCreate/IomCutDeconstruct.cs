@@ -35,30 +35,30 @@ namespace VeltaLio.Components.OpenModelCreate
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            GH_IdeaCut GHCutting = null;
-            if (DA.GetData(0, ref GHCutting))
+            GH_IdeaCut cutGoo = null;
+            if (DA.GetData(0, ref cutGoo))
             {
-                ICuttingObject cuttingObject = GHCutting.Value.CuttingObject;
-                ICuttingObject modifiedObject = GHCutting.Value.ModifedObject;
+                ICuttingObject cuttingObject = cutGoo.Value.CuttingObject;
+                ICuttingObject modifiedObject = cutGoo.Value.ModifedObject;
                 // Only plates and connected members can be rewrapped; other types leave that
                 // output empty with an error.
-                if (modifiedObject is RhinoPlate RhinoModified)
+                if (modifiedObject is RhinoPlate modifiedPlate)
                 {
-                    DA.SetData(0, new GH_IdeaPlate(RhinoModified));
+                    DA.SetData(0, new GH_IdeaPlate(modifiedPlate));
                 }
-                else if (modifiedObject is RhinoConnectedMember RhinoConnected)
+                else if (modifiedObject is RhinoConnectedMember modifiedMember)
                 {
-                    DA.SetData(0, new GH_IdeaConnectedMember(RhinoConnected));
+                    DA.SetData(0, new GH_IdeaConnectedMember(modifiedMember));
                 }
                 else
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Cutting Object not supported");
 
                 // The cutting object is handled on its own, so one unsupported side still lets the
                 // other side be output.
-                if (cuttingObject is RhinoPlate platePar)
-                    DA.SetData(1, new GH_IdeaPlate(platePar));
-                else if (cuttingObject is RhinoConnectedMember connectedPart)
-                    DA.SetData(1, new GH_IdeaConnectedMember(connectedPart));
+                if (cuttingObject is RhinoPlate cuttingPlate)
+                    DA.SetData(1, new GH_IdeaPlate(cuttingPlate));
+                else if (cuttingObject is RhinoConnectedMember cuttingMember)
+                    DA.SetData(1, new GH_IdeaConnectedMember(cuttingMember));
                 else
                     AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Cutting Object not supported");
             }
