@@ -31,16 +31,13 @@ namespace VeltaLio.Components.OpenModel
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            IGH_XmlOutputObject xmlOuptuObj = null;
+            IGH_XmlOutputObject outputObject = null;
             // Any input that is not an IGH_XmlOutputObject leaves the variable null, so nothing is output.
-            if (!DA.GetData(0, ref xmlOuptuObj))
+            if (!DA.GetData(0, ref outputObject))
                 return;
 
-            var res = "";
             // false selects XML output; ItemToJson passes true for JSON.
-            res = xmlOuptuObj.GetXmlString(false);
-
-            DA.SetData(0, res);
+            DA.SetData(0, outputObject.GetXmlString(false));
         }
 
         protected override Bitmap Icon => Properties.Resources.document_xml_eye;

@@ -30,16 +30,13 @@ namespace VeltaLio.Components.OpenModel
 
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            IGH_XmlOutputObject jsonOuptuObj = null;
+            IGH_XmlOutputObject outputObject = null;
             // A missing or incompatible input leaves the variable null, so nothing is output.
-            if (!DA.GetData(0, ref jsonOuptuObj))
+            if (!DA.GetData(0, ref outputObject))
                 return;
 
-            var res = "";
             // true selects JSON output.
-            res = jsonOuptuObj.GetXmlString(true);
-
-            DA.SetData(0, res);
+            DA.SetData(0, outputObject.GetXmlString(true));
         }
 
         protected override Bitmap Icon => Properties.Resources.document_iom_eye;
