@@ -43,8 +43,8 @@ namespace VeltaLio.Components.OpenModelCreate
         protected override void SolveInstance(IGH_DataAccess DA)
         {
             Curve curve = null;
-            PolyCurve curvesToAdd = null;
-            List<Curve> curvesToAddRhino = new List<Curve>();
+            PolyCurve outline = null;
+            List<Curve> openingCurves = new List<Curve>();
             List<PolyCurve> penetrationsToAdd = new List<PolyCurve>();
             
             // Nothing is output when no perimeter curve arrives, so downstream components see an
@@ -52,9 +52,9 @@ namespace VeltaLio.Components.OpenModelCreate
             if (DA.GetData(0, ref curve))
             {
                 // Get Penetrations
-                DA.GetDataList(1, curvesToAddRhino);
+                DA.GetDataList(1, openingCurves);
                 // Ensure Curves are Planar
-                Plane curvesToAddPlane = Plane.Unset;
+                Plane outlinePlane = Plane.Unset;
                 
                 // Convert Input Curve To IOM RhinoPlate specific type
 
@@ -62,9 +62,9 @@ namespace VeltaLio.Components.OpenModelCreate
                 {
                     // A polycurve is used as given, keeping arcs; its plane is found with the
                     // default tolerance.
-                    curvesToAdd = rhinoPolyCurve;
+                    outline = rhinoPolyCurve;
                     // Ensure Plate Prrimeter square and flat
-                    if (!curvesToAdd.TryGetPlane(out curvesToAddPlane))
+                    if (!outline.TryGetPlane(out outlinePlane))
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Perimeter Curve is Not Planar. Ensure Curves are Planar");
                     }
@@ -73,15 +73,15 @@ namespace VeltaLio.Components.OpenModelCreate
                 {
                     // A polyline is rebuilt as line segments between consecutive points, so a
                     // closed polyline of 5 points gives 4 segments.
-                    curvesToAdd = new PolyCurve();
+                    outline = new PolyCurve();
                     for (int i = 0; i < polylineCurve.PointCount - 1; i++)
                     {
                         LineCurve line = new LineCurve(polylineCurve.Point(i), polylineCurve.Point(i + 1));
-                        curvesToAdd.Append(line);
+                        outline.Append(line);
                     }
                     // The 0.001 tolerance is tighter than the default used for the other two
                     // branches.
-                    if (!curvesToAdd.TryGetPlane(out curvesToAddPlane, 0.001))
+                    if (!outline.TryGetPlane(out outlinePlane, 0.001))
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Perimeter Curve is Not Planar. Ensure Curves are Planar");
                     }
@@ -90,8 +90,8 @@ namespace VeltaLio.Components.OpenModelCreate
                 {
                     // Any other curve type is approximated by arcs and lines so every perimeter
                     // reaches the plate as a polycurve.
-                    curvesToAdd = curve.ToArcsAndLines(0.1, 0.1, 0.025, 1);
-                    if (!curvesToAdd.TryGetPlane(out curvesToAddPlane))
+                    outline = curve.ToArcsAndLines(0.1, 0.1, 0.025, 1);
+                    if (!outline.TryGetPlane(out outlinePlane))
                     {
                         AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "Perimeter Curve is Not Planar. Ensure Curves are Planar");
                     }
@@ -99,7 +99,7 @@ namespace VeltaLio.Components.OpenModelCreate
 
                 // Planarity failures only raise an error message; the plate is still built and
                 // output afterwards.
-                foreach (Curve pen in curvesToAddRhino)
+                foreach (Curve pen in openingCurves)
                 {
                     // Convert Input Curve To IOM RhinoPlate specific type
                     if (pen is PolyCurve rhinoPolyCurveOnly)
@@ -135,7 +135,7 @@ namespace VeltaLio.Components.OpenModelCreate
                 DA.GetData(5, ref position);
                 DA.GetData(6, ref name);
                 //Create Plate
-                RhinoPlate plate = new RhinoPlate(curvesToAdd, penetrationsToAdd, curvesToAddPlane, (RhinoPlate.PerimeterInputPosition)position, thickness, material.Value, "", name);
+                RhinoPlate plate = new RhinoPlate(outline, penetrationsToAdd, outlinePlane, (RhinoPlate.PerimeterInputPosition)position, thickness, material.Value, "", name);
                 if (isNeg)
                 {
                     // The negative volume plate is built from the finished plate, so it takes all
