@@ -59,17 +59,17 @@ namespace VeltaLio.Components.OpenModel
             }
 
             bool byElement = false;
-            int reslocal = 0;
+            int localSystem = 0;
             // Defaults match the registered input defaults, 1 for position interpretation and 0
             // for the local system.
-            int reltiveTo = 1;
+            int relativeTo = 1;
 
 
             DA.GetData(1, ref byElement);
-            DA.GetData(2, ref reltiveTo);
-            DA.GetData(3, ref reslocal);
+            DA.GetData(2, ref relativeTo);
+            DA.GetData(3, ref localSystem);
 
-            RhinoModelResult result = new RhinoModelResult(model, byElement, (ResultLocalSystemType)reslocal, (AbsoluteRelative)reltiveTo);
+            RhinoModelResult result = new RhinoModelResult(model, byElement, (ResultLocalSystemType)localSystem, (AbsoluteRelative)relativeTo);
 
             DA.SetData(0, new GH_IdeaModelResult(result));
         }
