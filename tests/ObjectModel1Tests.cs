@@ -255,7 +255,7 @@ namespace Tests
             var section = new RhinoCrossSectionParameteric(null, new RhinoCrossSectionShapeByName("W12x26"), "CS", false, false, false);
 
             Assert.Empty(section.Outlines);
-            Assert.Contains("<CrossSectionType>Unknown</CrossSectionType>", section.DeserializeXML());
+            Assert.Contains("<CrossSectionType>Unknown</CrossSectionType>", section.SerializeXML());
         }
 
         [Fact]

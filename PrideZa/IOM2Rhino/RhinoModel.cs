@@ -659,22 +659,22 @@ namespace PrideZa.IOM2Rhino
         /// Saving and XML export both go through Model, so they may rebuild the model from the
         /// stores first.
         /// </summary>
-        public string DeserializeXML()
+        public string SerializeXML()
         {
             return Model.ToXmlString();
         }
 
-        public void SerializeXML(string XMLstring)
+        public void DeserializeXML(string XMLstring)
         {
             throw new NotImplementedException();
         }
 
-        public void SerializeJson(string JSONstring)
+        public void DeserializeJson(string JSONstring)
         {
             throw new NotImplementedException();
         }
 
-        public string DeserializeJson()
+        public string SerializeJson()
         {
             return JsonConvert.SerializeObject(Model, Formatting.Indented);
         }

@@ -68,8 +68,8 @@ namespace VeltaLio.GHGoo
         public string GetXmlString(bool Json = false)
         {
             if (Json)
-                return Value.DeserializeJson();
-            return Value.DeserializeXML();
+                return Value.SerializeJson();
+            return Value.SerializeXML();
         }
     }
 }

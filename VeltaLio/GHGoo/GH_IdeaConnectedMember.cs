@@ -179,8 +179,8 @@ namespace VeltaLio.GHGoo
         public string GetXmlString(bool Json = false)
         {
             if (Json)
-                return Value.DeserializeJson();
-            return Value.DeserializeXML();
+                return Value.SerializeJson();
+            return Value.SerializeXML();
         }
 
         public int Id => Value.Id;

@@ -90,11 +90,11 @@ namespace VeltaLio.GHGoo
         {
             if (Json)
             {
-                return Value.DeserializeJson();
+                return Value.SerializeJson();
             }
             else
             {
-                return Value.DeserializeXML();
+                return Value.SerializeXML();
             }
         }
 

@@ -258,9 +258,9 @@ namespace VeltaLio.GHGoo
 			// Passing true gives JSON, and the default gives XML.
 			if (Json)
 			{
-				return this.Value.DeserializeJson();
+				return this.Value.SerializeJson();
 			}
-            return this.Value.DeserializeXML();
+            return this.Value.SerializeXML();
 		}
 	}
 }

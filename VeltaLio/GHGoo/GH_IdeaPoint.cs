@@ -231,9 +231,9 @@ namespace VeltaLio.GHGoo
 			if (Json)
 			{
 				// Passing true gives JSON, and the default gives XML.
-				return this.Value.DeserializeJson();
+				return this.Value.SerializeJson();
 			}
-			return this.Value.DeserializeXML();
+			return this.Value.SerializeXML();
 		}
 
 		public int Id => this.Value.Id;

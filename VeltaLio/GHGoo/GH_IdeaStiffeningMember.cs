@@ -105,9 +105,9 @@ namespace VeltaLio.GHGoo
 		{
 			if (Json)
 			{
-				return Value.DeserializeJson();
+				return Value.SerializeJson();
 			}
-			return Value.DeserializeXML();
+			return Value.SerializeXML();
 		}
 
 		/// <summary>

@@ -5,12 +5,12 @@ namespace PrideZa.IOM2Rhino.Interfaces
     /// </summary>
     public interface IIomSerializable
     {
-        string DeserializeXML();
+        string SerializeXML();
 
-        void SerializeXML(string XMLstring);
+        void DeserializeXML(string XMLstring);
 
-        void SerializeJson(string JSONstring);
+        void DeserializeJson(string JSONstring);
 
-        string DeserializeJson();
+        string SerializeJson();
     }
 }

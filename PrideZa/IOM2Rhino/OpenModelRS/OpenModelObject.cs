@@ -151,7 +151,7 @@ namespace PrideZa.IOM2Rhino.OpenModelRS
             }
         }
 
-        public string DeserializeXML()
+        public string SerializeXML()
         {
             SetIomObject();
             object data = GetIomData();
@@ -162,7 +162,7 @@ namespace PrideZa.IOM2Rhino.OpenModelRS
             }
         }
 
-        public string DeserializeJson()
+        public string SerializeJson()
         {
             SetIomObject();
             return JsonConvert.SerializeObject(GetIomData(), Formatting.Indented);

@@ -290,9 +290,9 @@ namespace PrideZa.IOM2Rhino.RhinoObjects.RCS
             // A true argument gives JSON and false gives XML, both produced from the wrapped
             // open-model object.
             if (Json)
-                return DeserializeJson();
+                return SerializeJson();
 
-            return DeserializeXML();
+            return SerializeXML();
         }
 
         #endregion
